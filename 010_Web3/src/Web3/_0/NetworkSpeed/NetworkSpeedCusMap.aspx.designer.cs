@@ -1,0 +1,7 @@
+namespace Web3._0.NetworkSpeed
+{
+    public partial class NetworkSpeedCusMap
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

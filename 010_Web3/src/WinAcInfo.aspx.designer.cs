@@ -1,0 +1,4 @@
+public partial class WinAcInfo
+{
+    protected System.Web.UI.HtmlControls.HtmlForm form1;
+}
