@@ -1,8 +1,6 @@
 using System;
-using System.Text;
 using alrenoWebServerLib;
 using System.IO;
-using RegistData;
 
 namespace symeNex
 {
