@@ -32,8 +32,8 @@ namespace AutoSetPrice
                 int num2 = Convert.ToInt32(str.Substring(index * 2, 2), 0x10);
                 bytes[index] = (byte)num2;
             }
-            provider.Key = Convert.FromBase64String("<TRIPLEDES_KEY_BASE64>");
-            provider.IV = Convert.FromBase64String("<TRIPLEDES_IV_BASE64>");
+            provider.Key = Convert.FromBase64String(System.Configuration.ConfigurationManager.AppSettings["TripleDesKey"]);
+            provider.IV = Convert.FromBase64String(System.Configuration.ConfigurationManager.AppSettings["TripleDesIV"]);
             MemoryStream stream = new MemoryStream();
             new StringBuilder();
             CryptoStream stream2 = new CryptoStream(stream, provider.CreateDecryptor(), CryptoStreamMode.Write);
@@ -46,8 +46,8 @@ namespace AutoSetPrice
         {
             TripleDESCryptoServiceProvider provider = new TripleDESCryptoServiceProvider();
             byte[] bytes = Encoding.Unicode.GetBytes(str);
-            provider.Key = Convert.FromBase64String("<TRIPLEDES_KEY_BASE64>");
-            provider.IV = Convert.FromBase64String("<TRIPLEDES_IV_BASE64>");
+            provider.Key = Convert.FromBase64String(System.Configuration.ConfigurationManager.AppSettings["TripleDesKey"]);
+            provider.IV = Convert.FromBase64String(System.Configuration.ConfigurationManager.AppSettings["TripleDesIV"]);
             MemoryStream stream = new MemoryStream();
             CryptoStream stream2 = new CryptoStream(stream, provider.CreateEncryptor(), CryptoStreamMode.Write);
             stream2.Write(bytes, 0, bytes.Length);

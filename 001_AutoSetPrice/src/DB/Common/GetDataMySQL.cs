@@ -33,7 +33,7 @@ namespace DB.Common
             /// <returns></returns>
             public static string GetMySqlConnstr()
             {
-                return "server=192.168.2.233;user id=root;Password=YOUR_PASSWORD;persist security info=True;database=sem8";
+                return System.Configuration.ConfigurationManager.AppSettings["MySqlConnection"];
             }
 
         }
