@@ -1130,16 +1130,6 @@ namespace DB.BU
         }
 
         /// <summary>
-        /// 转义SQL字符串中的单引号
-        /// </summary>
-        /// <param name="value">原字符串</param>
-        /// <returns>转义后的字符串</returns>
-        private static string EscapeSql(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
-        /// <summary>
         /// 将ID集合解析为整数并以逗号连接
         /// </summary>
         /// <param name="ids">ID集合</param>

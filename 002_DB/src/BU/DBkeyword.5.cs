@@ -8,7 +8,6 @@ using System.Data;
 using DB.Common;
 using System.Drawing.Imaging;
 using System.Web;
-using Aspose.Cells;
 using System.Linq.Expressions;
 using DataDB;
 namespace DB.BU

@@ -5,11 +5,6 @@ namespace DB.BU
 {
     public static partial class DBkeyword
     {
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         #region  关键词否词跳转链接
 
         public static DataSet GetReckeywordID(string str_keywords, int taskid)

@@ -6,16 +6,8 @@ namespace DB.BU
     /// <summary>
     /// 定时播功能数据库操作
     /// </summary>
-   public static class DBkeyword
+   public static partial class DBkeyword
     {
-        /// <summary>
-        /// 转义sql字符串中的单引号
-        /// </summary>
-        private static string EscapeSql(string value)
-        {
-            return value == null ? value : value.Replace("'", "''");
-        }
-
         /// <summary>
         /// 设置固定重发  
         /// </summary>

@@ -14,10 +14,10 @@ namespace DB.BU
 {
     /// <summary>
     /// Data-access helpers for keyword resend scheduling, campaign deletion, region lookups and
-    /// last-role queries; every id taken from a string passes through SqlNumber before it is placed
+    /// last-role queries; every id taken from a string passes through SqlLong before it is placed
     /// in SQL text.
     /// </summary>
-    public static class DBkeyword
+    public static partial class DBkeyword
     {
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace DB.BU
         /// null or empty, becomes the literal null, so a comparison with it matches no row rather
         /// than failing or injecting text.
         /// </summary>
-        private static string SqlNumber(string value)
+        private static string SqlLong(string value)
         {
             long number;
             return long.TryParse(value, out number) ? number.ToString() : "null";
@@ -41,7 +41,7 @@ namespace DB.BU
             string[] parts = values.Split(',');
             for (int i = 0; i < parts.Length; i++)
             {
-                parts[i] = SqlNumber(parts[i].Trim());
+                parts[i] = SqlLong(parts[i].Trim());
             }
             return string.Join(",", parts);
         }
@@ -53,7 +53,7 @@ namespace DB.BU
         /// </summary>
         public static string SetWetTiao(string cont, string time, string cfID, string acountid)
         {
-            DataSet CAtime = GetDataMySQL.GetDataSet("select * from t_al_config where accountid=" + SqlNumber(acountid));
+            DataSet CAtime = GetDataMySQL.GetDataSet("select * from t_al_config where accountid=" + SqlLong(acountid));
             // Throws if the account has no config row, and the same holds for a non-numeric pos;
             // pos picks which day is preferred when the keyword is already of type 2.
             int pos = int.Parse(CAtime.Tables[0].Rows[0]["pos"].ToString());
@@ -69,16 +69,16 @@ namespace DB.BU
             else
             {
                 // Throws if no pdinfo row exists for this keyword and account.
-                DataSet ydt = GetDataMySQL.GetDataSet("select * from t_al_pdinfo where realid=" + SqlNumber(cfID) + " and accountid=" + SqlNumber(acountid));
+                DataSet ydt = GetDataMySQL.GetDataSet("select * from t_al_pdinfo where realid=" + SqlLong(cfID) + " and accountid=" + SqlLong(acountid));
 
                 string type = ydt.Tables[0].Rows[0]["type"].ToString();
 
                 // Each day has 400 slots; the count leaves out this keyword itself, so re-setting
                 // it does not use up its own slot. With 150 other type-2 rows on day 1, first =
                 // 250.
-                string kq = "select (400-count(0)) from t_al_pdinfo where type=2 and accountid=" + SqlNumber(acountid) + " and realid !=" + SqlNumber(cfID) + " and parttime1 is not null ;";
-                string kq2 = "select (400-count(0)) from t_al_pdinfo where type=2 and accountid=" + SqlNumber(acountid) + " and realid !=" + SqlNumber(cfID) + " and parttime2 is not null ;";
-                string kq3 = "select (400-count(0)) from t_al_pdinfo where type=2 and accountid=" + SqlNumber(acountid) + " and realid !=" + SqlNumber(cfID) + " and parttime3 is not null ;";
+                string kq = "select (400-count(0)) from t_al_pdinfo where type=2 and accountid=" + SqlLong(acountid) + " and realid !=" + SqlLong(cfID) + " and parttime1 is not null ;";
+                string kq2 = "select (400-count(0)) from t_al_pdinfo where type=2 and accountid=" + SqlLong(acountid) + " and realid !=" + SqlLong(cfID) + " and parttime2 is not null ;";
+                string kq3 = "select (400-count(0)) from t_al_pdinfo where type=2 and accountid=" + SqlLong(acountid) + " and realid !=" + SqlLong(cfID) + " and parttime3 is not null ;";
                 // The three statements go out in one call and come back as three tables in the
                 // same order as kq, kq2 and kq3.
                 DataSet cont1 = GetDataMySQL.GetDataSet(kq + kq2 + kq3);
@@ -255,7 +255,7 @@ namespace DB.BU
                 string day = " parttime1=" + (q == 1 ? "@time " : "null ") + ",parttime2=" + (w == 1 ? "@time " : "null ") + ",parttime3=" + (r == 1 ? "@time " : "null ");
                 List<ParamInfo> param = new List<ParamInfo>();
                 param.Add(new ParamInfo { myname = "@time", mytype = System.Data.DbType.String, value = time });
-                if (GetDataMySQL.ExecNoQ("update t_al_pdinfo set type=2,  " + day + " where accountid=" + SqlNumber(acountid) + " and realid=" + SqlNumber(cfID), param) > 0)
+                if (GetDataMySQL.ExecNoQ("update t_al_pdinfo set type=2,  " + day + " where accountid=" + SqlLong(acountid) + " and realid=" + SqlLong(cfID), param) > 0)
                 {
                     return "设置成功";
                 }
@@ -273,11 +273,11 @@ namespace DB.BU
             // The statements run in a fixed order: roles are found through keywords, so they must
             // be deleted before the keywords that link to them, then groups, then the campaign.
             int temp = 0;
-            string sqlCampaignRole = @"delete  from  t_tf_role  where accountid=" + SqlNumber(accountid) + "  and  exists (select 1 from t_keyword b where b.campaignid=" + SqlNumber(CampaignId) + " and  t_tf_role.id=b.roleid) ;";//角色
-            string sqlKeyword = @" delete from t_keyword where   accountid=" + SqlNumber(accountid) + " and campaignid=" + SqlNumber(CampaignId) + "; ";//删除词第二步
+            string sqlCampaignRole = @"delete  from  t_tf_role  where accountid=" + SqlLong(accountid) + "  and  exists (select 1 from t_keyword b where b.campaignid=" + SqlLong(CampaignId) + " and  t_tf_role.id=b.roleid) ;";//角色
+            string sqlKeyword = @" delete from t_keyword where   accountid=" + SqlLong(accountid) + " and campaignid=" + SqlLong(CampaignId) + "; ";//删除词第二步
 
-            string sqlGroup = @" delete from t_group where   accountid=" + SqlNumber(accountid) + " and campaignid=" + SqlNumber(CampaignId) + ";"; //删除组第三步
-            string sqlCampaign = "delete from t_campaign where accountid=" + SqlNumber(accountid) + " and id=" + SqlNumber(CampaignId) + ";";  //删除推广计划第四步
+            string sqlGroup = @" delete from t_group where   accountid=" + SqlLong(accountid) + " and campaignid=" + SqlLong(CampaignId) + ";"; //删除组第三步
+            string sqlCampaign = "delete from t_campaign where accountid=" + SqlLong(accountid) + " and id=" + SqlLong(CampaignId) + ";";  //删除推广计划第四步
             try
             {
                 // All four statements run in one call. Any exception returns "0", and "1" means at
@@ -319,7 +319,7 @@ namespace DB.BU
         {
             // Rows whose bid is 9999 are left out; getCountryBy360 applies the same filter to
             // ID360 instead.
-            string sql = "select id,aname from t_jj_downloadname where bid!=9999 and parent=" + SqlNumber(provinceid);
+            string sql = "select id,aname from t_jj_downloadname where bid!=9999 and parent=" + SqlLong(provinceid);
             DataSet ds = GetDataMySQL.GetDataSet(sql);
             return ds;
         }
@@ -329,7 +329,7 @@ namespace DB.BU
         /// <returns></returns>
         public static DataSet getCountryBy360(string provinceid)
         {
-            string sql = "select id,aname from t_jj_downloadname where ID360!=9999 and parent=" + SqlNumber(provinceid);
+            string sql = "select id,aname from t_jj_downloadname where ID360!=9999 and parent=" + SqlLong(provinceid);
             DataSet ds = GetDataMySQL.GetDataSet(sql);
             return ds;
         }
@@ -343,7 +343,7 @@ namespace DB.BU
         }
         public static DataSet GetLastPos(string realid)//得到最后的
         {
-            string sql = "select postype,lastpos from t_keyword where realid =" + SqlNumber(realid);
+            string sql = "select postype,lastpos from t_keyword where realid =" + SqlLong(realid);
             DataSet ds = GetDataMySQL.GetDataSet(sql);
             return ds;
         }
@@ -359,7 +359,7 @@ namespace DB.BU
             string month = DateTime.Now.Month.ToString();
             // The history table name is built from the current year and month with no zero
             // padding, e.g. t_historyprice_2024_3, so only this month's table is searched.
-            string sql = string.Format(@"select planid,unitid,keyid,price from t_historyprice_{1}_{2} where id ={0} order by id desc limit 0,1  ", SqlNumber(historyid), year, month);
+            string sql = string.Format(@"select planid,unitid,keyid,price from t_historyprice_{1}_{2} where id ={0} order by id desc limit 0,1  ", SqlLong(historyid), year, month);
             DataSet ds = GetDataSQLiteHis.GetDataSet(sql);//来源于行级消费日志表
             string newpricestr = "";
             if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)

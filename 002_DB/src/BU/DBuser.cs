@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using DB.Common;
-using Aspose.Cells;
 namespace DB.BU
 {
     public static class DBuser

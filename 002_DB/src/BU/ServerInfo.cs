@@ -5,6 +5,7 @@ using System.Data;
 using System.Xml;
 using DataDB;
 using DB.Common;
+using LogInfo = DB.Common.LogInfo;
 using System.IO;
 using System.Configuration;
 using System.Xml.Serialization;

@@ -4,7 +4,6 @@ using System.Text;
 using System.Data;
 using System.Web;
 using System.Threading;
-using Aspose.Cells;
 using System.Configuration;
 using DB.Lib;
 using DB.Common;

@@ -5,7 +5,6 @@ using System.Data;
 using GetData;
 using System.Xml;
 using IxnoFen;
-using DB.Group;
 using System.Web;
 using System.Net;
 
@@ -72,11 +71,11 @@ namespace DB.Common
                     sdate = dr["starttime"].ToString() == "" ? System.DateTime.Now : Convert.ToDateTime(dr["starttime"]),
                     region = dr["region"].ToString(),
                     Pause = int.Parse(dr["pause"].ToString()),
-                    param2 = dr["param2"] == null ? string.Empty : dr["param2"].ToString(),
-                    accountstate = dr["accountstate"] == null ? "0" : dr["accountstate"].ToString(),
-                    endtime = dr["endtime"] == null ? "" : dr["endtime"].ToString(),
-                    bindstate = dr["bindstate"] == null ? "0" : dr["bindstate"].ToString(),
-                    qiao_username = dr["qiao_username"] == null ? "" : dr["qiao_username"].ToString()
+                    param2 = dr["param2"] is DBNull ? string.Empty : dr["param2"].ToString(),
+                    accountstate = dr["accountstate"] is DBNull ? "0" : dr["accountstate"].ToString(),
+                    endtime = dr["endtime"] is DBNull ? "" : dr["endtime"].ToString(),
+                    bindstate = dr["bindstate"] is DBNull ? "0" : dr["bindstate"].ToString(),
+                    qiao_username = dr["qiao_username"] is DBNull ? "" : dr["qiao_username"].ToString()
                 };
 
                 list.Add(account);

@@ -1,9 +1,11 @@
 using System;
 
+namespace DB.Common
+{
 /// <summary>
 /// 提供DateTime的静态扩展方法。
 /// </summary>
-public static class DateTimeInfo
+public static partial class DateTimeInfo
 {
     /// <summary>
     /// 将日期转换为MySQL格式字符串，形如：yyyy-MM-dd。
@@ -16,4 +18,5 @@ public static class DateTimeInfo
         // gives "2014-03-05".
         return date.ToString("yyyy-MM-dd");
     }
+}
 }

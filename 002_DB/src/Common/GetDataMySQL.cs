@@ -20,24 +20,24 @@ namespace DB.Common
     {
         public static bool CreateFile()
         {
-            return GetData.CreateFile(ConnectionStr.GetPath());
+            return DataDB.GetData.CreateFile(ConnectionStr.GetPath());
         }
         public static DataSet GetDataSet(string sql)
         {
 
-            return GetData.GetDataSet(sql, ConnectionStr.GetPath());
+            return DataDB.GetData.GetDataSet(sql, ConnectionStr.GetPath());
         }
         public static DataSet GetDataSet(string sql, string sqlCount)
         {
-            return GetData.GetDataSet(sql, sqlCount, ConnectionStr.GetPath());
+            return DataDB.GetData.GetDataSet(sql, sqlCount, ConnectionStr.GetPath());
         }
         public static DataSet GetDataSet(string sql, string sqlCount, string sqlTable3)
         {
-            return GetData.GetDataSet(sql, sqlCount, sqlTable3, ConnectionStr.GetPath());
+            return DataDB.GetData.GetDataSet(sql, sqlCount, sqlTable3, ConnectionStr.GetPath());
         }
         public static DataSet GetDataSet(string sql, string sqlCount, string sqlTable3, string sqlTable4)
         {
-            return GetData.GetDataSet(sql, sqlCount, sqlTable3, sqlTable4, ConnectionStr.GetPath());
+            return DataDB.GetData.GetDataSet(sql, sqlCount, sqlTable3, sqlTable4, ConnectionStr.GetPath());
         }
         /// <summary>
         /// 执行增、删、改
@@ -45,12 +45,12 @@ namespace DB.Common
         /// <param name="sql">sql语句</param>
         public static int ExecNoQ(string sql)
         {       
-            return GetData.ExecNoQ(sql, ConnectionStr.GetPath());
+            return DataDB.GetData.ExecNoQ(sql, ConnectionStr.GetPath());
 
         }
         public static int ExecNoQ(string sql, List<ParamInfo> myparams)
         {       
-            return GetData.ExecNoQ(sql, myparams, ConnectionStr.GetPath());
+            return DataDB.GetData.ExecNoQ(sql, myparams, ConnectionStr.GetPath());
         }
         /// <summary>
         /// One statement run once per dictionary in maParavalues, with parameter names and types
@@ -58,19 +58,19 @@ namespace DB.Common
         /// </summary>
         public static bool EXECtrance(string sql, Dictionary<string, DbType> myparamNames, List<Dictionary<string, object>> maParavalues)
         {       
-            return GetData.EXECtrance(sql, myparamNames, maParavalues, ConnectionStr.GetPath());
+            return DataDB.GetData.EXECtrance(sql, myparamNames, maParavalues, ConnectionStr.GetPath());
         }
         public static bool EXECtrance(List<SqlAndPrarams> sqls)
         {
-            return GetData.EXECtrance(sqls, ConnectionStr.GetPath());
+            return DataDB.GetData.EXECtrance(sqls, ConnectionStr.GetPath());
         }
         public static bool EXECtrance(string[] sqls)
         {
-            return GetData.EXECtrance(sqls, ConnectionStr.GetPath());
+            return DataDB.GetData.EXECtrance(sqls, ConnectionStr.GetPath());
         }
         public static bool EXECtrance(List<string> sqls)
         {
-            return GetData.EXECtrance(sqls, ConnectionStr.GetPath());
+            return DataDB.GetData.EXECtrance(sqls, ConnectionStr.GetPath());
         }
     }
     /// <summary>

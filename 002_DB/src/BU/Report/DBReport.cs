@@ -497,7 +497,7 @@ namespace DB.BU.Report
             // strftime turns dt into a local-time day before the string range compare. Only the
             // top 100 keywords by cost are returned.
             string sql = "select keyid,keyname ,sum(cost) as cost,sum(clicks) as clicks,sum(imps) as imps from " + costtable + " a where accountid=" + accountid + "  and strftime('%Y-%m-%d',dt,'localtime')>='" + DateTimeInfo.ToMySQLDateString(sdate) + "' and strftime('%Y-%m-%d',dt,'localtime')<='" + DateTimeInfo.ToMySQLDateString(edate) + "' group by keyid order by cost desc limit 100";
-            return GetData.GetDataSet(sql, ConnectionStr.GetPath());
+            return DataDB.GetData.GetDataSet(sql, ConnectionStr.GetPath());
         }
 
 
@@ -509,7 +509,7 @@ namespace DB.BU.Report
             // filer is checked against the column pattern before it is joined in, and an invalid
             // expression throws before any query runs.
             string sql = "select keyid,keyname,sum(cost) as cost,sum(clicks) as clicks,sum(imps) as imps,case when sum(clicks)=0 then 0 else sum(cost)/sum(clicks) end as cpc,sum(imps) as imps from " + costtable + " a where accountid=" + accountid + "  and strftime('%Y-%m-%d',dt,'localtime')>='" + DateTimeInfo.ToMySQLDateString(sdate) + "' and strftime('%Y-%m-%d',dt,'localtime')<='" + DateTimeInfo.ToMySQLDateString(edate) + "'  group by  keyid order by " + CheckOrderBy(filer) + " limit 10";
-            return GetData.GetDataSet(sql, ConnectionStr.GetPath());
+            return DataDB.GetData.GetDataSet(sql, ConnectionStr.GetPath());
         }
     }
 }

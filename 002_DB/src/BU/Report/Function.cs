@@ -2,13 +2,11 @@ using System;
 using System.Data;
 using System.Text;
 using System.Collections.Generic;
-using IxnoFen.Bll.Tools;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Linq;
 using DB.Lib;
 using ICSharpCode.SharpZipLib.Zip;
-using Jjb.Viewstat;
 using ICSharpCode.SharpZipLib.GZip;
 
 namespace DB.BU.Report

@@ -146,7 +146,7 @@ namespace DB.BU.ga
                                 {
                                     t1 = t1.Substring(0, t1.IndexOf('?'));
                                 }
-                                sb.Append(",'" + GetGBString(t1.Replace("\\", "\\\\").Replace("'","\\'").Replace("\"","\\\"")) + "'");
+                                sb.Append(",'" + GetGBString(t1.Replace("'", "''")) + "'");
                             }
                         }
                         for (int i = 0; i < item.ChildNodes.Count; i++)
@@ -830,7 +830,7 @@ namespace DB.BU.ga
             List<AnalyticsGoalInfo> accountGoal = new List<AnalyticsGoalInfo>();
             accountGoal = this.m_requestor.GetAccountsGoal(this.m_strWebProperty);
             foreach (AnalyticsGoalInfo info in accountGoal)
-                DB.Common.GetDataMySQL.ExecNoQ("insert into t_ga_goal(periodid,number,name)values(" + this.m_iPeriod + "," + info.Id + ",'" + (info.Name ?? "").Replace("\\", "\\\\").Replace("'", "\\'") + "')");
+                DB.Common.GetDataMySQL.ExecNoQ("insert into t_ga_goal(periodid,number,name)values(" + this.m_iPeriod + "," + info.Id + ",'" + (info.Name ?? "").Replace("'", "''") + "')");
         }
         public bool DownloadGAData(DateTime dtStart,DateTime dtEnd)
         {

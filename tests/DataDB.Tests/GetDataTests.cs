@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using Microsoft.Win32;
+using Xunit;
+
+namespace DataDB.Tests
+{
+    /// <summary>
+    /// A site folder in a temp directory, named by the registry value path (in a registry of its own, not the
+    /// machine's), with both stores made from 003_DataDB/sql/schema.sql by sql/mkstore.sh.
+    /// </summary>
+    public class Store : IDisposable
+    {
+        public readonly string Root = Path.Combine(Path.GetTempPath(), "datadb-" + Guid.NewGuid().ToString("N"));
+        public readonly string Path1;
+
+        public Store()
+        {
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
+            Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\alrenoWebServer", "path", Path.Combine(Root, "site"));
+            Path1 = (string)Registry.LocalMachine.OpenSubKey(@"SOFTWARE\alrenoWebServer").GetValue("path");
+            var sh = Process.Start(new ProcessStartInfo("sh", "sql/mkstore.sh \"" + Path1 + "\"")
+            { UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory });
+            sh.WaitForExit();
+            Assert.Equal(0, sh.ExitCode);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Root, true);
+        }
+    }
+
+    public class GetDataTests : IClassFixture<Store>
+    {
+        readonly string path;
+        public GetDataTests(Store store) { path = store.Path1; }
+
+        [Fact]
+        public void ParameterUpdateOfSeededRowIsReadBack()
+        {
+            var ps = new List<ParamInfo> { new ParamInfo { myname = "@type", mytype = DbType.String, value = "1" } };
+            Assert.Equal(1, GetData.ExecNoQ("update t_p1 set m2=@type where m1='istryoverdue'", ps, path));
+            DataSet ds = GetData.GetDataSet("select m2 from t_p1 where m1='istryoverdue'", path);
+            Assert.Equal("1", ds.Tables["table1"].Rows[0]["m2"]);
+        }
+
+        [Fact]
+        public void TransactionWritesEveryStatement()
+        {
+            var sqls = new List<SqlAndPrarams>();
+            foreach (long keyid in new[] { 11L, 12L })
+                sqls.Add(new SqlAndPrarams
+                {
+                    sql = "insert into t_task_keylist(taskid,keyid,keyword) values(@taskid,@keyid,@keyword)",
+                    myparas = new List<ParamInfo> {
+                        new ParamInfo { myname = "@taskid", mytype = DbType.Int32, value = 7 },
+                        new ParamInfo { myname = "@keyid", mytype = DbType.Int64, value = keyid },
+                        new ParamInfo { myname = "@keyword", mytype = DbType.String, value = "鲜花" + keyid } }
+                });
+            Assert.True(GetData.EXECtrance(sqls, path));
+            DataSet ds = GetData.GetDataSet("select keyword from t_task_keylist where taskid=7 order by keyid",
+                "select count(*) from t_task_keylist where taskid=7", path);
+            Assert.Equal("鲜花11", ds.Tables["table1"].Rows[0]["keyword"]);
+            Assert.Equal(2L, ds.Tables["table2"].Rows[0][0]);
+        }
+
+        [Fact]
+        public void TransactionRollsBackWhenOneStatementFails()
+        {
+            bool ok = GetData.EXECtrance(new[] {
+                "insert into t_log(descript,detail) values('rollback','x')",
+                "insert into t_log(no_such_column) values(1)" }, path);
+            Assert.False(ok);
+            DataSet ds = GetData.GetDataSet("select count(*) from t_log where descript='rollback'", path);
+            Assert.Equal(0L, ds.Tables[0].Rows[0][0]);
+            Assert.Contains("no_such_column", File.ReadAllText(Path.Combine(path, "weblog.txt")));
+        }
+
+        [Fact]
+        public void HistoryStoreIsItsOwnFile()
+        {
+            string table = "t_historyprice_" + DateTime.Now.Year + "_" + DateTime.Now.Month;
+            Assert.Equal(1, GetDataHis.ExecNoQ("insert into " + table + "(keyid,price,oldprc,sdate) values(5,1.5,2,'2024-03-01 10:00:00')", path));
+            DataSet his = GetDataHis.GetDataSet("select oldprc-price from " + table + " where keyid=5", path);
+            Assert.Equal(0.5, his.Tables[0].Rows[0][0]);
+            Assert.Empty(GetData.GetDataSet("select * from " + table, path).Tables);
+        }
+    }
+}
