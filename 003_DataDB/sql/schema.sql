@@ -53,7 +53,7 @@ CREATE TABLE t_task_keylist (id INTEGER PRIMARY KEY AUTOINCREMENT, taskid INTEGE
   accountid INTEGER, keyrealid INTEGER, realcampid INTEGER, realgroupid INTEGER, downareaid INTEGER, mediaid INTEGER);
 CREATE TABLE t_tj_keylist (id INTEGER PRIMARY KEY AUTOINCREMENT, taskid INTEGER, keyword TEXT, bcnt INTEGER,
   state INTEGER, posstate TEXT, pos1 TEXT, enginetype INTEGER);
-CREATE TABLE t_keyword_state (taskid INTEGER, keyword TEXT);
+CREATE TABLE t_keyword_state (id INTEGER PRIMARY KEY AUTOINCREMENT, taskid INTEGER, keyword TEXT, scnt TEXT, click INTEGER, pos INTEGER);
 CREATE TABLE t_publish_keyword (taskid INTEGER, accountid INTEGER, keyword TEXT, realcampaignid INTEGER,
   realgroupid INTEGER);
 CREATE TABLE t_nature_keyword (id INTEGER PRIMARY KEY AUTOINCREMENT, taskid INTEGER, keyid INTEGER, keyword TEXT,
@@ -89,6 +89,7 @@ CREATE TABLE t_keyword_price_bak (id INTEGER PRIMARY KEY AUTOINCREMENT, bakctrli
   campaignid INTEGER, groupid INTEGER);
 CREATE TABLE t_MyKeyWord_Tag (ID INTEGER PRIMARY KEY AUTOINCREMENT, tagName TEXT, CreateTime TEXT);
 CREATE TABLE t_MyKeyWord_KeyWordTag (kid INTEGER, tid INTEGER);
+CREATE TABLE t_MyKeyWord_KeyWord (ID INTEGER PRIMARY KEY AUTOINCREMENT, Keyword TEXT, Bcnt TEXT, PosState TEXT, Pos1 TEXT, CreateTime TEXT);
 
 CREATE TABLE t_account_cost_daily (accountid INTEGER, dt TEXT, cost REAL, clks REAL, imps REAL, ctr REAL, cpc REAL);
 CREATE TABLE t_campaign_cost_daily (accountid INTEGER, dt TEXT, planrealid INTEGER, planname TEXT, cost REAL,

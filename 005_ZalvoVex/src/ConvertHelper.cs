@@ -11,7 +11,7 @@ namespace ZalvoVex
     /// </summary>
     public static class ConvertHelper
     {
-        public static List<T> DataTableToList<T>(DataTable dt, T instance) where T : new()
+        public static List<T> DataTableToList<T>(this DataTable dt, T instance) where T : new()
         {
             if (instance == null)
             {
@@ -28,7 +28,7 @@ namespace ZalvoVex
             }
             return list;
         }
-        public static T DataRowToClass<T>(DataRow row, T instance) where T : new()
+        public static T DataRowToClass<T>(this DataRow row, T instance) where T : new()
         {
 
             if (instance == null)

@@ -1,9 +1,5 @@
-using System;
-using System.Collections.Generic;
 using System.Text;
 using System.Data;
-using System.Web.UI;
-using System.Web;
 
 namespace SydeRa
 {

@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Collections;
 using System.Data;
 using System.IO;
 using System.Web;
-using System.Web.UI;
-using System.Web.UI.WebControls;
 
 using IxnoFen;
 using DB.BU;
-using ZalvoVex;
 namespace SydeRa
 {
     public class MKW_LGC_MyKeyWord

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using IxnoFen;
-using ZalvoVex;
 using DB.BU;
 using System.Data;
 using DB.Common;

@@ -43,7 +43,7 @@ namespace SydeRa
             result.ClickRate = clickRate.ToString("F");//保留2位小数
             string CPC = currentDaysEffect.ClksSum==0?"0.00": ((double)currentDaysEffect.CostSum / currentDaysEffect.ClksSum).ToString("F");
             string contrastCPC = contrastDaysEffect.ClksSum==0?"0.00": ((double)contrastDaysEffect.CostSum / contrastDaysEffect.ClksSum).ToString("F");
-            result.ClickRatePercent =double.Parse(CPC)>0 ? ((double.Parse(CPC) - double.Parse(contrastCPC)) / double.Parse(CPC) * 100).ToString("F") : "0.00";
+            result.ClickRatePercent =clickRate>0 ? ((clickRate - contrastClickRate) / clickRate * 100).ToString("F") : "0.00";
             result.ClksPercent = currentDaysEffect.ClksSum == 0 ? "0.00" : (Convert.ToDouble(currentDaysEffect.ClksSum - contrastDaysEffect.ClksSum) / currentDaysEffect.ClksSum * 100).ToString("F"); 
             result.CPCAverage = currentDaysEffect.ClksSum == 0 ? "0.00" : ((double)currentDaysEffect.CostSum / currentDaysEffect.ClksSum).ToString("F");
             result.ImpsPercent = currentDaysEffect.ImpsSum == 0 ? "0.00" : (Convert.ToDouble(currentDaysEffect.ImpsSum - contrastDaysEffect.ImpsSum) / currentDaysEffect.ImpsSum * 100).ToString("F");
@@ -132,19 +132,19 @@ namespace SydeRa
             }
             return cpcChartData;
         }
-        public AccountP1Record GetAccountP1(int accountId) {
+        public NSM_BDO_P1 GetP1ByAccountId(int accountId) {
             string sql = string.Format("select * from t_p1 where m2= {0} and m1='xiaoguoyingxiao'",accountId);
             DataSet ds=GetDataMySQL.GetDataSet(sql);
             if (ds.Tables[0].Rows.Count>0)
             {
-                return ds.Tables[0].Rows[0].DataRowToClass<AccountP1Record>(new AccountP1Record());
+                return ds.Tables[0].Rows[0].DataRowToClass<NSM_BDO_P1>(new NSM_BDO_P1());
             }
             else
             {
                 return null;    
             }
         }
-        public bool DeleteAccountP1(int accountId) {
+        public bool DelP1ByAccountId(int accountId) {
             string sql = string.Format("delete from t_p1 where m2= {0} and m1='xiaoguoyingxiao'", accountId);
             int result = GetDataMySQL.ExecNoQ(sql);
             if (result>0)

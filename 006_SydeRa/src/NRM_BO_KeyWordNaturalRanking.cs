@@ -1,8 +1,5 @@
 using DB.BU;
-using IxnoFen.CN;
-using System;
 using System.Data;
-using System.Linq;
 using System.Text;
 
 namespace SydeRa

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Data;
 
-using IxnoFen;
 namespace SydeRa
 {
     public class NRM_BO_NaturalRanking

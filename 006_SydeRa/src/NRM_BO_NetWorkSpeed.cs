@@ -5,8 +5,6 @@ using IxnoFen;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Linq;
-using System.Web;
 
 namespace SydeRa
 {

@@ -1,17 +1,10 @@
 using System;
 using System.Data;
-using System.Linq;
-using System.Text;
-using System.Web;
-using System.Data.SqlClient;
 using ServerStart;
 using DB.Lib;
 using DB.Common;
 using DB.BU;
-using Microsoft.Office.Interop.Excel;
 using System.Text.RegularExpressions;
-using DB;
-using Aspose.Cells;
 using IxnoFen;
 
 namespace SydeRa

@@ -1,6 +1,5 @@
 using System;
     using System.Collections.Generic;
-    using System.Linq;
     using System.Text;
     using ServerStart;
 using DB.Common;
@@ -609,7 +608,7 @@ namespace SydeRa
                         DataRow[] dr2 = dstmp.Tables[0].Select("goal='" + goal + "'");
                         if (dr2.Length > 0)
                         {
-                            newdsgoal = dsgoal;
+                            newdsgoal = dstmp;
                             return dr2[0]["id"].ToString();
                         }
                         else
@@ -1119,7 +1118,7 @@ namespace SydeRa
                 }
                 else
                 {
-                    resultstr = resultstr + "\"minpaiwei\":\"\",\"maxprice\":\"\",";
+                    resultstr = resultstr + "\"minpaiwei\":\"\",\"maxpaiwei\":\"\",";
                 }
                 if (dstmp.Tables[0].Rows[0]["rolegoalid2"].ToString() != "0" && dstmp.Tables[0].Rows[0]["rolegoalid2"].ToString() != "11" && dstmp.Tables[0].Rows[0]["rolegoalid2"].ToString() != "12")
                 {
@@ -1137,7 +1136,7 @@ namespace SydeRa
                 }
                 else
                 {
-                    resultstr = resultstr + "\"minpaiwei2\":\"\",\"maxprice2\":\"\",";
+                    resultstr = resultstr + "\"minpaiwei2\":\"\",\"maxpaiwei2\":\"\",";
                 }
                 if (dstmp.Tables[0].Rows[0]["rolegoalid3"].ToString() != "0" && dstmp.Tables[0].Rows[0]["rolegoalid3"].ToString() != "11" && dstmp.Tables[0].Rows[0]["rolegoalid3"].ToString() != "12")
                 {
@@ -1155,7 +1154,7 @@ namespace SydeRa
                 }
                 else
                 {
-                    resultstr = resultstr + "\"minpaiwei3\":\"\",\"maxprice3\":\"\",";
+                    resultstr = resultstr + "\"minpaiwei3\":\"\",\"maxpaiwei3\":\"\",";
                 }
 
                 if (dstmp.Tables[0].Rows[0]["backrolegoalid"].ToString() != "0")
@@ -1174,7 +1173,7 @@ namespace SydeRa
                 }
                 else
                 {
-                    resultstr = resultstr + "\"backminpaiwei\":\"\",\"backmaxprice\":\"\",";
+                    resultstr = resultstr + "\"backminpaiwei\":\"\",\"backmaxpaiwei\":\"\",";
                 }
                 if (dstmp.Tables[0].Rows[0]["backrolegoalid2"].ToString() != "0")
                 {
@@ -1192,7 +1191,7 @@ namespace SydeRa
                 }
                 else
                 {
-                    resultstr = resultstr + "\"backminpaiwei2\":\"\",\"backmaxprice2\":\"\",";
+                    resultstr = resultstr + "\"backminpaiwei2\":\"\",\"backmaxpaiwei2\":\"\",";
                 }
                 if (dstmp.Tables[0].Rows[0]["backrolegoalid3"].ToString() != "0")
                 {
@@ -1210,7 +1209,7 @@ namespace SydeRa
                 }
                 else
                 {
-                    resultstr = resultstr + "\"backminpaiwei3\":\"\",\"backmaxprice3\":\"\",";
+                    resultstr = resultstr + "\"backminpaiwei3\":\"\",\"backmaxpaiwei3\":\"\",";
                 }
 
 
