@@ -89,6 +89,7 @@ CREATE TABLE t_keyword_price_bak (id INTEGER PRIMARY KEY AUTOINCREMENT, bakctrli
   campaignid INTEGER, groupid INTEGER);
 CREATE TABLE t_MyKeyWord_Tag (ID INTEGER PRIMARY KEY AUTOINCREMENT, tagName TEXT, CreateTime TEXT);
 CREATE TABLE t_MyKeyWord_KeyWordTag (kid INTEGER, tid INTEGER);
+CREATE TABLE t_task_idea (id INTEGER PRIMARY KEY AUTOINCREMENT, taskid INTEGER, accountid INTEGER, realcampaignid INTEGER, realgroupid INTEGER, title TEXT, des1 TEXT, des2 TEXT, showurl TEXT, desurl TEXT, mid INTEGER, postype INTEGER, pos INTEGER, areaid TEXT);
 CREATE TABLE t_MyKeyWord_KeyWord (ID INTEGER PRIMARY KEY AUTOINCREMENT, Keyword TEXT, Bcnt TEXT, PosState TEXT, Pos1 TEXT, CreateTime TEXT);
 
 CREATE TABLE t_account_cost_daily (accountid INTEGER, dt TEXT, cost REAL, clks REAL, imps REAL, ctr REAL, cpc REAL);

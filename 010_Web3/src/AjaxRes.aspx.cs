@@ -5,10 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using System.Data;
 using System.Collections.Generic;
-using NPOI.HSSF.Util;
-using NPOI.HSSF.UserModel;
 using DataDB;
 using SydeRa;
 using IxnoFen;
@@ -49,7 +46,7 @@ public class AjaxRes : System.Web.UI.Page
                     sql = "Select t_keyword.aname as 关键词,t_keyword.takeyid,t_campaign.aname as 广告计划,t_group.aname as 广告组,t_jj_downloadname.aname as 地域 From t_keyword inner join t_group on t_keyword.groupid=t_group.id inner join t_campaign on t_keyword.campaignid=t_campaign.id inner join t_jj_downloadname on t_campaign.downareaid=t_jj_downloadname.id  where rolestatus=0 and t_keyword.accountid=" + SqlNum(accountid) + "  " + search + "  limit " + page * pageSize + "," + pageSize;
                 }
             }
-            DataSet dsJJB = GetData.GetDataSet(sql, DB.Common.ConnectionStr.GetPath());
+            DataSet dsJJB = DataDB.GetData.GetDataSet(sql, DB.Common.ConnectionStr.GetPath());
             DataTable dtJJB = dsJJB.Tables[0];
             string strJJB = "";
             strJJB += "<div id='divtishi1'style='border:1px solid #ffcc00; background:#ffffcc; z-index:100001; width:200px; height:80px; padding:10px; display:none;'>    该关键词已经收集到了一定量的竞争数据，可以进行竞争分析，如果希望竞争分析效果更好需要更多的数据准备，三星等级效果最佳。    </div>";
@@ -81,7 +78,7 @@ public class AjaxRes : System.Web.UI.Page
 
 
             string sqlrow = "Select count(*) From t_keyword inner join t_group on t_keyword.groupid=t_group.id inner join t_campaign on t_keyword.campaignid=t_campaign.id inner join t_jj_downloadname on t_campaign.downareaid=t_jj_downloadname.id  where rolestatus=0 and t_keyword.accountid=" + SqlNum(accountid) + " and t_keyword.aname like '%" + SqlText(key) + "%' " + search;
-            DataSet dsrow = GetData.GetDataSet(sqlrow, DB.Common.ConnectionStr.GetPath());
+            DataSet dsrow = DataDB.GetData.GetDataSet(sqlrow, DB.Common.ConnectionStr.GetPath());
             DataTable dtrow = dsrow.Tables[0];
             int rowCount = Convert.ToInt32(dtrow.Rows[0][0]);
             int pageSum = (rowCount % pageSize) == 0 ? rowCount / pageSize : rowCount / pageSize + 1;
@@ -156,7 +153,7 @@ public class AjaxRes : System.Web.UI.Page
                     sql = "SELECT * FROM t_adhost_list WHERE " + sqlListRow + " AND url like '%" + SqlText(urlKey) + "%' limit " + page * pageSize + "," + pageSize;
                 }
             }
-            DataSet dsAdList = GetData.GetDataSet(sql, DB.Common.ConnectionStr.GetPath());
+            DataSet dsAdList = DataDB.GetData.GetDataSet(sql, DB.Common.ConnectionStr.GetPath());
             DataTable dtAdList = dsAdList.Tables[0];
             string strAdList = "";
             strAdList = "<table id='tblGridView' cellpadding='1' cellspacing='1' class='tbl-Ttop bor-t' style='border-left:1px solid #D6D6D6;border-right:1px solid #D6D6D6;width:93%;>";
@@ -196,7 +193,7 @@ public class AjaxRes : System.Web.UI.Page
             }
 
 
-            DataSet dsrow = GetData.GetDataSet(sqlrow, DB.Common.ConnectionStr.GetPath());
+            DataSet dsrow = DataDB.GetData.GetDataSet(sqlrow, DB.Common.ConnectionStr.GetPath());
             DataTable dtrow = dsrow.Tables[0];
             int rowCount = Convert.ToInt32(dtrow.Rows[0][0]);
             int pageSum = (rowCount % pageSize) == 0 ? rowCount / pageSize : rowCount / pageSize + 1;
@@ -213,7 +210,7 @@ public class AjaxRes : System.Web.UI.Page
             string adid = Request["adid"];
             int type = 0;
             string sqltest = "select * from t_competitor where adid =" + SqlNum(adid);
-            DataSet dstest = GetData.GetDataSet(sqltest, DB.Common.ConnectionStr.GetPath());
+            DataSet dstest = DataDB.GetData.GetDataSet(sqltest, DB.Common.ConnectionStr.GetPath());
             DataTable dttest = dstest.Tables[0];
             if (dttest.Rows.Count != 0)
             {
@@ -221,7 +218,7 @@ public class AjaxRes : System.Web.UI.Page
                 return;
             }
             string sql = "insert into t_competitor(adid,lastdate) values(" + SqlNum(adid) + ",datetime(CURRENT_TIMESTAMP,'localtime'))";
-            type = GetData.ExecNoQ(sql, DB.Common.ConnectionStr.GetPath());
+            type = DataDB.GetData.ExecNoQ(sql, DB.Common.ConnectionStr.GetPath());
             Response.Write(type);
         }
 
@@ -230,7 +227,7 @@ public class AjaxRes : System.Web.UI.Page
         {
             string delid = Request["delid"];
             string delsql = "delete from t_competitor where adid=" + SqlNum(delid);
-            int delsa = GetData.ExecNoQ(delsql, DB.Common.ConnectionStr.GetPath());
+            int delsa = DataDB.GetData.ExecNoQ(delsql, DB.Common.ConnectionStr.GetPath());
             Response.Write(delsa);
         }
 
@@ -243,7 +240,7 @@ public class AjaxRes : System.Web.UI.Page
             string area = Request["area"];
             string sql = "select count(t_adhost_pos.pos) as numtimes, (Select sum(pos)*1.0 /count(pos) From t_adhost_pos where adid =t_adhost_list.id) as avgpos, t_all_keyword.id,t_all_keyword.keyword,t_adhost_list.name,t_adhost_list.ID as comid,t_adhost_list.url,t_adhost_pos.pos,t_adhost_pos.rdate from t_adhost_pos inner join t_adhost_list on t_adhost_pos.adid=t_adhost_list.id inner join t_all_keyword on t_adhost_pos.keyid=t_all_keyword.id where t_adhost_pos.keyid=" + SqlNum(keyid) + " and t_adhost_pos.rdate>datetime('now','-" + SqlNum(diffday) + " day') group by t_adhost_list.id";
 
-            DataSet ds = GetData.GetDataSet(sql, DB.Common.ConnectionStr.GetPath());
+            DataSet ds = DataDB.GetData.GetDataSet(sql, DB.Common.ConnectionStr.GetPath());
             DataTable dt = ds.Tables[0];
 
 
@@ -271,7 +268,7 @@ public class AjaxRes : System.Web.UI.Page
             if (Request["accountId"] != null)
             {
                 string accountid = Request["accountId"];
-                DataSet ds_account = GetData.GetDataSet("SELECT Url FROM t_account WHERE ID=" + SqlNum(accountid), DB.Common.ConnectionStr.GetPath());
+                DataSet ds_account = DataDB.GetData.GetDataSet("SELECT Url FROM t_account WHERE ID=" + SqlNum(accountid), DB.Common.ConnectionStr.GetPath());
                 string accUrl = Convert.ToString(ds_account.Tables[0].Rows[0][0]);
                 if (accUrl.EndsWith(";")) { accUrl = accUrl.Remove(accUrl.Length - 1, 1); }
                 arr = accUrl.Split(';');
@@ -304,7 +301,7 @@ public class AjaxRes : System.Web.UI.Page
                 string strJiaRu = "";
 
                 string sqltest = "select * from t_competitor where adid =" + dt.Rows[j]["comid"].ToString();
-                DataSet dstest = GetData.GetDataSet(sqltest, DB.Common.ConnectionStr.GetPath());
+                DataSet dstest = DataDB.GetData.GetDataSet(sqltest, DB.Common.ConnectionStr.GetPath());
                 DataTable dttest = dstest.Tables[0];
                 strJiaRu = (dttest.Rows.Count == 0 ? "<a class='blue udline' onclick='addInterestCom(this)' val='" + dt.Rows[j]["comid"].ToString() + "' >添加到我的关注</a>" : "<a class='blue udline' onclick='javascript:void(0)' val='" + dt.Rows[j]["comid"].ToString() + "'>已添加到关注</a>");
 
@@ -360,7 +357,7 @@ public class AjaxRes : System.Web.UI.Page
             string userid = Request["UserId"].ToString();
             string moduleid = Request["ModuleId"].ToString();
             string sql = "insert into t_userpriv(tpid,userid,state,startdate,rdate) values(" + SqlNum(moduleid) + "," + SqlNum(userid) + ",1,datetime(CURRENT_TIMESTAMP,'localtime'),datetime(CURRENT_TIMESTAMP,'localtime'))";
-            int tt = GetData.ExecNoQ(sql, DB.Common.ConnectionStr.GetPath());
+            int tt = DataDB.GetData.ExecNoQ(sql, DB.Common.ConnectionStr.GetPath());
         }
         #endregion
     }
@@ -433,7 +430,7 @@ public class AjaxRes : System.Web.UI.Page
         try
         {
             string sql = "select a.id, a.keyid,a.cnt,b.keyword from  t_key_compete a,T_All_Keyword b where a.keyid=b.ID  and a.accountid=" + SqlNum(accountid);
-            ds = GetData.GetDataSet(sql, DB.Common.ConnectionStr.GetPath());
+            ds = DataDB.GetData.GetDataSet(sql, DB.Common.ConnectionStr.GetPath());
         }
         catch (Exception ex)
         {
@@ -465,7 +462,7 @@ public class AjaxRes : System.Web.UI.Page
             sqls = "select a.id, a.keyid,a.cnt,b.keyword from  t_key_compete a,T_All_Keyword b where a.keyid=b.ID  and a.accountid=" + SqlNum(accountid) + " and b.keyword='" + SqlText(keyword) + "';";//判断关键词是否存在
             sqls += "select count(0) from  t_key_compete a,T_All_Keyword b where a.keyid=b.ID  and a.accountid=" + SqlNum(accountid) + ";";//判断关注关键词是否满20条
             sqls += "select * from T_All_Keyword where keyword='" + SqlText(keyword) + "' ";
-            ds = GetData.GetDataSet(sqls, DB.Common.ConnectionStr.GetPath());
+            ds = DataDB.GetData.GetDataSet(sqls, DB.Common.ConnectionStr.GetPath());
             if (int.Parse(ds.Tables[1].Rows[0][0].ToString()) < 20)
             {
                 if (ds.Tables[0].Rows.Count > 0) { result = "该关键词已经添加，请勿重复添加"; }
@@ -479,10 +476,10 @@ public class AjaxRes : System.Web.UI.Page
                     else
                     {
                         string sql = "insert into T_All_Keyword(keyword)values('" + SqlText(keyword) + "')"; //精简去重插入
-                        int t1 = GetData.ExecNoQ(sql, DB.Common.ConnectionStr.GetPath());
+                        int t1 = DataDB.GetData.ExecNoQ(sql, DB.Common.ConnectionStr.GetPath());
                         if (t1 > 0) {
                             string sq4 = "select * from T_All_Keyword where keyword='"+ SqlText(keyword) +"';";
-                            keywordID = GetData.GetDataSet(sq4, DB.Common.ConnectionStr.GetPath()).Tables[0].Rows[0]["id"].ToString();
+                            keywordID = DataDB.GetData.GetDataSet(sq4, DB.Common.ConnectionStr.GetPath()).Tables[0].Rows[0]["id"].ToString();
                         }
                     }
                     if (keywordID == null || keywordID == "0")
@@ -492,7 +489,7 @@ public class AjaxRes : System.Web.UI.Page
                     else
                     {
                         string sqlA = "insert into t_key_compete(accountid,keyid) values(" + SqlNum(accountid) + ",'" + SqlText(keywordID) + "')";
-                        int t2 = GetData.ExecNoQ(sqlA, DB.Common.ConnectionStr.GetPath());
+                        int t2 = DataDB.GetData.ExecNoQ(sqlA, DB.Common.ConnectionStr.GetPath());
 
                         if (t2 > 0)
                         {
@@ -525,7 +522,7 @@ public class AjaxRes : System.Web.UI.Page
         try
         {
             string sql = "delete from t_key_compete where id=" + SqlNum(id);
-            int result = GetData.ExecNoQ(sql, DB.Common.ConnectionStr.GetPath());
+            int result = DataDB.GetData.ExecNoQ(sql, DB.Common.ConnectionStr.GetPath());
             return result > 0 ? "1" : "0";
         }
         catch (Exception ex) { DB.Common.LogInfo.WLlog(ex.Message); }

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data.SqlClient;
 using DB.Lib;
-using System.Web.Security;
 
 public class TaskIdea : System.Web.UI.Page
 {

@@ -37,12 +37,12 @@ public class WinDownKey : System.Web.UI.Page
         {
             return "0$$$出现异常！";
         }
-        else if (info.status == downLoadStatus.success)
+        else if (info.status == downLoadStatus.下载完成)
         {
             UserCatch.Instance.Reset();
             return "1$$$" + info.errorInfo;
         }
-        else if (info.status == downLoadStatus.Doing)
+        else if (info.status == downLoadStatus.下载中)
         {
             return "2$$$" + info.errorInfo;
         }
@@ -64,11 +64,11 @@ public class WinDownKey : System.Web.UI.Page
     public string GetPlanList(int ac, int isfirst)
     {
         downLoadStatusInfo info = DBUserInfo.DownLatestPlanListData(ac,isfirst);
-        if (info.status == downLoadStatus.fail)
+        if (info.status == downLoadStatus.下载失败)
         {
             return "0$$$下载推广计划出现异常！" + info.errorInfo + " 请关闭本窗口重新点击同步数据！";
         }
-        else if (info.status == downLoadStatus.Doing)
+        else if (info.status == downLoadStatus.下载中)
         {
             return "2$$$";
         }

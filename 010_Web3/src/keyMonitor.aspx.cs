@@ -7,6 +7,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using AjaxPro;
 using DB.Lib;
+using DB.Lib.Task;
 using System.Data;
 using System.Text;
 using DB.Common;

@@ -14,8 +14,6 @@ using DB.Common;
 using Web3._0.Code;
 using System.Net.NetworkInformation;
 using System.Security.Cryptography;
-using DB.BLLView;
-using Model;
 
 
 public partial class updateJjb360 : System.Web.UI.Page
@@ -378,7 +376,7 @@ public partial class updateJjb360 : System.Web.UI.Page
         //获取数据
         int rcount = 0;
         DataSet ds = DBkeyword.GetKeyword(sedi.ToString(), 0, accountId, tagName, filter, sorting, iscpc, isplancpc, isValid, pageIndex, pageCount,
-            ref rcount, ref tabls, policy1, policy2, Pattern, rodsort, priceMin, priceMax,txtboxz,txtboxggz, equipment, regions, selLevel);//获取总的数量   
+            out rcount, out tabls, policy1, policy2, Pattern, rodsort, priceMin, priceMax,txtboxz,txtboxggz, equipment, regions, selLevel);//获取总的数量   
         if (rcount <= 0 || ds == null || ds.Tables.Count < 1 || ds.Tables[0].Rows.Count < 1)
         {
             string str = "暂无数据！";

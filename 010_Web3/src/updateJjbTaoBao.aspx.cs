@@ -303,7 +303,7 @@ public partial class updateJjbTaoBao : System.Web.UI.Page
         if (txtboxggz == null)
             txtboxggz = "";
 
-        var dt = DB.BU.DBkeyword.GetKeyword("2012", 0, accountId, tagName, SearchForm1, orderBy, iscpc, isplancpc, isValid, pageIndex, pageCount, ref queryRet, ref tabls, -1, policy, Pattern, tagNames, fromPrice, toPrice, txtboxggz, txtboxz, "-1", "", selLevel);
+        var dt = DB.BU.DBkeyword.GetKeyword("2012", 0, accountId, tagName, SearchForm1, orderBy, iscpc, isplancpc, isValid, pageIndex, pageCount, out queryRet, out tabls, -1, policy, Pattern, tagNames, fromPrice, toPrice, txtboxggz, txtboxz, "-1", "", selLevel);
          
         if (queryRet <= 0 || dt == null || dt.Tables.Count < 1 || dt.Tables[0].Rows.Count < 1)
         {

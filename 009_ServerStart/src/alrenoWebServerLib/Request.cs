@@ -8,7 +8,7 @@ using System.Web.Hosting;
 namespace alrenoWebServerLib
 {
     /// <summary>
-    /// One request of HttpListener as ASP.NET's worker request; paths are mapped by SimpleWorkerRequest.
+    /// One request of HttpListener as ASP.NET's worker request; the whole path is the file's (no path info).
     /// </summary>
     internal class Request : SimpleWorkerRequest
     {
@@ -24,7 +24,10 @@ namespace alrenoWebServerLib
         public override string GetHttpVerbName() { return context.Request.HttpMethod; }
         public override string GetHttpVersion() { return "HTTP/" + context.Request.ProtocolVersion; }
         public override string GetRawUrl() { return context.Request.RawUrl; }
-        public override string GetUriPath() { return context.Request.Url.AbsolutePath; }
+        public override string GetUriPath() { return HttpUtility.UrlDecode(context.Request.Url.AbsolutePath); }
+        public override string GetFilePath() { return GetUriPath(); }
+        public override string GetPathInfo() { return ""; }
+        public override string GetFilePathTranslated() { return MapPath(GetFilePath()); }
         public override string GetRemoteAddress() { return context.Request.RemoteEndPoint.Address.ToString(); }
         public override int GetRemotePort() { return context.Request.RemoteEndPoint.Port; }
         public override string GetLocalAddress() { return context.Request.LocalEndPoint.Address.ToString(); }

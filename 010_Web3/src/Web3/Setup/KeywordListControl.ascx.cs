@@ -7,15 +7,12 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using DB.Common;
-using DB.Web;
 using DB.BU;
 using DB.Lib;
 using System.Text;
 using AjaxPro;
 using System.Data.SqlClient;
 using System.Drawing.Imaging;
-using DB.Common.Utils;
-using DB.DA;
 
 namespace Web3.Setup
 {

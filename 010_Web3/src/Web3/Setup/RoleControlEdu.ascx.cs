@@ -12,14 +12,11 @@ using SydeRa;
 using DB.alrenoService;
 using DB.BU;
 using System.Web.UI.HtmlControls;
-using DataDB;
+using Web3._0.Setup;
 using DB.Common;
-using ValriTorHttpProvider;
 using Newtonsoft.Json;
 using System.Web.UI.WebControls.WebParts;
-using Web3._0.Web;
 using ServerStart;
-using IServerStart;
 
 namespace Web3.Setup
 {

@@ -19,7 +19,6 @@ using System.Web.UI.HtmlControls;
 using DB;
 using DB.Common;
 using DB.BU;
-using System.Collections.Generic;
 using ZalvoVex;
 using System.Net;
 using System.Collections.Specialized;
@@ -161,7 +160,7 @@ namespace Web3._0
             string username_return = "";
             string userid = "";
 
-            bool result = ServerInfo.Getxy1(userName, pwd, Code.share.GetEXEversion(), ref username_return, ref userid);
+            bool result = ServerInfo.Getxy1(userName, pwd, Code.share.GetEXEversion(), out username_return, out userid);
 
             if (result == true)
             {

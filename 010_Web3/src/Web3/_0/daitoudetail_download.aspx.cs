@@ -102,7 +102,7 @@ namespace Web3._0
                 ICellStyle stylePer1 = workbook.CreateCellStyle();
 
                 IFont fontRed = workbook.CreateFont();
-                fontRed.Color = HSSFColor.RED.index;
+                fontRed.Color = HSSFColor.Red.Index;
                 ICellStyle stylePerRed = workbook.CreateCellStyle();
                 stylePerRed.SetFont(fontRed);
                 stylePerRed.Alignment = HorizontalAlignment.Center;
@@ -489,7 +489,7 @@ namespace Web3._0
 
             //创建图片位置并将图片放入到excel当中
             var anchor = new HSSFClientAnchor(200, 50, 0, 0, 0, rowIndex, 7, rowIndex + 18);
-            anchor.AnchorType = 2;
+            anchor.AnchorType = AnchorType.MoveDontResize;
             var picture = (HSSFPicture)patriacrh.CreatePicture(anchor, LoadImage(picUrl, wb));
 
             rowIndex += 20;

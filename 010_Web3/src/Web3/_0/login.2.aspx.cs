@@ -7,7 +7,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using System.Web.Script.Serialization;
 using System.IO;
 using Newtonsoft.Json;
 using DB.BU;
@@ -113,7 +112,7 @@ namespace Web3._0
 
 
             string errmsg = null, userid = null;
-            bool iscan = ServerInfo.Getxy1(txtPwd, userpwd, Code.share.GetEXEversion(), ref errmsg, ref userid);
+            bool iscan = ServerInfo.Getxy1(txtPwd, userpwd, Code.share.GetEXEversion(), out errmsg, out userid);
 
             if (iscan)
             {

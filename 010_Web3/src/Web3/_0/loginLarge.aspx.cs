@@ -101,7 +101,7 @@ namespace Web3._0
             string userid = "";
             string msg = "";
             string userInfo = "";
-            bool isPass = DB.BU.ServerInfo.GetxyLarge(username, pwd, ref msg, ref userid, ref  userInfo, share.GetEXEversion());
+            bool isPass = DB.BU.ServerInfo.GetxyLarge(username, pwd, out msg, out userid, out  userInfo, share.GetEXEversion());
             if (isPass)
             {
                 mod.AlrenoType = "2";//标注用户登录的是大账户            

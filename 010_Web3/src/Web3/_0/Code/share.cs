@@ -6,7 +6,6 @@ using DB.Lib;
 using DB.BU;
 using DB.Common;
 using System.Data;
-using ZalvoVex.Model;
 
 
 namespace Web3._0.Code
@@ -74,7 +73,7 @@ namespace Web3._0.Code
             if (rolegoalId == SEMRuleType.CPC_TYPE)
                 return "降低平均CPC";
             DataSet ds = new DataSet();
-            ds = BU.DBkeyword.GetRolegoalName(1);
+            ds = DB.BU.DBkeyword.GetRolegoalName(1);
             HttpContext.Current.Session["rolegoalname"] = ds;
             foreach (DataRow row in ds.Tables[0].Rows)
             {
@@ -94,7 +93,7 @@ namespace Web3._0.Code
             if (rolegoalId == SEMRuleType.CPC_TYPE)
                 return "降低平均CPC";
             DataSet ds = new DataSet();
-            ds = BU.DBkeyword.GetRolegoalName(4);
+            ds = DB.BU.DBkeyword.GetRolegoalName(4);
             HttpContext.Current.Session["rolegoalname"] = ds;
             foreach (DataRow row in ds.Tables[0].Rows)
             {
@@ -114,7 +113,7 @@ namespace Web3._0.Code
             if (rolegoalId == SEMRuleType.CPC_TYPE)
                 return "降低平均CPC";
             DataSet ds = new DataSet();
-            ds = BU.DBkeyword.GetRolegoalName(0);
+            ds = DB.BU.DBkeyword.GetRolegoalName(0);
             HttpContext.Current.Session["rolegoalname"] = ds;
             foreach (DataRow row in ds.Tables[0].Rows)
             {
@@ -143,7 +142,7 @@ namespace Web3._0.Code
         public static string GetRolegoalList(int iCase, int ifilter, int seaType)
         {
             DataSet ds = new DataSet();
-            ds = BU.DBkeyword.GetRolegoalName(iCase);
+            ds = DB.BU.DBkeyword.GetRolegoalName(iCase);
             StringBuilder sb = new StringBuilder();
             if (ifilter == 1)
                 sb.Append("<option value='-1'>全部</option>");
@@ -208,7 +207,7 @@ namespace Web3._0.Code
             }
             else
             {
-                BU.DBkeyword.GetTodayPriceHistory(username, searchEngineID, out succCnt, out failCnt);
+                DB.BU.DBkeyword.GetTodayPriceHistory(username, searchEngineID, out succCnt, out failCnt);
                 HttpContext.Current.Application[key] = succCnt;
             }
         }

@@ -3,17 +3,13 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using SydeRa;
-using ValriTorHttpProvider;
 using DB.alrenoService;
 using Newtonsoft.Json;
 using DB.Common;
 using ZalvoVex;
 using IxnoFen;
 using System.Web.UI.HtmlControls;
-using Aspose.Excel;
-using IServerStart;
 using ServerStart;
-using DataDB;
 using System.Threading;
 
 

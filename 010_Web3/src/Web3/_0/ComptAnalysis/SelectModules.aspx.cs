@@ -7,11 +7,8 @@ using System.Web.UI.WebControls;
 using DataDB;
 using DB.Common;
 using IxnoFen;
-using ZalvoVex.Logging;
-using IServerStart;
 using ServerStart;
 using System.Net;
-using ValriTorHttpProvider;
 using DB.alrenoService;
 using System.Web.UI.HtmlControls;
 
@@ -43,7 +40,7 @@ namespace Web3._0.ComptAnalysis
                     if (flag == 0)
                     {
                         string sql = "insert into t_userpriv(tpid,userid,state,rdate) values(" + Convert.ToInt32(moduleId) + "," + userId + ",1,datetime(CURRENT_TIMESTAMP,'localtime'))";
-                        flag = GetData.ExecNoQ(sql, ConnectionStr.GetPath());
+                        flag = DataDB.GetData.ExecNoQ(sql, ConnectionStr.GetPath());
                         SetModulesHtml(ht_module);  
                     }
                 }
@@ -57,7 +54,7 @@ namespace Web3._0.ComptAnalysis
             if (lal == null) return;
             lal.InnerHtml = String.Format("<div class=function-box><div class='title'><h4><i class='icon-monitor7'></i>SEM服务模块</h4></div><ul class='function-info mtop10'>");
             string sql = "select * from t_product_function";
-            DataSet ds = GetData.GetDataSet(sql, ConnectionStr.GetPath());
+            DataSet ds = DataDB.GetData.GetDataSet(sql, ConnectionStr.GetPath());
             System.Data.DataTable dt = ds.Tables[0];
             string imgTrS = "";
             for (int i = 0; i < dt.Rows.Count; i++)
@@ -71,7 +68,7 @@ namespace Web3._0.ComptAnalysis
                 string status = "";
                 string title = "";
                 string sql1 = "select * from t_userpriv where tpid=" + pid;
-                DataSet ds1 = GetData.GetDataSet(sql1, ConnectionStr.GetPath());
+                DataSet ds1 = DataDB.GetData.GetDataSet(sql1, ConnectionStr.GetPath());
                 System.Data.DataTable dt1 = ds1.Tables[0];
                 DataRow dr = null;
                 if (dt1.Rows.Count > 0)

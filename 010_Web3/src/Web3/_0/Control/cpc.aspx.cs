@@ -6,20 +6,11 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using IxnoFen.Web;
 using AjaxPro;
-using DB.Lib.CurrentUser;
 using System.Text;
 using DB.Lib;
-using DB.BU.DataAnalysis;
-using IxnoFen.Control;
-using IxnoFen.ReportForm;
 using DB.BU;
 using Newtonsoft.Json;
-using DB.Lib.AdplanCache;
-using IxnoFen.Manager;
-using DB.Lib.DateTimeHelper;
-using DB.BU.Manager;
 
 namespace Web3._0.Control
 {

@@ -12,7 +12,6 @@ using DB.Lib;
 using DB.BU;
 using IxnoFen;
 using DB;
-using GetData;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using SydeRa;
@@ -30,7 +29,7 @@ namespace Web3._0.Control
         {
             AjaxPro.Utility.RegisterTypeForAjax(typeof(Web3._0.Control.imppromptedu));
             AjaxPro.Utility.RegisterTypeForAjax(typeof(Web3._0.Control.impprompt));
-            AjaxPro.Utility.RegisterTypeForAjax(typeof(Web3.Setup.DidJJSZ));
+            AjaxPro.Utility.RegisterTypeForAjax(typeof(Web3._0.Setup.DidJJSZ));
         }
         public static string GetUrlDomainName(string strSrcUrl)
         {
@@ -145,7 +144,7 @@ namespace Web3._0.Control
                         order += " desc";
                     }
                 }
-                long count1;
+                string count1;
                 DataSet ds = DBkeyword.GetFailForPriceTOPLineNew( out count1, 0,accountid, userNameAccount, searchID, pageIndex, pageSize, order, filter);
                 string selectedIds = "";
                 StringBuilder sb = new StringBuilder();

@@ -13,9 +13,6 @@ using System.Text;
 using Web3._0.Code;
 using DB.Common;
 using System.Data.SqlClient;
-using FusionCharts;
-using DataBase.table;
-using DataBase.view;
 
 
 

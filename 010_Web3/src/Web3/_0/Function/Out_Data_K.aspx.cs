@@ -14,18 +14,9 @@ using System.Data.OleDb;
 using System.Xml.XPath;
 using System.Net.Security;
 using System.Xml.Schema;
-using DB.BD;
 using System.Net.Mail;
 using IxnoFen;
-using IxnoFen.BDModel;
-using IxnoFen.BFModel;
-using SydeRa.BD;
-using SydeRa.BF;
 using ZalvoVex;
-using IxnoFen.PublicModel;
-using IxnoFen.CustomerModel;
-using SydeRa.Public;
-using SydeRa.Customer;
 
 namespace Web3._0.Function
 {

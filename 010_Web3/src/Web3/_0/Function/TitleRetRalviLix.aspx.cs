@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using DB;
 using DB.Common;
-using DB.Bll;
 using DB.BU;
 using DB.Lib;
 

@@ -7,11 +7,9 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Web3._0.Code;
-using DB.ZDBLL;
 using DB.Common;
 using IxnoFen;
 using Newtonsoft.Json;
-using SydeRa.Tf.Group;
 namespace Web3._0.NetworkSpeed
 {
     public partial class EffectDetail : System.Web.UI.Page

@@ -5,9 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using DB.BU.System;
-using DB.BU.User;
-using GetData;
 
 namespace Web3._0.NetworkSpeed
 {

@@ -7,10 +7,8 @@ using System.Web.UI.HtmlControls;
 using ServerStart;
 using System.Data.SqlClient;
 using DB;
-using DB.DBOperator;
 using System.IO;
 using IxnoFen;
-using SydeRa.Helpers;
 using Newtonsoft.Json;
 
 namespace Web3._0.PreventMaliciousclicks
@@ -123,30 +121,30 @@ namespace Web3._0.PreventMaliciousclicks
         [AjaxPro.AjaxMethod]
         public string GetPmcDetailInfo(string strpost)
         {
-            return BU.pmcSystem.GetClickDetailInfo(userMod.Userid, userMod.ToKen, strpost).Replace("<", "&lt;").Replace(">", "&gt;");
+            return DB.BU.pmcSystem.GetClickDetailInfo(userMod.Userid, userMod.ToKen, strpost).Replace("<", "&lt;").Replace(">", "&gt;");
         }
 
 
         [AjaxPro.AjaxMethod]
         public string AddIPToWhiteList(string strpost)
         {
-            return BU.pmcSystem.AddIPToWhiteList(userMod.Userid, userMod.ToKen, strpost);
+            return DB.BU.pmcSystem.AddIPToWhiteList(userMod.Userid, userMod.ToKen, strpost);
         }
 
         [AjaxPro.AjaxMethod]
         public string NewGetPmcDetailInfo(string strpost)
         {
-            return BU.pmcSystem.NewGetClickDetailInfo(userMod.Userid, userMod.ToKen, strpost).Replace("<", "&lt;").Replace(">", "&gt;").Replace("\n", "").Replace("\r", "");
+            return DB.BU.pmcSystem.NewGetClickDetailInfo(userMod.Userid, userMod.ToKen, strpost).Replace("<", "&lt;").Replace(">", "&gt;").Replace("\n", "").Replace("\r", "");
         }
         [AjaxPro.AjaxMethod]
         public string CustomPmcDetailInfo(string strpost)
         {
-            return BU.pmcSystem.CustomGetClickDetailInfo(userMod.Userid, userMod.ToKen, strpost).Replace("<", "&lt;").Replace(">", "&gt;").Replace("\n", "").Replace("\r", "");
+            return DB.BU.pmcSystem.CustomGetClickDetailInfo(userMod.Userid, userMod.ToKen, strpost).Replace("<", "&lt;").Replace(">", "&gt;").Replace("\n", "").Replace("\r", "");
         }
 
         public PmcDataList GetOutPmc(string strpost, string token, string userid)
         {
-            string pmcdata = BU.pmcSystem.GetOutClickDetailInfo(userid, token, strpost).Replace("<", "&lt;").Replace(">", "&gt;");
+            string pmcdata = DB.BU.pmcSystem.GetOutClickDetailInfo(userid, token, strpost).Replace("<", "&lt;").Replace(">", "&gt;");
             JsonReader reader = new JsonTextReader(new StringReader(pmcdata));
             PmcDataList pmc = (PmcDataList)new JsonSerializer().Deserialize(reader, typeof(PmcDataList));
             return pmc;
@@ -154,7 +152,7 @@ namespace Web3._0.PreventMaliciousclicks
 
         public PmcDataList CustomOutPmc(string strpost, string token, string userid)
         {
-            string pmcdata = BU.pmcSystem.CustomGetOutClickDetailInfo(userid, token, strpost).Replace("<", "&lt;").Replace(">", "&gt;");
+            string pmcdata = DB.BU.pmcSystem.CustomGetOutClickDetailInfo(userid, token, strpost).Replace("<", "&lt;").Replace(">", "&gt;");
             JsonReader reader = new JsonTextReader(new StringReader(pmcdata));
             PmcDataList pmc = (PmcDataList)new JsonSerializer().Deserialize(reader, typeof(PmcDataList));
             return pmc;
@@ -163,7 +161,7 @@ namespace Web3._0.PreventMaliciousclicks
         [AjaxPro.AjaxMethod]
         public string GetDetailsStatistical(string strpost)
         {
-            return BU.pmcSystem.GetDetailsStatistical(userMod.Userid, userMod.ToKen, strpost);
+            return DB.BU.pmcSystem.GetDetailsStatistical(userMod.Userid, userMod.ToKen, strpost);
         }
     }
 }

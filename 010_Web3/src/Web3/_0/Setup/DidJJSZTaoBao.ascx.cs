@@ -14,7 +14,6 @@ using Web3._0.Code;
 using System.Web.Services;
 using AjaxPro;
 using ServerStart;
-using DB.TBConfig;
 
 namespace Web3._0.Setup
 {

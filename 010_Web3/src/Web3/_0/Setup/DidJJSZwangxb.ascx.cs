@@ -10,15 +10,10 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Text;
 using AjaxPro;
-using System.DB.BU;
 using DB.Common;
 using DB.Lib;
 using DB.BU;
 using Newtonsoft.Json;
-using Model.Fajx;
-using System.DB.Lib;
-using DB.Lib.tag;
-using Model;
 
 
 namespace Web3._0.Setup

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using DB.BU.Report;
-using IxnoFen.User.Report;
 
 namespace Web3._0.report
 {

@@ -279,7 +279,7 @@ namespace Web3._0.report
         {
             try
             {
-                Function.GetExcelStr(tablelist, DateTime.Now.Ticks.ToString());
+                DB.BU.Report.Function.GetExcelStr(tablelist, DateTime.Now.Ticks.ToString());
             }
             catch (Exception ex)
             {

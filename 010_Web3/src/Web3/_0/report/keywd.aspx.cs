@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using DB.Common;
-using DB.WB;
 using DB.BU.Report;
 using System.Data;
 using System.Text;

@@ -6,7 +6,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Text;
 using DB.Common;
-using DB.WB;
 using DB.BU;
 using DB.BU.Report;
 using System.Data;

@@ -12,9 +12,6 @@ using DB.Common;
 using DB.BU.Report;
 using AjaxPro;
 using System.Data.SqlClient;
-using DB.BU.Account;
-using GetData;
-using DB.BU.AdMaintenance;
 
 namespace Web3._0.report
 {
@@ -502,7 +499,7 @@ namespace Web3._0.report
         {
             try
             {
-                string url = Function.GetExcelStr(tablelist, DateTime.Now.Ticks.ToString());
+                DB.BU.Report.Function.GetExcelStr(tablelist, DateTime.Now.Ticks.ToString());
             }
             catch (Exception)
             {

@@ -6,8 +6,6 @@ using System.Web.UI.WebControls;
 using DataDB;
 using DB.BU.ga;
 using DB.Common;
-using Web3._0.Web;
-using IServerStart;
 using ServerStart;
 
 namespace Web3._0.track

@@ -9,10 +9,7 @@ using System.Web.UI.HtmlControls;
 using System.Text;
 using DB.BU.ga;
 using DB.Lib;
-using DB.Lib.AdplanCache;
 
-using DB.BU.DataAnalysis;
-using SydeRa.Platform;
 
 namespace Web3._0.track
 {
