@@ -4,13 +4,16 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Threading;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Services.Tests
 {
     /// <summary>
     /// Starts the stand-in of the maker's services (stubs/Services) from a copy in a temp folder, so what the tests
-    /// send is kept there, on the port of the doWebServices setting; stops it at the end.
+    /// send is kept there, on the port of the doWebServices setting; stops it at the end. The client's store is made
+    /// there too from 003_DataDB/sql/schema.sql by its mkstore.sh, named by the registry value path (in a registry of
+    /// the tests' own).
     /// </summary>
     public sealed class ServicesSite : IDisposable
     {
@@ -26,6 +29,13 @@ namespace Services.Tests
             Copy(site, root, "*.asmx", "web.config");
             Copy(Path.Combine(site, "bin"), Path.Combine(root, "bin"), "*");
             Copy(Path.Combine(site, "App_Data"), Path.Combine(root, "App_Data"), "users.xml");
+
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(root, "registry"));
+            Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\alrenoWebServer", "path", Path.Combine(root, "store"));
+            Process sh = Process.Start(new ProcessStartInfo("sh", "sql/mkstore.sh \"" + Path.Combine(root, "store") + "\"")
+            { UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory });
+            sh.WaitForExit();
+            Assert.Equal(0, sh.ExitCode);
 
             Uri url = new Uri(ConfigurationManager.AppSettings["doWebServices"]);
             process = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(root, "bin", "Services.exe") + "\" " + url.Port + " \"" + root + "\"")
