@@ -186,7 +186,7 @@ CREATE TABLE t_trytofit (accountid INTEGER, keyword TEXT, price REAL, pos INTEGE
   afterpos INTEGER, afterpostype INTEGER, clicks REAL, allclicks REAL, clickscnt REAL, alltimes REAL, cnt INTEGER,
   keycnt INTEGER, lasttime TEXT, endtime TEXT, status INTEGER, state INTEGER, reduce REAL, pricedown REAL,
   qscore INTEGER, url TEXT, firsturl TEXT);
-CREATE TABLE t_trytofit_ctrl (id INTEGER PRIMARY KEY AUTOINCREMENT, accountid INTEGER, lasttime TEXT, status INTEGER,
+CREATE TABLE t_trytofit_ctrl (id INTEGER PRIMARY KEY AUTOINCREMENT, accountid INTEGER, lasttime TEXT, status INTEGER DEFAULT 0,
   cnt INTEGER);
 
 CREATE TABLE t_ajust_campaign_log (accountid INTEGER, stime TEXT, content TEXT);
@@ -197,9 +197,9 @@ CREATE TABLE t_effect_result (id INTEGER PRIMARY KEY AUTOINCREMENT, taskid INTEG
 CREATE TABLE t_pause_plan (accountid INTEGER, areaid INTEGER, realplanid INTEGER, realplancount INTEGER,
   status INTEGER);
 CREATE TABLE t_speed_result (id INTEGER PRIMARY KEY AUTOINCREMENT, accountid INTEGER, areaid INTEGER, starttime TEXT,
-  station TEXT, delay REAL, delaycount INTEGER, countnum INTEGER, failnum INTEGER, cha REAL);
+  station TEXT, delay REAL, delaycount INTEGER, cha TEXT);
 CREATE TABLE t_user_defined_speed_result (id INTEGER PRIMARY KEY AUTOINCREMENT, taskid INTEGER, areaid INTEGER,
-  station TEXT, delay REAL, countnum INTEGER, failnum INTEGER, cha REAL);
+  station TEXT, delay REAL, cha TEXT);
 CREATE TABLE t_test_speed (accountid INTEGER, starttime TEXT, status INTEGER, clientstatus INTEGER,
   webstatus INTEGER, isdealwith INTEGER, prompt INTEGER, cause TEXT, url TEXT);
 -- t_visibleColumn is created by the code itself (DBkeyword.Create_t_visibleColumn).

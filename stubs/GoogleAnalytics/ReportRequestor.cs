@@ -8,7 +8,7 @@
 //     </account>
 //   </ga>
 // A <row> is one day's raw figures: its attributes are Dimension and Metric names (missing dimension
-// "(not set)", missing metric 0). getReport keeps the rows of the date range that pass the filter, groups
+// "(not set)", missing metric 0); GAInfo's download needs visitCount, daysSinceLastVisit, visitLength and pageDepth. getReport keeps the rows of the date range that pass the filter, groups
 // them by the asked dimensions, sums the asked metrics, sorts, pages (1000 rows a page) and answers the
 // v2 Atom feed (openSearch:totalResults, dxp:aggregates, one entry per group).
 using System;
@@ -32,10 +32,13 @@ namespace DB.BU.ga
         readonly List<AnalyticsAccountInfo> accounts = new List<AnalyticsAccountInfo>();
 
         /// <summary>
-        /// Signs in: the user and password must be those of at least one account of the data file.
+        /// Keeps the sign-in; GetAccounts answers the data file's accounts of this user and password (none when
+        /// they are wrong or the file is missing).
         /// </summary>
         public ReportRequestor(string user, string pwd)
         {
+            if (!File.Exists(DataFile()))
+                return;
             XmlDocument doc = new XmlDocument();
             doc.Load(DataFile());
             foreach (XmlElement acc in doc.DocumentElement.SelectNodes("account"))
@@ -51,8 +54,6 @@ namespace DB.BU.ga
                     });
                 }
             }
-            if (accounts.Count == 0)
-                throw new UnauthorizedAccessException("BadAuthentication");
         }
 
         static string DataFile()

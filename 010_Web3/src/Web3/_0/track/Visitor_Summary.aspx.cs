@@ -112,7 +112,7 @@ namespace Web3._0.track
                 sb.AppendFormat("<set name='{0}' value='{1}' hoverText='{2}'", date.Substring(5), dr[1].ToString(), date);
                 count++;
                 if (count != 1 && count != ds.Tables[0].Rows.Count)
-                    sb.Append("showName='0'");
+                    sb.Append(" showName='0'");
 
                 sb.Append(" />");
             }
@@ -147,7 +147,7 @@ namespace Web3._0.track
                 sb.AppendFormat("<set name='{0}' value='{1}' hoverText='{2}'", date.Substring(5), dr[1].ToString(), date);
                 count++;
                 if (count != 1 && count != ds.Tables[0].Rows.Count)
-                    sb.Append("showName='0'");
+                    sb.Append(" showName='0'");
 
                 sb.Append(" />");
             }
@@ -285,7 +285,7 @@ namespace Web3._0.track
 
                 if (count != 1 && count != ds.Tables[0].Rows.Count)
                 {
-                    sb.Append("showName='0'");
+                    sb.Append(" showName='0'");
                 }
 
                 sb.Append(" />");

@@ -213,15 +213,15 @@ namespace Web3._0.track
                     n1 = n1 + 1;
                     if (n1 == 1)
                     {
-                        sb1.Append("showName='1'");
+                        sb1.Append(" showName='1'");
                     }
                     else if (n1 == ds2.Tables[0].Rows.Count)
                     {
-                        sb1.Append("showName='1'");
+                        sb1.Append(" showName='1'");
                     }
                     else
                     {
-                        sb1.Append("showName='0'");
+                        sb1.Append(" showName='0'");
                     }
                     sb1.Append(" />");
 

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="AjaxRes.aspx.cs" Inherits="AjaxRes" %>

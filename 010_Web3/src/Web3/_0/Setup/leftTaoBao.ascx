@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="../../../leftTaoBao.ascx.cs" Inherits="leftTaoBao" %>

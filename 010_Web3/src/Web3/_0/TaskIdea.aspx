@@ -1,0 +1,5 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="TaskIdea.aspx.cs" Inherits="TaskIdea" %>
+<html>
+<body>
+</body>
+</html>

@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="../../dt.ascx.cs" Inherits="dt" %>

@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="../../othdate.ascx.cs" Inherits="othdate" %>

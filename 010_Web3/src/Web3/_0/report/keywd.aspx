@@ -1,0 +1,11 @@
+<%@ Page Language="C#" MasterPageFile="~/JJBM.Master" AutoEventWireup="true" CodeBehind="keywd.aspx.cs" Inherits="Web3._0.report.keywd" %>
+<%@ Register Src="~/nav.ascx" TagName="nav" TagPrefix="uc" %>
+<%@ Register Src="~/dt.ascx" TagName="dt" TagPrefix="uc" %>
+<%@ Register Src="~/othdate.ascx" TagName="othdate" TagPrefix="uc" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+<form id="form12" runat="server">
+<uc:nav ID="reportNav1" runat="server" />
+<uc:dt ID="dt1" runat="server" />
+<uc:othdate ID="othdate1" runat="server" />
+</form>
+</asp:Content>

@@ -1,0 +1,10 @@
+<%@ Page Language="C#" MasterPageFile="~/JJBM.Master" AutoEventWireup="true" CodeBehind="morepie.aspx.cs" Inherits="Web3._0.report.morepie" %>
+<%@ Register Src="~/nav.ascx" TagName="nav" TagPrefix="uc" %>
+<%@ Register Src="~/dt.ascx" TagName="dt" TagPrefix="uc" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+<form id="form1" runat="server">
+<uc:nav ID="reportNav1" runat="server" />
+<uc:dt ID="dt1" runat="server" />
+<%= accountConditions %>
+</form>
+</asp:Content>
