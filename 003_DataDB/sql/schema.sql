@@ -37,8 +37,8 @@ CREATE TABLE t_tf_role (id INTEGER PRIMARY KEY AUTOINCREMENT, accountid INTEGER,
   lastexectime TEXT, isuserdefined INTEGER, sdate TEXT, edate TEXT, stepprice REAL, intervaltime INTEGER,
   creatorid INTEGER, cdate TEXT, desccpc REAL, manual INTEGER, stopreason INTEGER, roleoldprice REAL,
   machinetype INTEGER, setnature TEXT, isforce INTEGER, isforce1 INTEGER, isforce2 INTEGER,
-  backrolegoalid INTEGER, backrolegoalid2 INTEGER, backrolegoalid3 INTEGER, backpostype INTEGER,
-  backpostype2 INTEGER, backpostype3 INTEGER, backmaxprice REAL, backmaxprice2 REAL, backmaxprice3 REAL,
+  backrolegoalid INTEGER, backrolegoalid2 INTEGER, backrolegoalid3 INTEGER, backpostype INTEGER DEFAULT 404,
+  backpostype2 INTEGER DEFAULT 404, backpostype3 INTEGER DEFAULT 404, backmaxprice REAL, backmaxprice2 REAL, backmaxprice3 REAL,
   backminprice REAL, backminprice2 REAL, backminprice3 REAL, fixedstartingtime TEXT);
 CREATE TABLE t_tf_role_goal (id INTEGER PRIMARY KEY AUTOINCREMENT, aname TEXT, goal TEXT);
 CREATE TABLE t_tf_role_temp (accountid INTEGER, objrealid INTEGER, rolegoalid INTEGER, postype INTEGER,

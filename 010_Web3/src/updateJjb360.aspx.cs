@@ -200,7 +200,7 @@ public partial class updateJjb360 : System.Web.UI.Page
     {
         if (planStop == 1)
         {             //所有的计划都停止了！
-            return "<tr><td colspan='8' align=\"center\">本系列处在暂停状态！如果您在" + (sedi == 132 ? "百度" : "搜狗") + "后台已经开启，请重新" +
+            return "<tr><td colspan='8' align=\"center\">本系列处在暂停状态！如果您在" + (sedi == 132 ? "百度" : "360") + "后台已经开启，请重新" +
                 "<a href='#' onclick='downKeyall(" + accountId + ")'>同步数据</a>！</td></tr>$$$$0";
         }
         string[] rodsort = { "" };
@@ -380,7 +380,7 @@ public partial class updateJjb360 : System.Web.UI.Page
         if (rcount <= 0 || ds == null || ds.Tables.Count < 1 || ds.Tables[0].Rows.Count < 1)
         {
             string str = "暂无数据！";
-            if (filter.selectType == TKObjType.Account && string.IsNullOrEmpty(filter.keyword) && filter.ruleShow <= 0 && filter.effFilter==null)
+            if (filter.selectType == TKObjType.Account && string.IsNullOrEmpty(filter.keyword) && filter.ruleShow <= 0 && filter.effFilter.Count==0)
             {
                 str = "您未同步数据或者账户有效数据为空！";
             }
@@ -544,7 +544,7 @@ public partial class updateJjb360 : System.Web.UI.Page
             }
             else
             {
-                sb.Append("<td width='20' ><input type='checkbox' id='cbkey" + dIndex + "' name='cbKeywords' roleid='0' planid='" +
+                sb.Append("<td width='20' ><input type='checkbox' id='cbkey" + dIndex++ + "' name='cbKeywords' roleid='0' planid='" +
                     dr["planid"] + "' groupid='" + dr["groupid"] + "' keyid='" + dr["keyid"] + "' keyword='" + dr["keyword"] + "' level='0' rolegoalid='0'  qscore='" + dr["qscore"] + "'"
                     + " price=" + (dr["price"].ToString() == "" ? "" : Convert.ToDouble(dr["price"]).ToString("f2")) + " machinetype='" + dr["machinetype"] + "'"
                     + "  /></td>");

@@ -31,9 +31,9 @@ public partial class updateJjbTaoBao : System.Web.UI.Page
         try
         {
             bool result = false;
-            HttpCookie cookie = Request.Cookies["MyCook"];
+            HttpCookie cookie = HttpContext.Current.Request.Cookies["MyCook"];
 
-            if (Request.Cookies["MyCook"] != null)
+            if (HttpContext.Current.Request.Cookies["MyCook"] != null)
             {
                 valuestype = cookie.Value;
                 result = true;
@@ -55,6 +55,7 @@ public partial class updateJjbTaoBao : System.Web.UI.Page
             valuestype = "";
             HttpCookie cookie = new HttpCookie("MyCook");
             cookie.Values.Add("txt", txt);
+            HttpContext.Current.Response.Cookies.Add(cookie);
         }
     }
 
@@ -303,7 +304,7 @@ public partial class updateJjbTaoBao : System.Web.UI.Page
         if (txtboxggz == null)
             txtboxggz = "";
 
-        var dt = DB.BU.DBkeyword.GetKeyword("2012", 0, accountId, tagName, SearchForm1, orderBy, iscpc, isplancpc, isValid, pageIndex, pageCount, out queryRet, out tabls, -1, policy, Pattern, tagNames, fromPrice, toPrice, txtboxggz, txtboxz, "-1", "", selLevel);
+        var dt = DB.BU.DBkeyword.GetKeyword("2012", 0, accountId, tagName, SearchForm1, orderBy, iscpc, isplancpc, isValid, pageIndex, pageCount, out queryRet, out tabls, -1, policy, Pattern, tagNames, fromPrice, toPrice, txtboxz, txtboxggz, "-1", "", selLevel);
          
         if (queryRet <= 0 || dt == null || dt.Tables.Count < 1 || dt.Tables[0].Rows.Count < 1)
         {
@@ -311,7 +312,7 @@ public partial class updateJjbTaoBao : System.Web.UI.Page
             if (SearchForm1.selectType == TKObjType.E_ACCOUNT
                 && string.IsNullOrEmpty(SearchForm1.keyword)
                  && SearchForm1.ruleShow <= 0
-                && SearchForm1.effFilter == null)
+                && SearchForm1.effFilter.Count == 0)
             {
                 tipStr = "您未同步数据或者账户有效数据为空！";
             }
@@ -488,7 +489,7 @@ public partial class updateJjbTaoBao : System.Web.UI.Page
                 if (tagCheck)
                 {
                     strRet.Append("<td  width='20' >"
-                        + "<input type='checkbox' id='cbkey" + index1 + "' name='cbKeywords' roleid='" + rolemodel
+                        + "<input type='checkbox' id='cbkey" + index1++ + "' name='cbKeywords' roleid='" + rolemodel
                         + "' planid='" + dr["planid"] + "' groupid='" + dr["groupid"] + "' keyid='" + dr["keyid"]
                         + "' keyword='" + dr["keyword"] + "' level='" + dr["level"] + "' rolegoalid='" + dr["rolegoalid"]
                         + "' qscore='" + dr["qscore"] + "' /></td>");
@@ -496,7 +497,7 @@ public partial class updateJjbTaoBao : System.Web.UI.Page
                 else
                 {
                     strRet.Append("<td width='20' >"
-                       + "<input type='checkbox' id='cbkey" + index1 + "' name='cbKeywords' roleid='0' planid='" + dr["planid"]
+                       + "<input type='checkbox' id='cbkey" + index1++ + "' name='cbKeywords' roleid='0' planid='" + dr["planid"]
                        + "' groupid='" + dr["groupid"] + "' keyid='" + dr["keyid"] + "' keyword='" + dr["keyword"]
                        + "' level='0' rolegoalid='0'  qscore='" + dr["qscore"] + "'  /></td>");
                 }

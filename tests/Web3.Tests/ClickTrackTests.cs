@@ -109,7 +109,7 @@ namespace Web3.Tests
             const string rep = "Web3._0.PreventMaliciousclicks.pmcDetailsReport";
             JObject byKey = PmcCall(rep, "GetDetailsReport", "{\"sdate\":\"2024-03-01\",\"edate\":\"2024-03-31\"}");
             Assert.Equal(2, (int)byKey["list"].Single(k => (string)k["keyword"] == "鲜花")["clicks"]);
-            site.Exec("insert into t_keyword(accountid,aname,price) values(" + site.BaiduId + ",'鲜花',1.5),(" + site.BaiduId + ",'鲜花',2.25)");
+            site.Exec("insert into t_keyword(accountid,realid,aname,price) values(" + site.BaiduId + ",91121,'鲜花',1.5),(" + site.BaiduId + ",91122,'鲜花',2.25)");
             Assert.Equal(2.25, (double)site.Ajax(rep, "GetKeyWordPrice", new { keyword = "鲜花" })["value"]);
             Assert.Equal(0.99, (double)site.Ajax(rep, "GetKeyWordPrice", new { keyword = "no such keyword" })["value"]);
         }

@@ -38,8 +38,8 @@ namespace Web3.Tests
             site.Exec("insert into t_tf_role(accountid, level, rolegoalid, postype, maxprice, minprice, maxpricemode) values(" + id + ", 1, " + goal + ", 0, 3.5, 0.5, 0)");
             site.Exec("insert into t_campaign(accountid, realid, aname, region, mprice_factor) values(" + id + ", 11, '计划甲', '1,9', 1.5)");
             site.Exec("insert into t_group(accountid, realid, aname) values(" + id + ", 22, '组乙')");
-            site.Exec("insert into t_keyword(accountid, campaignid, groupid, realcampaignid, realgroupid, aname, price, matchtype, qscore, roleid, rolestatus, lastpos, postype, clicks, cpc, consultation, cvr, cpcv)"
-                + " values(" + id + ", (select max(id) from t_campaign), (select max(id) from t_group), 11, 22, '导出词', 2, 1, 12, (select max(id) from t_tf_role), 0, 3, 0, 7, 0.8, 2, 0.1, 4)");
+            site.Exec("insert into t_keyword(accountid, campaignid, groupid, realid, realcampaignid, realgroupid, aname, price, matchtype, qscore, roleid, rolestatus, lastpos, postype, clicks, cpc, consultation, cvr, cpcv)"
+                + " values(" + id + ", (select max(id) from t_campaign), (select max(id) from t_group), 33, 11, 22, '导出词', 2, 1, 12, (select max(id) from t_tf_role), 0, 3, 0, 7, 0.8, 2, 0.1, 4)");
             try
             {
                 string x = Export("Setup/updateJjb.aspx?id=" + id, "out_id", Grid, "out_searchid", "132");

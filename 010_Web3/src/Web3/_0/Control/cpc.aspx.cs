@@ -103,7 +103,7 @@ namespace Web3._0.Control
                         double cost = Convert.ToDouble(drs[0]["cost"]);
                         double clicks = Convert.ToDouble(drs[0]["clicks"]);
                         drs[0]["ctr"] = imps > 0 ? clicks * 100.0 / imps : 0;
-                        drs[0]["cpc"] = cost > 0 ? cost / clicks : 0;
+                        drs[0]["cpc"] = clicks > 0 ? cost / clicks : 0;
                     }
 
                 }

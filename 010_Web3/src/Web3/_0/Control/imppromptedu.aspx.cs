@@ -135,7 +135,7 @@ namespace Web3._0.Control
                 }
                 else
                 {
-                    if (sort == "lp")
+                    if (sort == "lpos")
                     {
                         order = "kpostype desc,lastpos desc";
                     }
@@ -268,7 +268,7 @@ namespace Web3._0.Control
                         if (dr["lastpos"].ToString() == "-1")
                         {
                             lastpos = "网络不稳，稍后再试";
-                            sb.Append("<td>").Append(lastpos).Append("</td>");
+                            span.Add(string.Format(template, "lastpos=" + lastposvalu + "", lastpos));
                         }
                         else if (dr["lastpos"].ToString() == "9999")
                         {
@@ -282,7 +282,7 @@ namespace Web3._0.Control
 
                                 if (dr["machinetype"].ToString() == "2")
                                 {
-                                    span.Add(string.Format(template, "kpostype=" + kpostype + " and lastpos=" + lastposvalu + "and machinetype=2", dr["lastpos"].ToString()));
+                                    span.Add(string.Format(template, "kpostype=" + kpostype + " and lastpos=" + lastposvalu + " and machinetype=2", dr["lastpos"].ToString()));
 
                                 }
                                 else
@@ -699,20 +699,20 @@ namespace Web3._0.Control
                         DataSet dsFailForBudget = DBkeyword.GetFailForBudget(accountId, username, searchID,out pushManagementSign);
                         if (dsFailForBudget.Tables[0].Rows.Count > 0)
                         {
-                            sb.Append(2).Append("$$$$");
+                            sb1.Append(2).Append("$$$$");
                             foreach (DataRow dr in dsFailForBudget.Tables[0].Rows)
                             {
-                                sb.Append("<li>" + dr["aname"].ToString() + "</li>");
+                                sb1.Append("<li>" + dr["aname"].ToString() + "</li>");
                             }
                         }
                         else
                         {
-                            sb.Append(1);
+                            sb1.Append(1);
                         }
                     }
                     else
                     {
-                        sb.Append(0);
+                        sb1.Append(0);
                     }
 
                     return   sb1.ToString();
