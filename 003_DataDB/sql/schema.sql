@@ -181,7 +181,7 @@ CREATE TABLE t_adhost_list (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, url
 CREATE TABLE t_adhost_pos (adid INTEGER, keyid INTEGER, pos INTEGER, rdate TEXT);
 CREATE TABLE t_competitor (adid INTEGER, lastdate TEXT);
 CREATE TABLE t_all_keyword (id INTEGER PRIMARY KEY AUTOINCREMENT, keyword TEXT);
-CREATE TABLE t_key_compete (id INTEGER PRIMARY KEY AUTOINCREMENT, accountid INTEGER, keyid INTEGER, cnt INTEGER);
+CREATE TABLE t_key_compete (id INTEGER PRIMARY KEY AUTOINCREMENT, accountid INTEGER, keyid INTEGER, cnt INTEGER DEFAULT 0);
 CREATE TABLE t_trytofit (accountid INTEGER, keyword TEXT, price REAL, pos INTEGER, postype INTEGER, afterprice REAL,
   afterpos INTEGER, afterpostype INTEGER, clicks REAL, allclicks REAL, clickscnt REAL, alltimes REAL, cnt INTEGER,
   keycnt INTEGER, lasttime TEXT, endtime TEXT, status INTEGER, state INTEGER, reduce REAL, pricedown REAL,

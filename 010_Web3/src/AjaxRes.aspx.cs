@@ -156,7 +156,7 @@ public class AjaxRes : System.Web.UI.Page
             DataSet dsAdList = DataDB.GetData.GetDataSet(sql, DB.Common.ConnectionStr.GetPath());
             DataTable dtAdList = dsAdList.Tables[0];
             string strAdList = "";
-            strAdList = "<table id='tblGridView' cellpadding='1' cellspacing='1' class='tbl-Ttop bor-t' style='border-left:1px solid #D6D6D6;border-right:1px solid #D6D6D6;width:93%;>";
+            strAdList = "<table id='tblGridView' cellpadding='1' cellspacing='1' class='tbl-Ttop bor-t' style='border-left:1px solid #D6D6D6;border-right:1px solid #D6D6D6;width:93%;'>";
             strAdList += "<tr class='gridHeader'><th>企业名称</td> <th width='180'>URL</td> <th width='60'>操作</td></tr>";
             if (dtAdList != null && dtAdList.Rows.Count > 0)
             {
@@ -184,7 +184,7 @@ public class AjaxRes : System.Web.UI.Page
             strAdList += "</table>";
 
 
-            string sqlrow = "Select count(*) From t_adhost_list";
+            string sqlrow = "Select count(*) From t_adhost_list where " + sqlListRow;
 
             if (Request["urlkey"] != null)
             {

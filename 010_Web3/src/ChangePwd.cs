@@ -40,7 +40,7 @@ public class ChangePwd : System.Web.UI.Page
                             oi.Append("<td>").Append(ss.account).Append("</td>");
                             aaa = int.Parse(ss.searchengineid);
                             oi.Append("<td>").Append(aaa == 2014 ? ((SearchEngin)aaa).ToString().Substring(1) : ((SearchEngin)aaa).ToString()).Append("</td>");
-                            oi.Append("<tr>");
+                            oi.Append("</tr>");
                         }
                         oi.Append("</tr></table>");
 
@@ -97,7 +97,7 @@ public class ChangePwd : System.Web.UI.Page
                         sbtr.Append("<td>").Append(oo.account).Append("</td>");
                         aaa=int.Parse(oo.searchengineid);
                         sbtr.Append("<td>").Append(aaa == 2014 ? ((SearchEngin)aaa).ToString().Substring(1) : ((SearchEngin)aaa).ToString()).Append("</td>");
-                        sbtr.Append("<tr>");
+                        sbtr.Append("</tr>");
                     }
                     return sbtr.ToString();
                 }

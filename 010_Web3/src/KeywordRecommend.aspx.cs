@@ -445,7 +445,7 @@ public partial class KeywordRecommend : System.Web.UI.Page
                     }
                     if (match == 1)
                     {
-                        sb.Append("'\\\"" + strResult + "\\\"'").Append(",")
+                        sb.Append("'\"" + strResult + "\"'").Append(",")
                                  .Append(acId).Append(",")
                                  .Append(planid).Append(",")
                                  .Append(groupid).Append(",")

@@ -25,7 +25,7 @@ public partial class WinAcInfo : System.Web.UI.Page
         }
         else
         {
-            int searchenginenum = int.Parse(((DB.Lib.SearchEngin)ds.Tables[0].Rows[0][3]).ToString());
+            int searchenginenum = Convert.ToInt32(ds.Tables[0].Rows[0][3]);
             string se;
             if (searchenginenum == 2014)
                 se = ((DB.Lib.SearchEngin)searchenginenum).ToString().Substring(1);

@@ -264,9 +264,9 @@ public class Comparekeyword : System.Web.UI.Page
                     strBuilder.Append("</tr>");
                     num++;
                 }
-                if (cnt==total&&total%4!=0)
+                if (cnt==ds.Tables[0].Rows.Count&&cnt%4!=0)
                 {
-                    for (int i=1;i<=(4-total%4);i++)
+                    for (int i=1;i<=(4-cnt%4);i++)
                     strBuilder.Append("<td>").Append("</td>");
                     strBuilder.Append("</tr>");
                     num++;
@@ -315,9 +315,9 @@ public class Comparekeyword : System.Web.UI.Page
                     strBuilder.Append("</tr>");
                     num++;
                 }
-                if (cnt == total&&total % 4 != 0)
+                if (cnt == ds.Tables[0].Rows.Count&&cnt % 4 != 0)
                 {
-                    for (int i = 1; i <= (4 - total % 4); i++)
+                    for (int i = 1; i <= (4 - cnt % 4); i++)
                         strBuilder.Append("<td>").Append("</td>");
                     strBuilder.Append("</tr>");
                     num++;
@@ -366,9 +366,9 @@ public class Comparekeyword : System.Web.UI.Page
                     strBuilder.Append("</tr>");
                     num++;
                 }
-                if (cnt == total&&total % 4 != 0)
+                if (cnt == ds.Tables[0].Rows.Count&&cnt % 4 != 0)
                 {
-                    for (int i = 1; i <= (4 - total % 4); i++)
+                    for (int i = 1; i <= (4 - cnt % 4); i++)
                         strBuilder.Append("<td>").Append("</td>");
                     strBuilder.Append("</tr>");
                     num++;

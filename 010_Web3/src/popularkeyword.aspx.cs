@@ -219,9 +219,9 @@ public class PopularKeyword : System.Web.UI.Page
                     sb.Append("</tr>");
                     j++;
                 }
-                if (z == acc && acc != 0)
+                if (z == ds.Tables[0].Rows.Count && z % 2 != 0)
                 {
-                    for (int i = acc % 2; i > 0; i--)
+                    for (int i = z % 2; i > 0; i--)
                     {
                         sb.Append("<td>").Append("</td>");
                         sb.Append("<td>").Append("</td>");

@@ -304,7 +304,7 @@ public partial class realtimesearch : System.Web.UI.Page
                 }
                 if (match == 1)
                 {
-                    sb.Append("'" + '\\'+'\"'+ str_Filter+ '\\'+'\"'+ "'").Append(",").Append(acId).Append(",").Append(planid).Append(",").Append(groupid).Append(",").Append(taskid);
+                    sb.Append("'" + '\"'+ str_Filter+ '\"'+ "'").Append(",").Append(acId).Append(",").Append(planid).Append(",").Append(groupid).Append(",").Append(taskid);
                 }
                 if (match == 2)
                 {

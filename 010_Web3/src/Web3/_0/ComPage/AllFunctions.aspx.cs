@@ -220,7 +220,7 @@ namespace Web3._0.ComPage
                         }
                     }
                     priceName = priceName.Replace('/', '|').Replace("元", "").Replace("额度", "").Replace("次", "").Replace("月", "");
-                    string url = "http://www.orders.example/OrderOnline/OrderOnline/Jump.aspx?uname=" + userName + "&pw=" + pw +
+                    string url = "http://www.orders.example/OrderOnline/OrderOnline/Jump.aspx?uname=" + HttpUtility.UrlEncode(userName) + "&pw=" + HttpUtility.UrlEncode(pw) +
                                  "&page=FunctionChoose&fids=" + functionid + "&fPrices=" + priceName;
                     return url;
                 }

@@ -193,7 +193,7 @@ namespace Web3._0.Function
                         if ((j > 0 && j%500 == 0) || j == keylist.Count - 1)
                         {
 
-                            gettable = MKW_LGC_MyKeyWord.GetKeyWord2(tempstr.ToString().TrimEnd(','));
+                            gettable = MKW_LGC_MyKeyWord.AddKeywrods2(dt);
                             if (gettable != null && gettable.Tables.Count > 0 && gettable.Tables[0].Rows.Count > 0)
                             {
                                 for (int a = 0; a < gettable.Tables[0].Rows.Count; a++)
@@ -405,7 +405,7 @@ namespace Web3._0.Function
                         }
                         if (match == 1)
                         {
-                            insertvalues.Append("'\\\"" + keyword + "\\\"'").Append(",").Append(acId).Append(",").Append(planid).Append(",").Append(groupid).Append(",").Append(taskid);
+                            insertvalues.Append("'\"" + keyword + "\"'").Append(",").Append(acId).Append(",").Append(planid).Append(",").Append(groupid).Append(",").Append(taskid);
                         }
                         if (match == 2)
                         {
