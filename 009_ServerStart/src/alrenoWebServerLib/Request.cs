@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Text;
 using System.Web;
 using System.Web.Hosting;
 
@@ -12,6 +13,7 @@ namespace alrenoWebServerLib
     /// </summary>
     internal class Request : SimpleWorkerRequest
     {
+        private static readonly Encoding latin1 = Encoding.GetEncoding(28591);
         private HttpListenerContext context;
 
         public Request(HttpListenerContext context)
@@ -19,6 +21,7 @@ namespace alrenoWebServerLib
                    context.Request.Url.Query.TrimStart('?'), null)
         {
             this.context = context;
+            context.Response.ContentEncoding = latin1;
         }
 
         public override string GetHttpVerbName() { return context.Request.HttpMethod; }
@@ -64,8 +67,10 @@ namespace alrenoWebServerLib
 
         public override void SendUnknownResponseHeader(string name, string value)
         {
+            // HttpListener takes header characters up to 255 only: hand it the value's UTF-8 bytes, written as they are
+            // (the ContentEncoding set in the constructor), as ASP.NET's header encoding sends them.
             if (!string.Equals(name, "Transfer-Encoding", StringComparison.OrdinalIgnoreCase))
-                context.Response.AppendHeader(name, value);
+                context.Response.AppendHeader(name, latin1.GetString(Encoding.UTF8.GetBytes(value)));
         }
 
         public override void SendResponseFromMemory(byte[] data, int length)

@@ -57,24 +57,24 @@ namespace Web3._0
                 yesterday = DateTime.Parse(DateTime.Now.Date.AddDays(-8).ToString("yyyy-MM-dd") + " 23:59:59");
                 DateTime date = yesterday.AddDays(-7).Date;
 
-                DataSet dsCost = DBUserInfo.GetAcountCostPlay(today.ToString("yyyy-MM-dd HH:mm:ss"), yesterday.ToString("yyyy-MM-dd HH:mm:ss"), date.ToString("yyyy-MM-dd HH:mm:ss"), accountid);
+                DataSet dsCost = DBUserInfo.GetAcountCostPlay(today.ToString("yyyy-MM-dd HH:mm:ss"), yesterday.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"), date.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"), accountid);
                 if (dsCost != null && dsCost.Tables != null && dsCost.Tables.Count > 0)
                 {
-                    double sumCost1 = double.Parse(dsCost.Tables[0].Rows[1]["sumcost"].ToString());
-                    double sumclks1 = double.Parse(dsCost.Tables[0].Rows[1]["sumclks"].ToString());
+                    double sumCost1 = double.Parse(dsCost.Tables[0].Select("dt1=1")[0]["sumcost"].ToString());
+                    double sumclks1 = double.Parse(dsCost.Tables[0].Select("dt1=1")[0]["sumclks"].ToString());
 
-                    double sumCost2 = double.Parse(dsCost.Tables[0].Rows[0]["sumcost"].ToString());
-                    double sumclks2 = double.Parse(dsCost.Tables[0].Rows[0]["sumclks"].ToString());
+                    double sumCost2 = double.Parse(dsCost.Tables[0].Select("dt1=2")[0]["sumcost"].ToString());
+                    double sumclks2 = double.Parse(dsCost.Tables[0].Select("dt1=2")[0]["sumclks"].ToString());
 
-                    int day1 = (today - yesterday.AddDays(1)).Days;
-                    int day2 = (yesterday - date.AddDays(1)).Days;
+                    int day1 = (today - yesterday).Days;
+                    int day2 = (yesterday - date).Days;
 
                     html.Append("<table style='overflow: auto;' class='new-tbl-b' border='1' bordercolor='#d6d6d6' cellpadding='0' cellspacing='0' width='100%'>");
                     #region 第一表
                     html.Append("<tr>");
                     html.Append("<td colspan=\"8\" style=\"background-color:ButtonHighlight\">");
                     html.Append("<span style=\"font-size: 20px;\"><b>百度搜索引擎营销周报<br />");
-                    html.Append(HttpUtility.HtmlEncode(accountname)).Append("<br />(" + yesterday.AddDays(1).ToString("yyyy-MM-dd") + "至" + today.ToString("yyyy-MM-dd") + ")</b></span>");
+                    html.Append(HttpUtility.HtmlEncode(accountname)).Append("<br />(" + yesterday.AddDays(1).ToString("yyyy-MM-dd") + "至" + today.AddDays(-1).ToString("yyyy-MM-dd") + ")</b></span>");
                     html.Append("</td>");
                     html.Append("</tr>");
 
@@ -95,7 +95,7 @@ namespace Web3._0
                         .Append("<td></td><td></td><td></td>")
                         .Append("</tr>");
                     //本周
-                    html.Append("<tr><td>").Append(yesterday.AddDays(1).ToString("yyyy-MM-dd")).Append("至").Append(today.ToString("yyyy-MM-dd"))
+                    html.Append("<tr><td>").Append(yesterday.AddDays(1).ToString("yyyy-MM-dd")).Append("至").Append(today.AddDays(-1).ToString("yyyy-MM-dd"))
                         .Append("</td>")
                         .Append("<td>").Append(sumCost1).Append("</td>")
                         .Append("<td>").Append((sumCost1 / day1).ToString("f2")).Append("</td>")
@@ -119,15 +119,15 @@ namespace Web3._0
                         }
                         else
                         {
-                            bxjjPrice = (sumCost2 / sumclks2 - sumCost1 / sumclks1).ToString("f2");
+                            bxjjPrice = (sumCost1 / sumclks1 - sumCost2 / sumclks2).ToString("f2");
                         }
                     }
 
                     html.Append("<tr><td>变化情况：</td>")
                         .Append("<td>").Append((sumCost1 - sumCost2)).Append("</td>")
-                        .Append("<td>").Append((sumCost2 / day2 - sumCost1 / day1).ToString("f2")).Append("</td>")
+                        .Append("<td>").Append((sumCost1 / day1 - sumCost2 / day2).ToString("f2")).Append("</td>")
                         .Append("<td>").Append(bxjjPrice).Append("</td>")
-                        .Append("<td>").Append((sumclks2 - sumclks1)).Append("</td>")
+                        .Append("<td>").Append((sumclks1 - sumclks2)).Append("</td>")
                         .Append("<td></td><td></td><td></td>")
                         .Append("</tr>");
 
@@ -143,7 +143,7 @@ namespace Web3._0
                     {
                         if (double.Parse(dsCost.Tables[1].Rows[i]["pingjun"].ToString()) > maxYaxis)
                         {
-                            maxYaxis += Convert.ToInt32(double.Parse(dsCost.Tables[1].Rows[i]["pingjun"].ToString()));
+                            maxYaxis = Convert.ToInt32(double.Parse(dsCost.Tables[1].Rows[i]["pingjun"].ToString()));
                         }
                         DateTime time = DateTime.Parse(dsCost.Tables[1].Rows[i]["dt"].ToString());
                         string pingjun = dsCost.Tables[1].Rows[i]["pingjun"].ToString();
@@ -166,7 +166,7 @@ namespace Web3._0
                     }
                     imps = imps.Trim(':');
                     dates = dates.Trim(':');
-                    string html1 = "<gdi><title>点击单价趋势图</title><name>" + accountname + "</name><max>" + maxYaxis + ":0</max><user><name>" + dates + "</name><value>" + imps + "</value></user><color></color><days>" + yesterday.AddDays(1).ToString("yyyy-MM-dd") + ":" + today.ToString("yyyy-MM-dd") + "</days>  <memo>" + DateTime.Now.ToString("yyyy-MM-dd") + "</memo></gdi>";
+                    string html1 = "<gdi><title>点击单价趋势图</title><name>" + accountname + "</name><max>" + maxYaxis + ":0</max><user><name>" + dates + "</name><value>" + imps + "</value></user><color></color><days>" + yesterday.AddDays(1).ToString("yyyy-MM-dd") + ":" + today.AddDays(-1).ToString("yyyy-MM-dd") + "</days>  <memo>" + DateTime.Now.ToString("yyyy-MM-dd") + "</memo></gdi>";
                     html.Append("<tr><td colspan=8></td></tr>");
                     html.Append("<tr><td>总计及均价:</td><td>" + sumclks1 + "</td><td>" + sumCost1 + "</td><td>" + double.Parse((sumclks1 == 0 ? "0" : (sumCost1 / sumclks1).ToString())).ToString("f2") + "</td><td></td><td></td><td></td><td></td>");
                     html.Append("<tr><td colspan=8 style=\"text-align:left; \">二、本周点击单价趋势图 <input type='hidden' id='hiddentHtmls' name='outs' value='" + HttpUtility.HtmlAttributeEncode(html1) + "' /></td></tr>");
@@ -189,7 +189,7 @@ namespace Web3._0
                             {
                                 maxYaxis = Convert.ToInt32(double.Parse(dsDate.Tables[0].Rows[i]["cost"].ToString()));
                             }
-                            if (double.Parse(dsDate.Tables[0].Rows[i]["cost"].ToString()) < double.Parse(dsDate.Tables[0].Rows[i]["clks"].ToString()))
+                            if (double.Parse(dsDate.Tables[0].Rows[i]["clks"].ToString()) > maxYaxis)
                             {
                                 maxYaxis = Convert.ToInt32(double.Parse(dsDate.Tables[0].Rows[i]["clks"].ToString()));
                             }
@@ -217,7 +217,7 @@ namespace Web3._0
                     html1 = "<gdi>  <title>消费点击趋势</title>  <name>消费:点击</name>  <max>" + maxYaxis + ":0</max>  <user>    <name>" + costs + "</name>" +
                         "<value>" + costs1 + "</value>  </user>  <user>    <name>" + clk + "</name> " +
                         "<value>" + clk1 + "</value>  </user>  <color></color>  <days>" + yesterday.AddDays(1).ToString("yyyy-MM-dd") + ":" +
-                        today.ToString("yyyy-MM-dd") + "</days>  <memo>消费点击趋势</memo></gdi>";
+                        today.AddDays(-1).ToString("yyyy-MM-dd") + "</days>  <memo>消费点击趋势</memo></gdi>";
 
                     html.Append("<tr style='display:none'><td colspan=8 style=\"text-align:left; \">&nbsp;&nbsp;&nbsp;&nbsp;</td></tr>");
                     html.Append("<tr style='display:none'><td colspan=8 style=\"text-align:left; \">&nbsp;&nbsp;&nbsp;&nbsp;</td></tr>");

@@ -147,15 +147,15 @@ namespace Web3._0
                 DateTime startTime = DateTime.Now.Date.AddDays(-8);
                 endTime = DateTime.Parse(startTime.ToString("yyyy-MM-dd") + " 23:59:59");
                 DateTime newStartTime = endTime.AddDays(-7).Date;
-                DataSet ds = DBUserInfo.GetAcountCostPlay(time.ToString("yyyy-MM-dd HH:mm:ss"), endTime.ToString("yyyy-MM-dd HH:mm:ss"), newStartTime.ToString("yyyy-MM-dd HH:mm:ss"), accountid);
+                DataSet ds = DBUserInfo.GetAcountCostPlay(dt.ToString("yyyy-MM-dd HH:mm:ss"), endTime.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"), newStartTime.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"), accountid);
                 if (ds != null && ds.Tables != null && ds.Tables.Count > 0)
                 {
-                    double newTotalCost = double.Parse(ds.Tables[0].Rows[0]["sumcost"].ToString());
-                    double newTotalClick = double.Parse(ds.Tables[0].Rows[0]["sumclks"].ToString());
-                    double oldTotalCost = double.Parse(ds.Tables[0].Rows[1]["sumcost"].ToString());
-                    double oldTotalClick = double.Parse(ds.Tables[0].Rows[1]["sumclks"].ToString());
-                    int newDayCount = (time - endTime.AddDays(1)).Days;
-                    int oldDayCount = (endTime - newStartTime.AddDays(1)).Days;
+                    double newTotalCost = double.Parse(ds.Tables[0].Select("dt1=1")[0]["sumcost"].ToString());
+                    double newTotalClick = double.Parse(ds.Tables[0].Select("dt1=1")[0]["sumclks"].ToString());
+                    double oldTotalCost = double.Parse(ds.Tables[0].Select("dt1=2")[0]["sumcost"].ToString());
+                    double oldTotalClick = double.Parse(ds.Tables[0].Select("dt1=2")[0]["sumclks"].ToString());
+                    int newDayCount = (dt - endTime).Days;
+                    int oldDayCount = (endTime - newStartTime).Days;
 
                     rowIndex++;
                     row = sheet.CreateRow(rowIndex);

@@ -103,20 +103,20 @@ namespace Web3._0
                 DateTime startdatetime = DateTime.Now.Date; ;
                 enddatetime1 = DateTime.Parse(enddatetime1.AddDays(-8).ToString("yyyy-MM-dd") + " 23:59:59");
                 startdatetime = enddatetime1.AddDays(-7).Date;
-                DataSet ds = DB.Common.DBUserInfo.GetAcountCostPlay(enddatetime.ToString("yyyy-MM-dd HH:mm:ss"), enddatetime1.ToString("yyyy-MM-dd HH:mm:ss"), startdatetime.ToString("yyyy-MM-dd HH:mm:ss"), accountid);
+                DataSet ds = DB.Common.DBUserInfo.GetAcountCostPlay(enddatetime.ToString("yyyy-MM-dd HH:mm:ss"), enddatetime1.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"), startdatetime.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"), accountid);
                 if (ds != null && ds.Tables != null && ds.Tables.Count > 0)
                 {
-                    double innerbencicost = double.Parse(ds.Tables[0].Rows[1]["sumcost"].ToString());
-                    double innerbencidianji = double.Parse(ds.Tables[0].Rows[1]["sumclks"].ToString());
-                    double outerbencicost = double.Parse(ds.Tables[0].Rows[0]["sumcost"].ToString());
-                    double outerbencidianji = double.Parse(ds.Tables[0].Rows[0]["sumclks"].ToString());
-                    int daycount = (enddatetime - enddatetime1.AddDays(1)).Days;
-                    int daycount1 = (enddatetime1 - startdatetime.AddDays(1)).Days;
+                    double innerbencicost = double.Parse(ds.Tables[0].Select("dt1=1")[0]["sumcost"].ToString());
+                    double innerbencidianji = double.Parse(ds.Tables[0].Select("dt1=1")[0]["sumclks"].ToString());
+                    double outerbencicost = double.Parse(ds.Tables[0].Select("dt1=2")[0]["sumcost"].ToString());
+                    double outerbencidianji = double.Parse(ds.Tables[0].Select("dt1=2")[0]["sumclks"].ToString());
+                    int daycount = (enddatetime - enddatetime1).Days;
+                    int daycount1 = (enddatetime1 - startdatetime).Days;
                     sb.Append("<table style='overflow: auto;' class='new-tbl-b' border='1' bordercolor='#d6d6d6' cellpadding='0' cellspacing='0' width='100%'>");
                     sb.Append("<tr>");
                     sb.Append("<td colspan=\"8\" style=\"background-color:ButtonHighlight\">");
                     sb.Append("<span style=\"font-size: 20px;\"><b>百度搜索引擎营销周报<br />");
-                    sb.Append(accountname).Append("<br />(").Append(enddatetime1.AddDays(1).ToString("yyyy-MM-dd")).Append("至").Append(enddatetime.ToString("yyyy-MM-dd")).Append(")</b></span>");
+                    sb.Append(accountname).Append("<br />(").Append(enddatetime1.AddDays(1).ToString("yyyy-MM-dd")).Append("至").Append(enddatetime.AddDays(-1).ToString("yyyy-MM-dd")).Append(")</b></span>");
                     sb.Append("</td>");
                     sb.Append("</tr>");
                     sb.Append("<tr>");
@@ -127,7 +127,7 @@ namespace Web3._0
                     sb.Append("<tr> <td colspan=\"8\" style=\"text-align:left; \"><span ><b>一、本周营销效果分析</b> </span></td></tr>");
                     sb.Append("<tr><td>时间</td><td>周总消费(元)</td><td>日均消费(元)</td><td>点击均价(元)</td><td>点击量(次)</td><td>备注</td><td></td><td></td></tr>");
                     sb.Append("<tr><td>").Append(startdatetime.Date.AddDays(1).ToString("yyyy-MM-dd")).Append("至").Append(enddatetime1.Date.ToString("yyyy-MM-dd")).Append("</td>").Append("<td>").Append(outerbencicost).Append("</td>").Append("<td>").Append((outerbencicost / daycount1).ToString("f2")).Append("</td>").Append("<td>").Append(outerbencidianji == 0 ? "0.00" : (outerbencicost / outerbencidianji).ToString("f2")).Append("</td>").Append("<td>").Append(outerbencidianji).Append("</td>").Append("<td></td><td></td><td></td></tr>");
-                    sb.Append("<tr><td>").Append(enddatetime1.Date.AddDays(1).ToString("yyyy-MM-dd")).Append("至").Append(enddatetime.Date.ToString("yyyy-MM-dd")).Append("</td>").Append("<td>").Append(innerbencicost).Append("</td>").Append("<td>").Append((innerbencicost / daycount).ToString("f2")).Append("</td>").Append("<td>").Append(innerbencidianji == 0 ? "0.00" : (innerbencicost / innerbencidianji).ToString("f2")).Append("</td>").Append("<td>").Append(innerbencidianji).Append("</td>").Append("<td></td><td></td><td></td></tr>");
+                    sb.Append("<tr><td>").Append(enddatetime1.Date.AddDays(1).ToString("yyyy-MM-dd")).Append("至").Append(enddatetime.Date.AddDays(-1).ToString("yyyy-MM-dd")).Append("</td>").Append("<td>").Append(innerbencicost).Append("</td>").Append("<td>").Append((innerbencicost / daycount).ToString("f2")).Append("</td>").Append("<td>").Append(innerbencidianji == 0 ? "0.00" : (innerbencicost / innerbencidianji).ToString("f2")).Append("</td>").Append("<td>").Append(innerbencidianji).Append("</td>").Append("<td></td><td></td><td></td></tr>");
 
                     string chaerzhi = "0";
                     if (innerbencidianji == 0)
@@ -145,14 +145,14 @@ namespace Web3._0
                         }
                         else
                         {
-                            chaerzhi = (outerbencicost / outerbencidianji - innerbencicost / innerbencidianji).ToString("f2");
+                            chaerzhi = (innerbencicost / innerbencidianji - outerbencicost / outerbencidianji).ToString("f2");
                         }
                     }
                     sb.Append("<tr><td>变化情况：</td>")
                         .Append("<td>").Append(innerbencicost - outerbencicost).Append("</td>")
-                        .Append("<td>").Append((outerbencicost / daycount1 - innerbencicost / daycount).ToString("f2")).Append("</td>")
+                        .Append("<td>").Append((innerbencicost / daycount - outerbencicost / daycount1).ToString("f2")).Append("</td>")
                         .Append("<td>").Append(chaerzhi).Append("</td>")
-                        .Append("<td>").Append(outerbencidianji - innerbencidianji).Append("</td>")
+                        .Append("<td>").Append(innerbencidianji - outerbencidianji).Append("</td>")
                         .Append("<td></td><td></td><td></td></tr>");
                     sb.Append("<tr><td colspan=8></td></tr>");
                     sb.Append("<tr><td>日期</td><td>点击量</td><td>消费</td><td>点击均价</td><td></td><td></td><td></td><td></td>");
@@ -165,7 +165,7 @@ namespace Web3._0
                     {
                         if (double.Parse(ds.Tables[1].Rows[i]["pingjun"].ToString()) > Max)
                         {
-                            Max += Convert.ToInt32(double.Parse(ds.Tables[1].Rows[i]["pingjun"].ToString()));
+                            Max = Convert.ToInt32(double.Parse(ds.Tables[1].Rows[i]["pingjun"].ToString()));
                         }
                         DateTime date = DateTime.Parse(ds.Tables[1].Rows[i]["dt"].ToString());
                         string pingjun = ds.Tables[1].Rows[i]["pingjun"].ToString();
@@ -186,7 +186,7 @@ namespace Web3._0
                     }
                     pingjunlist1 = pingjunlist1.Trim(':');
                     pingjunlist = pingjunlist.Trim(':');
-                    string strHTML = "<gdi><title>点击单价趋势图</title><name>" + accountname + "</name><max>" + Max + ":0</max><user><name>" + pingjunlist + "</name><value>" + pingjunlist1 + "</value></user><color></color><days>"+enddatetime1.AddDays(1).ToString("yyyy-MM-dd")+":" + enddatetime.ToString("yyyy-MM-dd") + "</days>  <memo>" + DateTime.Now.ToString("yyyy-MM-dd") + "</memo></gdi>";
+                    string strHTML = "<gdi><title>点击单价趋势图</title><name>" + accountname + "</name><max>" + Max + ":0</max><user><name>" + pingjunlist + "</name><value>" + pingjunlist1 + "</value></user><color></color><days>"+enddatetime1.AddDays(1).ToString("yyyy-MM-dd")+":" + enddatetime.AddDays(-1).ToString("yyyy-MM-dd") + "</days>  <memo>" + DateTime.Now.ToString("yyyy-MM-dd") + "</memo></gdi>";
                     sb.Append("<tr><td colspan=8></td></tr>");
                     sb.Append("<tr><td>总计及均价:</td><td>").Append(innerbencidianji).Append("</td><td>").Append(innerbencicost).Append("</td><td>").Append(double.Parse(innerbencidianji == 0 ? "0" : (innerbencicost / innerbencidianji).ToString()).ToString("f2")).Append("</td><td></td><td></td><td></td><td></td>");
                     sb.Append("<tr><td colspan=8 style=\"text-align:left; \">二、本周点击单价趋势图 <input type='hidden' id='hiddentHtmls' name='outs' value='" + strHTML + "' /></td></tr>");
@@ -205,7 +205,7 @@ namespace Web3._0
                             {
                                 Max = Convert.ToInt32(double.Parse(ds1.Tables[0].Rows[i]["cost"].ToString()));
                             }
-                            if (double.Parse(ds1.Tables[0].Rows[i]["cost"].ToString()) < double.Parse(ds1.Tables[0].Rows[i]["clks"].ToString()))
+                            if (double.Parse(ds1.Tables[0].Rows[i]["clks"].ToString()) > Max)
                             {
                                 Max = Convert.ToInt32(double.Parse(ds1.Tables[0].Rows[i]["clks"].ToString()));
                             }
@@ -230,7 +230,7 @@ namespace Web3._0
                     }
                     string strHTML1 = "<gdi>  <title>消费点击趋势</title>  <name>消费:点击</name>  <max>" + Max + ":0</max>  <user>"+
                         "    <name>"+xfString+"</name><value>"+xfInt+"</value>  </user>"+
-                           "  <user>    <name>" + djString + "</name> <value>" + djInt + "</value>  </user>  <color></color>  <days>" + enddatetime1.AddDays(1).ToString("yyyy-MM-dd") + ":" + enddatetime.ToString("yyyy-MM-dd") + "</days>  <memo>消费点击趋势</memo></gdi>";
+                           "  <user>    <name>" + djString + "</name> <value>" + djInt + "</value>  </user>  <color></color>  <days>" + enddatetime1.AddDays(1).ToString("yyyy-MM-dd") + ":" + enddatetime.AddDays(-1).ToString("yyyy-MM-dd") + "</days>  <memo>消费点击趋势</memo></gdi>";
                     sb.Append("<tr style='display:none'><td colspan=8 style=\"text-align:left; \">&nbsp;&nbsp;&nbsp;&nbsp;</td></tr>");
                     sb.Append("<tr style='display:none'><td colspan=8 style=\"text-align:left; \">&nbsp;&nbsp;&nbsp;&nbsp;</td></tr>");
                     sb.Append("<tr style='display:none'><td colspan=8 style=\"text-align:left; \">&nbsp;&nbsp;&nbsp;&nbsp;</td></tr>");

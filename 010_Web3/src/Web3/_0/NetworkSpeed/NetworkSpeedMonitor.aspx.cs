@@ -103,7 +103,7 @@ namespace Web3._0.NetworkSpeed
             DataTable dt = nrmbo.GetSpeedResultByAreaId(accountId);
             if (dt.Rows.Count == 0)
             {
-                str = "暂无数据!$$0$$0";
+                return "暂无数据!$$0$$0";
             }
             foreach (DataRow dr in dt.Rows)
             {

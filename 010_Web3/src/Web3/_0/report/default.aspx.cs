@@ -110,6 +110,7 @@ namespace Web3._0.report
                 rs = sb.ToString();
                 if (tp == 0) { rs = rs.Replace("$$$$$", "花费"); }
                 if (tp == 1) { rs = rs.Replace("$$$$$", "点击量"); }
+                if (tp == 2) { rs = rs.Replace("$$$$$", "平均每次点击费用"); }
                 if (tp == 3) { rs = rs.Replace("$$$$$", "展示量"); }
             }
 

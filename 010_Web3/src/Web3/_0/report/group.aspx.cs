@@ -56,7 +56,7 @@ namespace Web3._0.report
                 }
                 else
                 {
-                    dts = GetNewTable(dslist2.Tables[0], sdate, edate, "dt");
+                    dts = GetNewTable(dslist2.Tables[0], odst, oedt, "dt");
                 }
             }
 
@@ -266,7 +266,7 @@ namespace Web3._0.report
             {
             }
             returntable.Append("</table>");
-            return returntable.ToString()+"$$"+ds.Tables[0].Rows.Count;
+            return returntable.ToString()+"$$"+DbAccount.GetCount(tablename, "t_cost_keyword", "keyid");
         }
         [AjaxPro.AjaxMethod]
         public string GetFlashHtml(string id, int wd, int ht, string swf, string data)

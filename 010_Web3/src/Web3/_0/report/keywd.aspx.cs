@@ -54,7 +54,7 @@ namespace Web3._0.report
                     tmp = "暂无数据$$0";
                     return tmp;
                 }
-                table = GetNewTable(datasetOld.Tables[0],sdate,edate, "dt");
+                table = GetNewTable(datasetOld.Tables[0],odst,oedt, "dt");
             }
             if (dataset.Tables[0].Rows.Count == 0)
             {
@@ -265,7 +265,6 @@ namespace Web3._0.report
                                 if (mydt.Columns[k].ColumnName != DataColumnName)
                                     row[mydt.Columns[k].ColumnName] = "0";
                             }
-                            row["keyname"] = "";
                             row[DataColumnName] = strDate;
                             mydt.Rows.Add(row);
                         }

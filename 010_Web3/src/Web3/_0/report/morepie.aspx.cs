@@ -180,7 +180,7 @@ namespace Web3._0.report
                         {
                             planidarr[0] = msg[0].ToString();
                             planidarr[0] = planidarr[0].Substring(0, planidarr[0].Length - 1);
-                            dsSummary = DBReport.GetCudataSummary(IntArrayToStringArray.ConvertToIntFromStrArr(planidarr), stime, etime);
+                            dsSummary = DBReport.GetCudataPlans(planidarr[0], stime, etime);
                         }
                         try
                         {

@@ -60,7 +60,7 @@ namespace Web3._0.report
             if (odst != "" && oedt != "")
             {
                 ds1 = DbAccount.GetPlanCnt(aid, planid, odst, oedt);
-                dt1 =GetNewTable(ds1.Tables[0],sdate,edate,"dt",planid);
+                dt1 =GetNewTable(ds1.Tables[0],odst,oedt,"dt",planid);
                 if (ds1.Tables[0].Rows.Count == 0)
                 {
                     swfs = "暂无数据$$0";
