@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using DB.BU;
@@ -9,29 +8,17 @@ using DB.BU.Report;
 using DB.BU.ga;
 using DB.Common;
 using DB.Lib;
-using Microsoft.Win32;
 using Xunit;
 
 namespace DB.Tests
 {
     /// <summary>
-    /// A site folder in a temp directory named by the registry value path (in a registry of its own), with both
-    /// stores made from 003_DataDB/sql/schema.sql by its mkstore.sh; account 1 with a plan, a unit and keywords.
+    /// The temp store with account 1, a plan, a unit and keywords.
     /// </summary>
-    public class Store : IDisposable
+    public class Store : TempStore
     {
-        public readonly string Root = Path.Combine(Path.GetTempPath(), "db-" + Guid.NewGuid().ToString("N"));
-        public readonly string Site;
-
         public Store()
         {
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
-            Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\alrenoWebServer", "path", Path.Combine(Root, "site"));
-            Site = ConnectionStr.GetPath();
-            var sh = Process.Start(new ProcessStartInfo("sh", "sql/mkstore.sh \"" + Site + "\"")
-            { UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory });
-            sh.WaitForExit();
-            Assert.Equal(0, sh.ExitCode);
             Assert.True(GetDataMySQL.EXECtrance(new[] {
                 "insert into t_account(id,username,searchengineid,pause,gausername,gapassword,gawebproperty) values(1,'花店',132,0,'ga@example.com','secret','UA-1-1')",
                 "insert into t_campaign(id,accountid,realid,aname,status) values(1,1,501,'鲜花','有效')",
@@ -39,11 +26,6 @@ namespace DB.Tests
                 "insert into t_keyword(accountid,campaignid,groupid,realid,realcampaignid,realgroupid,aname,price,matchtype,status) values(1,1,1,1001,501,601,'鲜花速递',1.5,0,'有效')",
                 "insert into t_keyword(accountid,campaignid,groupid,realid,realcampaignid,realgroupid,aname,price,matchtype,status) values(1,1,1,1002,501,601,'玫瑰花',2.0,0,'有效')",
                 "insert into t_keyword(accountid,campaignid,groupid,realid,realcampaignid,realgroupid,aname,price,matchtype,status) values(1,1,1,1003,501,601,'鲜花批发',0.8,0,'有效')" }));
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(Root, true);
         }
     }
 

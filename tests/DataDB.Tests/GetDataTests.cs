@@ -1,43 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
-using Microsoft.Win32;
 using Xunit;
 
 namespace DataDB.Tests
 {
-    /// <summary>
-    /// A site folder in a temp directory, named by the registry value path (in a registry of its own, not the
-    /// machine's), with both stores made from 003_DataDB/sql/schema.sql by sql/mkstore.sh.
-    /// </summary>
-    public class Store : IDisposable
-    {
-        public readonly string Root = Path.Combine(Path.GetTempPath(), "datadb-" + Guid.NewGuid().ToString("N"));
-        public readonly string Path1;
-
-        public Store()
-        {
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
-            Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\alrenoWebServer", "path", Path.Combine(Root, "site"));
-            Path1 = (string)Registry.LocalMachine.OpenSubKey(@"SOFTWARE\alrenoWebServer").GetValue("path");
-            var sh = Process.Start(new ProcessStartInfo("sh", "sql/mkstore.sh \"" + Path1 + "\"")
-            { UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory });
-            sh.WaitForExit();
-            Assert.Equal(0, sh.ExitCode);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(Root, true);
-        }
-    }
-
-    public class GetDataTests : IClassFixture<Store>
+    public class GetDataTests : IClassFixture<TempStore>
     {
         readonly string path;
-        public GetDataTests(Store store) { path = store.Path1; }
+        public GetDataTests(TempStore store) { path = store.Site; }
 
         [Fact]
         public void ParameterUpdateOfSeededRowIsReadBack()

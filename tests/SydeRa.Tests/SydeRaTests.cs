@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using DataDB;
 using DB.Common;
 using IxnoFen;
-using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NPOI.HSSF.UserModel;
@@ -16,36 +14,10 @@ using Xunit;
 
 namespace SydeRa.Tests
 {
-    /// <summary>
-    /// A site folder in a temp directory named by the registry value path (in a registry of its own), with both
-    /// stores made from 003_DataDB/sql/schema.sql by its mkstore.sh. Each test uses an account of its own.
-    /// </summary>
-    public class Store : IDisposable
+    public class SydeRaTests : IClassFixture<TempStore>
     {
-        public readonly string Root = Path.Combine(Path.GetTempPath(), "sydera-" + Guid.NewGuid().ToString("N"));
-        public readonly string Site;
-
-        public Store()
-        {
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
-            Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\alrenoWebServer", "path", Path.Combine(Root, "site"));
-            Site = ConnectionStr.GetPath();
-            var sh = Process.Start(new ProcessStartInfo("sh", "sql/mkstore.sh \"" + Site + "\"")
-            { UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory });
-            sh.WaitForExit();
-            Assert.Equal(0, sh.ExitCode);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(Root, true);
-        }
-    }
-
-    public class SydeRaTests : IClassFixture<Store>
-    {
-        readonly Store store;
-        public SydeRaTests(Store store) { this.store = store; }
+        readonly TempStore store;
+        public SydeRaTests(TempStore store) { this.store = store; }
 
         static void Exec(params string[] sqls)
         {
