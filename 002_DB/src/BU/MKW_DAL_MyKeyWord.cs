@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using System.Web;
+using DataDB;
 using DB.Common;
 using IxnoFen;
 
@@ -102,15 +103,13 @@ namespace DB.BU
         /// </summary>
         public static DataSet AddKeywrods2(List<string> list)
         {
-            List<string> sqls = new List<string>();
+            List<SqlAndPrarams> sqls = new List<SqlAndPrarams>();
             StringBuilder inList = new StringBuilder();
-            string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             foreach (string key in list)
             {
-                string k = EscapeSql(key);
-                sqls.Add("insert into t_MyKeyWord_KeyWord(Keyword,Bcnt,PosState,Pos1,CreateTime) select '" + k + "','0','','','" + now + "' where not exists(select 0 from t_MyKeyWord_KeyWord where Keyword='" + k + "')");
+                sqls.Add(new SqlAndPrarams { sql = InsertKeyword, myparas = KeywordParams(key) });
                 if (inList.Length > 0) inList.Append(",");
-                inList.Append("'").Append(k).Append("'");
+                inList.Append("'").Append(EscapeSql(key)).Append("'");
             }
             if (sqls.Count == 0) return null;
             GetDataMySQL.EXECtrance(sqls);
@@ -138,8 +137,16 @@ namespace DB.BU
         /// </summary>
         public static int CreateKeyword(string key)
         {
-            string k = EscapeSql(key);
-            return GetDataMySQL.ExecNoQ("insert into t_MyKeyWord_KeyWord(Keyword,Bcnt,PosState,Pos1,CreateTime) select '" + k + "','0','','','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where not exists(select 0 from t_MyKeyWord_KeyWord where Keyword='" + k + "')");
+            return GetDataMySQL.ExecNoQ(InsertKeyword, KeywordParams(key));
+        }
+
+        private const string InsertKeyword = "insert into t_MyKeyWord_KeyWord(Keyword,Bcnt,PosState,Pos1,CreateTime) select @key,'0','','',@time where not exists(select 0 from t_MyKeyWord_KeyWord where Keyword=@key)";
+
+        private static List<ParamInfo> KeywordParams(string key)
+        {
+            return new List<ParamInfo> {
+                new ParamInfo { myname = "@key", mytype = DbType.String, value = key },
+                new ParamInfo { myname = "@time", mytype = DbType.String, value = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") } };
         }
 
         /// <summary>
@@ -220,7 +227,8 @@ namespace DB.BU
                 target = MKW_DAL_MyKeyWordTag.GetTagByName(tarTag);
                 if (target == null) return 0;
             }
-            return GetDataMySQL.ExecNoQ("insert into t_MyKeyWord_KeyWordTag(kid,tid) select distinct r.kid," + target.ID + " from t_MyKeyWord_KeyWordTag r inner join t_MyKeyWord_Tag t on t.ID=r.tid where t.tagName='" + EscapeSql(sTag) + "' and not exists(select 0 from t_MyKeyWord_KeyWordTag x where x.kid=r.kid and x.tid=" + target.ID + ")");
+            return GetDataMySQL.ExecNoQ("insert into t_MyKeyWord_KeyWordTag(kid,tid) select distinct r.kid," + target.ID + " from t_MyKeyWord_KeyWordTag r inner join t_MyKeyWord_Tag t on t.ID=r.tid where t.tagName=@tag and not exists(select 0 from t_MyKeyWord_KeyWordTag x where x.kid=r.kid and x.tid=" + target.ID + ")",
+                new List<ParamInfo> { new ParamInfo { myname = "@tag", mytype = DbType.String, value = sTag } });
         }
 
         /// <summary>
@@ -248,14 +256,16 @@ namespace DB.BU
         public static int RefreshData(string keyWord)
         {
             StringBuilder inList = new StringBuilder();
+            List<ParamInfo> param = new List<ParamInfo>();
             foreach (string key in keyWord.Split(','))
             {
                 if (key.Trim().Length == 0) continue;
                 if (inList.Length > 0) inList.Append(",");
-                inList.Append("'").Append(EscapeSql(key.Trim())).Append("'");
+                inList.Append("@k").Append(param.Count);
+                param.Add(new ParamInfo { myname = "@k" + param.Count, mytype = DbType.String, value = key.Trim() });
             }
             if (inList.Length == 0) return 0;
-            return GetDataMySQL.ExecNoQ("update t_MyKeyWord_KeyWord set Bcnt=coalesce((select bcnt from t_tj_keylist where keyword=t_MyKeyWord_KeyWord.Keyword order by id desc limit 1),Bcnt) where Keyword in(" + inList + ")");
+            return GetDataMySQL.ExecNoQ("update t_MyKeyWord_KeyWord set Bcnt=coalesce((select bcnt from t_tj_keylist where keyword=t_MyKeyWord_KeyWord.Keyword order by id desc limit 1),Bcnt) where Keyword in(" + inList + ")", param);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using DataDB;
 using DB.Common;
 
 namespace DB.BU
@@ -26,8 +27,9 @@ namespace DB.BU
         /// </summary>
         public void Update(int status)
         {
-            if (GetDataMySQL.ExecNoQ("update t_p1 set m2='" + status + "' where m1='startpage' and ifnull(m3,'')=''") == 0)
-                GetDataMySQL.ExecNoQ("insert into t_p1(m1,m2,m3) values('startpage','" + status + "','')");
+            List<ParamInfo> param = new List<ParamInfo> { new ParamInfo { myname = "@status", mytype = DbType.String, value = status.ToString() } };
+            if (GetDataMySQL.ExecNoQ("update t_p1 set m2=@status where m1='startpage' and ifnull(m3,'')=''", param) == 0)
+                GetDataMySQL.ExecNoQ("insert into t_p1(m1,m2,m3) values('startpage',@status,'')", param);
         }
 
         /// <summary>
@@ -35,7 +37,9 @@ namespace DB.BU
         /// </summary>
         public void UpdateAccount(int accid, int status)
         {
-            GetDataMySQL.ExecNoQ("update t_account set pause=" + status + " where id=" + accid);
+            GetDataMySQL.ExecNoQ("update t_account set pause=@status where id=@id", new List<ParamInfo> {
+                new ParamInfo { myname = "@status", mytype = DbType.Int32, value = status },
+                new ParamInfo { myname = "@id", mytype = DbType.Int32, value = accid } });
         }
     }
 }
