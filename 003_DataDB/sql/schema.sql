@@ -207,6 +207,9 @@ CREATE TABLE t_test_speed (accountid INTEGER, starttime TEXT, status INTEGER, cl
 -- rows the code updates and reads but never inserts
 INSERT INTO t_p1 (m1) VALUES ('istryoverdue');
 
+-- reference data: the 34 provinces, numbered as DB.Lib.downRegion (cities are not known from the code)
+INSERT INTO t_jj_downloadname (id, aname, parent, bid, id360) VALUES (1,'北京',0,1,1),(2,'天津',0,2,2),(3,'河北',0,3,3),(4,'山西',0,4,4),(5,'内蒙古',0,5,5),(6,'辽宁',0,6,6),(7,'吉林',0,7,7),(8,'黑龙江',0,8,8),(9,'上海',0,9,9),(10,'江苏',0,10,10),(11,'浙江',0,11,11),(12,'安徽',0,12,12),(13,'福建',0,13,13),(14,'江西',0,14,14),(15,'山东',0,15,15),(16,'河南',0,16,16),(17,'湖北',0,17,17),(18,'湖南',0,18,18),(19,'广东',0,19,19),(20,'广西',0,20,20),(21,'海南',0,21,21),(22,'重庆',0,22,22),(23,'四川',0,23,23),(24,'贵州',0,24,24),(25,'云南',0,25,25),(26,'西藏',0,26,26),(27,'陕西',0,27,27),(28,'甘肃',0,28,28),(29,'青海',0,29,29),(30,'宁夏',0,30,30),(31,'新疆',0,31,31),(32,'台湾',0,32,32),(33,'香港',0,33,33),(34,'澳门',0,34,34);
+
 -- ==== history store: <path>\cs\jbshis.dll (DataDB.GetDataHis), one table per month ====
 -- named t_historyprice_<year>_<month, no leading zero>; the line below is the model: YYYY_M is replaced per month.
 CREATE TABLE IF NOT EXISTS t_historyprice_YYYY_M (id INTEGER PRIMARY KEY AUTOINCREMENT, accountid INTEGER,

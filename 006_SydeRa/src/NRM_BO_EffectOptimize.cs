@@ -173,7 +173,7 @@ namespace SydeRa
             }
             else
             {
-                return null;
+                return new List<NSM_MO_OptimizeList>();
             }
         }
         public bool UpdateOptimizeTask(string allRealId,int accountId) {

@@ -472,7 +472,7 @@ public partial class updateJjb360 : System.Web.UI.Page
                 pl = share.GetGoalNameByidGetList(Convert.ToInt32(dr["rolegoalid"].ToString())).ToLower();
             }
             string nj = "";
-            if (b && dr["level"].ToString() != "")
+            if (b && dr["level"].ToString() != "" && dr["rolegoalid"].ToString() != "")
             {
                 if (!(Convert.ToInt32(dr["rolegoalid"]) == SEMRuleType.CPC_TYPE))
                     nj = dr["level"].ToString() == "1" ? "优先" : "普通";

@@ -6,7 +6,7 @@ using AutoSetPrice;
 using MySql.Data.MySqlClient;
 using Xunit;
 
-// Needs MariaDB with the sem8 schema (see /work/notes/001-ci.sh); App.config holds the settings.
+// Needs MariaDB with the sem8 schema (.ci/run sets it up); App.config holds the settings.
 public class AspriceTests
 {
     static readonly DateTime Epoch = new DateTime(1970, 1, 1);

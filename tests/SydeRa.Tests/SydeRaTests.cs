@@ -122,11 +122,9 @@ namespace SydeRa.Tests
         [Fact]
         public void NetworkSpeedRatesAreasAndQueuesAPlanTask()
         {
-            Exec("insert into t_jj_downloadname(id,aname) values(1,'北京')",
-                 "insert into t_jj_downloadname(id,aname) values(2,'上海')",
-                 "insert into t_speed_result(accountid,areaid,delay) values(13,1,100)",
+            Exec("insert into t_speed_result(accountid,areaid,delay) values(13,1,100)",    // 1 北京, 9 上海: the store's provinces
                  "insert into t_speed_result(accountid,areaid,delay) values(13,1,300)",
-                 "insert into t_speed_result(accountid,areaid,delay) values(13,2,2000)");
+                 "insert into t_speed_result(accountid,areaid,delay) values(13,9,2000)");
             var bo = new NRM_BO_NetWorkSpeed();
 
             DataTable areas = bo.GetAreaSpeedByAccountId(13);

@@ -293,8 +293,8 @@ namespace Web3.Tests
         [Fact]
         public void RealtimeSearchQueuesKeywordsAndShowsTheForecast()
         {
-            site.Exec("delete from t_task where tasktype in(4,8);insert into t_jj_downloadname(id,aname,parent,bid) values(30,'实时省',0,0),(3001,'实时县',30,0),(3002,'停用县',30,9999)");
-            Assert.Contains("<option value='30'>实时省</option>", V("realtimesearch", "downarea", null));
+            site.Exec("delete from t_task where tasktype in(4,8);insert into t_jj_downloadname(id,aname,parent,bid) values(3001,'实时县',30,0),(3002,'停用县',30,9999)");
+            Assert.Contains("<option value='30'>宁夏</option>", V("realtimesearch", "downarea", null));
             Assert.Equal("<option value='30'>全部</option><option value='3001'>实时县</option>", V("realtimesearch", "GetCountyById", new { provinceid = "30" }));
 
             int n = (int)J("realtimesearch", "Processtask", new { keywords = "实时一\n实时二", taskcontent = "<task><area>3001</area></task>", mediaId = 132 });
@@ -580,6 +580,8 @@ namespace Web3.Tests
             Assert.Equal("attachment", x.Content.Headers.ContentDisposition.DispositionType);
             Assert.EndsWith("<table><tr><td>导出</td></tr></table>", SiteFixture.Text(x));
             Assert.StartsWith("没有数据可以导出", SiteFixture.Text(site.Post("ComOutData.aspx", null, "x", "1")));
+            for (int i = 0; i < 100; i++)    // Response.End() ends every one (Global.asax)
+                Assert.Equal("<META http-equiv=Content-Type content='text/html; charset=utf-8'><table>" + i + "</table>", SiteFixture.Text(site.Post("ComOutData.aspx", null, "out", "<table>" + i + "</table>")));
         }
 
         [Fact]

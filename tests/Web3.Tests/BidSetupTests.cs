@@ -62,6 +62,9 @@ namespace Web3.Tests
             Assert.Contains("ajaxpro/updateJjb360,Web3.ashx", page);
             Assert.Contains("\"GetKeywordInfo\":function", page);
             Assert.Contains("ajaxpro/updateJjb,Web3.ashx", page);
+            Assert.Contains("ajaxpro/Web3._0.Setup.DidJJSZ360,Web3.ashx", page);
+            Assert.True((bool)Call("Web3._0.Setup.DidJJSZ360", "UpdateRule", new { oust = 0, keyname = "", txtstring = "", allfalg = 0, keyidCheck = "", accountId = A360, strAdd = "81010,81011,85001,1.5,1||81010,81011,85002,2.5,1||", strUpdate = "", maxprice = 5.0, minprice = 0.5, roleGoalId = 8001, posType = 0, state = 0, followUrl = "", rolemodel = 0, maxpricemode = 1, execcnt = 0, equipmentNum = "1", setnature = "0" }));
+            Assert.Equal("85001,85002", Cell("select group_concat(objrealid) from t_tf_role where accountid=8101"));
         }
 
         [Fact]
@@ -171,6 +174,13 @@ namespace Web3.Tests
             Assert.Equal(1, (int)Call("updateJjb360", "addCpc", new { accountId = A360, planrealid = 8110L, maxPrice = 1.0 }));
             var rule = site.Sql("select id,objrealid,maxprice from t_tf_role where accountid=8101").Rows[0];
             Assert.Equal("81010|2.51", rule[1] + "|" + rule[2]);
+            int h = DateTime.Now.Hour;    // the plan's CPC view with this hour in the first, second and third time slot
+            foreach (int[] t in new[] { new[] { h, h + 1, h + 1, h + 2 }, new[] { h + 1, h + 2, h, h + 1 }, new[] { h + 1, h + 2, h + 2, h + 3 } })
+            {
+                site.Exec("delete from t_p1 where m1 in ('roletime','firsttime','secondtime'); insert into t_p1(m1,m2,m3) values('roletime','1',''),('firsttime','" + t[0] % 24 + "','" + t[1] % 24 + "'),('secondtime','" + t[2] % 24 + "','" + t[3] % 24 + "')");
+                Assert.EndsWith("$$$$2", Grid("updateJjb360", Grid360, new { iscpc = 1, isplancpc = "True" }));
+            }
+            site.Exec("delete from t_p1 where m1 in ('roletime','firsttime','secondtime')");
             Assert.Equal(1, (int)Call("updateJjb360", "StopRule", new { accountid = A360, roleid = Convert.ToInt64(rule[0]), iscpc = 1 }));
             Assert.Equal("2", Cell("select state from t_tf_role where accountid=8101"));
         }
@@ -212,6 +222,7 @@ namespace Web3.Tests
             site.Exec("delete from t_jj_downloadname where id in (8191,8192); insert into t_jj_downloadname(id,aname,parent,bid,id360) values(8191,'海淀',8190,0,0),(8192,'朝阳',8190,0,9999)");
             Assert.Equal("<option value='-1'>全部</option><option value='8191'>海淀</option>", S("updateJjb360", "GetCountyById", new { provinceid = "8190" }));
             Assert.Equal("<option value='0'>全国</option>", S("updateJjb360", "GetCountyById", new { provinceid = "0" }));
+            Assert.Equal(34, Regex.Matches(S("realtimesearch", "downarea", null), "<option").Count);    // the new store's provinces
         }
 
         // ---- Setup/updateJjbTaoBao.aspx (Taobao through-train accounts) and Setup/ExportTaoBao.aspx ----

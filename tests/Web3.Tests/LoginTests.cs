@@ -39,6 +39,13 @@ namespace Web3.Tests
                 Assert.Contains("用户名或密码错误", page);
             }
             Assert.Contains("txtCode", page);
+            Assert.Contains("<img src=\"CheckCode.ashx\"", page);
+            var image = site.Get("CheckCode.ashx", client);
+            Assert.Equal("image/gif", image.Content.Headers.ContentType.MediaType);
+            Assert.Equal("GIF8", System.Text.Encoding.ASCII.GetString(image.Content.ReadAsByteArrayAsync().Result, 0, 4));
+            var r = site.PostBackFrom(page, "Login.aspx", client, "txtUserName", "demo", "txtPass", "demo123", "txtCode", "wrong", "BtnImg_dbtnOk.x", "1", "BtnImg_dbtnOk.y", "1");
+            Assert.Equal(HttpStatusCode.OK, r.StatusCode);
+            Assert.Contains("*验证码不正确！", SiteFixture.Text(r));
         }
 
         [Fact]
@@ -80,7 +87,7 @@ namespace Web3.Tests
                 Assert.Contains("用户密码错误", SiteFixture.Text(site.PostBack("loginLarge.aspx", client, "txtUserName", "bigdemo", "txtPass", "bad", "dbtnOk", "")));
                 var r = site.PostBack("loginLarge.aspx", client, "txtUserName", "bigdemo", "txtPass", "big123", "dbtnOk", "");
                 Assert.Equal(HttpStatusCode.OK, r.StatusCode);
-                Assert.Contains("id=\"error_info\"", SiteFixture.Text(r));
+                Assert.Contains("*执行登录失败！", SiteFixture.Text(r));    // the licence gate refuses
                 Assert.Equal(1, site.Sql("select id from t_account where username='big_baidu'").Rows.Count);
             }
             finally { site.SignIn(site.NewClient(), "demo", "demo123"); }

@@ -221,7 +221,7 @@ namespace Web3.Tests
             File.WriteAllBytes(Path.Combine(dir, "1.png"), png);
             File.WriteAllBytes(Path.Combine(dir, "2.png"), png);
             HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Get, "daitoudetail_download.aspx?accountid=" + A + "&accountname=r12_a&hdnPic1=/r12pic/1.png&hdnPic2=/r12pic/2.png");
-            req.Headers.Add("User-Agent", "Mozilla/4.0 (compatible; MSIE 8.0; Windows NT 6.1)");    // the file name URL-encoded: see /work/notes/pages12-README.md
+            req.Headers.Add("User-Agent", "Mozilla/4.0 (compatible; MSIE 8.0; Windows NT 6.1)");    // IE: the page URL-encodes the file name
             HttpResponseMessage r = site.Client.SendAsync(req).Result;
             Assert.Contains("Content-Type: application/vnd.ms-excel", r.Content.Headers.ToString());
             dynamic sheet = Xls(site, new MemoryStream(r.Content.ReadAsByteArrayAsync().Result)).GetSheetAt(0);
@@ -291,6 +291,7 @@ namespace Web3.Tests
             Assert.Matches("^\\[\\{.*Aname:'plan E'.*\\}\\]$", Ajax(E, "GetCampaignByAccountId", new { accountId = A }));
             Assert.Equal("<tr><td>weekly word</td><td>plan E</td><td>unit E</td><td>4</td><td>3.00</td><td>1.71</td><td>上升25%</td></tr>", Ajax(E, "GetOptimizeTask", new { accountId = A }));
             site.Exec("delete from t_campaign where accountid=" + A + "; delete from t_group where accountid=" + A + "; delete from t_keyword where accountid=" + A);
+            Assert.Equal("", Ajax(E, "GetOptimizeTask", new { accountId = A }));
         }
 
         void Keyword()

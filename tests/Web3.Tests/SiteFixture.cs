@@ -124,7 +124,12 @@ namespace Web3.Tests
         /// <summary>a postback: GETs the page, then posts its hidden fields (view state, event validation) with these</summary>
         public HttpResponseMessage PostBack(string url, HttpClient client, params string[] fields)
         {
-            string page = Text(Get(url, client));
+            return PostBackFrom(Text(Get(url, client)), url, client, fields);
+        }
+
+        /// <summary>a postback of a page already answered: posts its hidden fields with these</summary>
+        public HttpResponseMessage PostBackFrom(string page, string url, HttpClient client, params string[] fields)
+        {
             List<string> all = new List<string>();
             foreach (Match m in Regex.Matches(page, "<input[^>]*type=\"hidden\"[^>]*>"))
             {

@@ -1179,11 +1179,18 @@ namespace DB.BU
                 /**************上传硬盘信息以及下载链接****************/
                 #region 上传硬盘信息
                 string diskModel = " ";
-                ManagementClass diskClass = new ManagementClass("Win32_DiskDrive");
-                ManagementObjectCollection disks = diskClass.GetInstances();
-                foreach (ManagementObject manobj in disks)
+                try
                 {
-                    diskModel = (string)manobj.Properties["Model"].Value;
+                    ManagementClass diskClass = new ManagementClass("Win32_DiskDrive");
+                    ManagementObjectCollection disks = diskClass.GetInstances();
+                    foreach (ManagementObject manobj in disks)
+                    {
+                        diskModel = (string)manobj.Properties["Model"].Value;
+                    }
+                }
+                catch (NotImplementedException)
+                {
+                    // no disk query here (Mono): the model stays " "
                 }
                 diskModel += DateTime.Now.ToString();
                 string downlogin = Wsdlkeyxy.GetLocaldownDis(responseObj.alrenoUser.userName, long.Parse(responseObj.SearchUserList[0].userID), diskModel, false, false);

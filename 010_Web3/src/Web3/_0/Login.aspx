@@ -5,7 +5,7 @@
 <div id="div_login_height" runat="server">
 <input type="text" id="txtUserName" runat="server" />
 <input type="password" id="txtPass" runat="server" />
-<div id="tr_code" runat="server" visible="false"><input type="text" id="txtCode" runat="server" /></div>
+<div id="tr_code" runat="server" visible="false"><input type="text" id="txtCode" runat="server" /><img src="CheckCode.ashx" alt="" /></div>
 <input type="checkbox" id="saveUpwd" runat="server" />
 <input type="checkbox" id="autoLogin" runat="server" />
 <div id="error_info" runat="server" visible="false"><span id="td_info" runat="server"></span></div>

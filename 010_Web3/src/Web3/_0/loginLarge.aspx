@@ -7,7 +7,7 @@
 <input type="checkbox" id="saveUpwd" runat="server" />
 <input type="checkbox" id="autoLogin" runat="server" />
 <table runat="server">
-<tr id="tr_code" runat="server" visible="false"><td><input type="text" id="txtCode" runat="server" /></td></tr>
+<tr id="tr_code" runat="server" visible="false"><td><input type="text" id="txtCode" runat="server" /><img src="CheckCode.ashx" alt="" /></td></tr>
 <tr id="error_info" runat="server" visible="false"><td><span id="td_info" runat="server"></span></td></tr>
 </table>
 <asp:Button ID="dbtnOk" runat="server" OnClick="btnOk_Click" />
