@@ -48,8 +48,7 @@ namespace DB.Common
         /// <returns>DataSet</returns>
         public static DataSet GetDataSet(string sql)
         {
-            // Returns null if the connection, the charset command or the query fails, because
-            // every exception is swallowed.
+            // Throws to the caller if the connection, the charset command or the query fails.
             DataSet ds = null;
             using (var sqlConnection = new MySqlConnection(ConnectionStr.GetMySqlConnstr()))
             {
@@ -61,13 +60,12 @@ namespace DB.Common
                     MySqlCommand sqlcmd = new MySqlCommand("set names utf8", sqlConnection);
                     sqlcmd.ExecuteNonQuery();
                     MySqlDataAdapter adapter = new MySqlDataAdapter(sql, sqlConnection);
-                    // The DataSet is created before Fill runs, so a failing query returns an empty
-                    // DataSet rather than null.
+                    // The DataSet is created before Fill runs; a failing query throws to the caller.
                     ds = new DataSet(); adapter.Fill(ds, "table1");
                     sqlConnection.Close();
                 }
                 catch(Exception e)
-                { }
+                { throw; }
                 finally
                 {
                     // Close after a close is harmless; this check covers the path where an
@@ -88,8 +86,8 @@ namespace DB.Common
         /// <returns></returns>
         public static DataSet GetTwoTableDataSet(string sql1,string sql2)
         {
-            // Both queries share one connection and one DataSet; if the second query fails, the
-            // first table is still returned.
+            // Both queries share one connection and one DataSet; if either query fails, the
+            // exception is passed to the caller.
             DataSet ds = null;
             using (var sqlConnection = new MySqlConnection(ConnectionStr.GetMySqlConnstr()))
             {
@@ -109,7 +107,7 @@ namespace DB.Common
                     sqlConnection.Close();
                 }
                 catch(Exception e)
-                { }
+                { throw; }
                 finally
                 {
                     if (sqlConnection.State == ConnectionState.Open)// 连接已打开，则把它关闭  
@@ -129,8 +127,7 @@ namespace DB.Common
         /// <returns>DataSet</returns>
         public static DataSet GetDataSet(string sql, string sqlCount)
         {
-            // Same behaviour as GetTwoTableDataSet: null if the connection fails, a partial
-            // DataSet if a later query fails.
+            // Same behaviour as GetTwoTableDataSet: any failure is passed to the caller.
             DataSet ds = null;
             using (var sqlConnection = new MySqlConnection(ConnectionStr.GetMySqlConnstr()))
             {
@@ -147,7 +144,7 @@ namespace DB.Common
                     sqlConnection.Close();
                 }
                 catch(Exception e)
-                { }
+                { throw; }
                 finally
                 {
                     if (sqlConnection.State == ConnectionState.Open)// 连接已打开，则把它关闭  
@@ -173,7 +170,7 @@ namespace DB.Common
         public static DataSet GetDataSet(string sql, string sqlCount, string sqlTable3)
         {
             // Tables are filled in argument order, so index 0, 1 and 2 match sql, sqlCount and
-            // sqlTable3. The DataSet stops short at the first query that fails.
+            // sqlTable3. The first query that fails throws to the caller.
             DataSet ds = null;
             using (var sqlConnection = new MySqlConnection(ConnectionStr.GetMySqlConnstr()))
             {
@@ -192,7 +189,7 @@ namespace DB.Common
                     sqlConnection.Close();
                 }
                 catch(Exception e)
-                { }
+                { throw; }
                 finally
                 {
                     if (sqlConnection.State == ConnectionState.Open)// 连接已打开，则把它关闭  
