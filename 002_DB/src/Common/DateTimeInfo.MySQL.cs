@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace DB.Common
 {
@@ -14,9 +15,9 @@ public static partial class DateTimeInfo
     /// <returns>形如yyyy-MM-dd的字符串</returns>
     public static string ToMySQLDateString(this DateTime date)
     {
-        // Uses the current culture's calendar; the result has no time part, e.g. 2014-03-05 14:20
+        // Uses the invariant culture's Gregorian calendar; the result has no time part, e.g. 2014-03-05 14:20
         // gives "2014-03-05".
-        return date.ToString("yyyy-MM-dd");
+        return date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
     }
 }
 }
