@@ -517,6 +517,7 @@ namespace DB.BU
             int taskId = 0;
             string sql = "select ID from t_task where tasktype=" + tasktype + " and state=" + state;
             DataSet ds = DB.Common.GetDataMySQL.GetDataSet(sql);
+            if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
              taskId = Convert.ToInt32(ds.Tables[0].Rows[0]["ID"]); ;
           
             return taskId;
