@@ -323,7 +323,7 @@ namespace DB.BU
                                 break;
                         }
 
-                        if (effFilter.min > effFilter.max)
+                        if (effFilter.max >= 0 && effFilter.min > effFilter.max)
                         {
                             double temp = effFilter.min;
                             effFilter.min = effFilter.max;

@@ -37,7 +37,7 @@ namespace DB.BU
             {
                 if (dsanglinght.Tables != null)
                 {
-                    if (dsanglinght.Tables[0].Rows != null)
+                    if (dsanglinght.Tables[0].Rows != null && dsanglinght.Tables[0].Rows.Count > 0)
                     {
                         // Windows are whole hours, start inclusive and end exclusive. A window
                         // whose start is later than its end crosses midnight.
@@ -398,7 +398,7 @@ namespace DB.BU
                         }
                         // Reversed bounds are swapped in place, which changes the caller's
                         // EffFilter objects.
-                        if (effFilter.min > effFilter.max)
+                        if (effFilter.max >= 0 && effFilter.min > effFilter.max)
                         {
                             double tempnum = effFilter.min;
                             effFilter.min = effFilter.max;
@@ -601,10 +601,10 @@ namespace DB.BU
                 // pageIndex starts at 1. For example, pageIndex 3 with pageSize 20 gives offset
                 // 40. id is added after the sort fields so pages keep a stable order.
                 countSql = "select * from(" + sql + ")  order by "
-                           + CheckSortFields(sortFieldstr) + ",id limit " + pageSize + " offset " + ((pageIndex - 1) * pageSize);
+                           + (string.IsNullOrEmpty(sortFieldstr) ? "" : CheckSortFields(sortFieldstr) + ",") + "id limit " + pageSize + " offset " + ((pageIndex - 1) * pageSize);
                 // tsql gets the same query without limit and offset.
                 sqlsql = "select * from(" + sql + ")  order by  "
-                           + CheckSortFields(sortFieldstr) + ",id  ";
+                           + (string.IsNullOrEmpty(sortFieldstr) ? "" : CheckSortFields(sortFieldstr) + ",") + "id  ";
             }
             // The row query and the count query are passed together. The count is read from the
             // second table.
