@@ -218,11 +218,6 @@ namespace DB.BU
                     param.value = item.isforce;
                     listPara.Add(param);
                     param = new ParamInfo();
-                    param.myname = "@isforce";
-                    param.mytype = DbType.Int32;
-                    param.value = item.isforce;
-                    listPara.Add(param);
-                    param = new ParamInfo();
                     param.myname = "@isforce1";
                     param.mytype = DbType.Int32;
                     param.value = item.isforce1;
