@@ -28,7 +28,7 @@ namespace DB.BU
             if (kid != "")
                 kidstr = " and realid  in(" + kid + ")";
 
-            string strsql = "select qscore  from t_keyword  where   accountid = 9  " + kidstr;
+            string strsql = "select qscore  from t_keyword  where   accountid = " + accountid + "  " + kidstr;
 
             return DB.Common.GetDataMySQL.GetDataSet(strsql);
         }
@@ -39,7 +39,7 @@ namespace DB.BU
             if (kid != "")
                 kidstr = " and realid  in(" + kid + ")";
 
-            string strsql = "select rolestatus  from t_keyword  where   accountid = 9  " + kidstr;
+            string strsql = "select rolestatus  from t_keyword  where   accountid = " + accountid + "  " + kidstr;
 
             return DB.Common.GetDataMySQL.GetDataSet(strsql);
         }
@@ -108,7 +108,7 @@ namespace DB.BU
 
             if (timecout > 0)
             {
-                sql1 = sql1 + " union all   select  * from t_historyprice_" + year + "_" + (month - 1) + " ";
+                sql1 = sql1 + " union all   select  * from t_historyprice_" + (month == 1 ? year - 1 : year) + "_" + (month == 1 ? 12 : month - 1) + " where keyid={2} and pos={5} and sdate>='{3}' and sdate<='{4}' ";
             }
 
             string sql = "select * from t_historyprice_{0}_{1}  where keyid={2}   and pos={5} and sdate>='{3}' and sdate<='{4}' "+sql1+" ";
@@ -133,7 +133,7 @@ namespace DB.BU
             string dis = "";
             if (timecout > 0)
             {
-                sql1 = sql1 + " union   select  pos,postype,keyword from t_historyprice_" + year + "_" + (month - 1) + " d   where keyid=" + id + " and sdate>='" + time + "' and sdate<='" + date + "'";
+                sql1 = sql1 + " union   select  pos,postype,keyword from t_historyprice_" + (month == 1 ? year - 1 : year) + "_" + (month == 1 ? 12 : month - 1) + " d   where keyid={2} and sdate>='{3}' and sdate<='{4}'";
             }
             else
             {
