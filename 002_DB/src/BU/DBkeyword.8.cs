@@ -32,11 +32,11 @@ namespace DB.BU
                 clearCf = "update t_al_pdinfo set parttime1=null,parttime2=null,parttime3=null where   accountid=" + accountid + " " + qt + ";";
                da =  DB.Common.GetDataMySQL.GetDataSet("select * from t_al_pdinfo where accountid="+accountid +" "+qt);
 
-               CF1SJJS = "select (400-count(0)) from t_al_pdinfo where type=2 and accountid=" + accountid + "  and parttime1 is not null " + qt + ";";
+               CF1SJJS = "select (400-count(0)) from t_al_pdinfo where type=2 and accountid=" + accountid + "  and parttime1 is not null and realid not in (select realid from t_al_pdinfo where accountid=" + accountid + " " + qt + ");";
 
-               CF2SJJS = "select (400-count(0)) from t_al_pdinfo where type=2 and accountid=" + accountid + "  and parttime2 is not null " + qt + " ;";
+               CF2SJJS = "select (400-count(0)) from t_al_pdinfo where type=2 and accountid=" + accountid + "  and parttime2 is not null and realid not in (select realid from t_al_pdinfo where accountid=" + accountid + " " + qt + ") ;";
 
-               CF3SJJS = "select (400-count(0)) from t_al_pdinfo where type=2 and accountid=" + accountid + "  and parttime3 is not null " + qt + ";";
+               CF3SJJS = "select (400-count(0)) from t_al_pdinfo where type=2 and accountid=" + accountid + "  and parttime3 is not null and realid not in (select realid from t_al_pdinfo where accountid=" + accountid + " " + qt + ");";
             }
             else   //非全选
             {
@@ -276,7 +276,7 @@ namespace DB.BU
 
             int intervaltime2 = time / (intervaltime == 0 ? 1 : intervaltime);   // 时间总数 / 标题总数= 间隔时间
 
-            int intervaltitlecount = da.Tables[0].Rows.Count / intervaltime2 == 0 ? 1 : da.Tables[0].Rows.Count % intervaltime2 == 0 ? da.Tables[0].Rows.Count / intervaltime2 : da.Tables[0].Rows.Count / intervaltime2 + 1;
+            int intervaltitlecount = intervaltime2 == 0 ? 1 : da.Tables[0].Rows.Count / intervaltime2 == 0 ? 1 : da.Tables[0].Rows.Count % intervaltime2 == 0 ? da.Tables[0].Rows.Count / intervaltime2 : da.Tables[0].Rows.Count / intervaltime2 + 1;
            //每个间隔时间的个数 如果总数/ 底部滑块时间=0 那么默认为1  标题数量 / 每个间隔的时间 =0 说明时间就是1份 因为一份肯定够个标题发   否则余数为0 那么标题数/间隔时间总数 否则在这个基础上 +1
 
             int intervalforupdate = 0;    //执行间隔总数
@@ -286,7 +286,7 @@ namespace DB.BU
             {
                 intervaltime2 = time / int.Parse(interval);
 
-                intervaltitlecount = da.Tables[0].Rows.Count / intervaltime2 == 0 ? 1 : da.Tables[0].Rows.Count % intervaltime2 == 0 ? da.Tables[0].Rows.Count / intervaltime2 : da.Tables[0].Rows.Count / intervaltime2 + 1;
+                intervaltitlecount = intervaltime2 == 0 ? 1 : da.Tables[0].Rows.Count / intervaltime2 == 0 ? 1 : da.Tables[0].Rows.Count % intervaltime2 == 0 ? da.Tables[0].Rows.Count / intervaltime2 : da.Tables[0].Rows.Count / intervaltime2 + 1;
 
                if (count == "3")  //重发3次
                 { 
@@ -415,7 +415,7 @@ namespace DB.BU
                             {
                                 intervalforupdate = 0;// 从0开始累加
                             }
-                            if (i - cf1 >= (intervaltitlecount*(intervalforupdate+1)))  // i  大于等于 每个间隔时间的个数
+                            if (i - t >= (intervaltitlecount*(intervalforupdate+1)))  // i  大于等于 每个间隔时间的个数
                             {
                                 if (intervalforupdate < intervaltime2) //intervaltime2 点击间隔时间 /间隔时间 + 1 = 默认间隔数量 只有在默认间隔数量不用的情况下
                                 {
@@ -561,7 +561,7 @@ namespace DB.BU
                             {
                                 intervalforupdate = 0;// 从0开始累加
                             }
-                            if (i - cf1 >= (intervaltitlecount*(intervalforupdate+1)))  // i  大于等于 每个间隔时间的个数
+                            if (i - t >= (intervaltitlecount*(intervalforupdate+1)))  // i  大于等于 每个间隔时间的个数
                             {
                                 if (intervalforupdate < intervaltime2) //intervaltime2 点击间隔时间 /间隔时间  = 默认间隔数量 只有在默认间隔数量不用的情况下
                                 {
