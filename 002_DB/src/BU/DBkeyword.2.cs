@@ -109,15 +109,21 @@ namespace DB.BU
             string dt1 = new DateTime(year, month, day1, hour1, minute1, second1).ToString("yyyy-MM-dd HH:mm:ss");
             string dt2 = new DateTime(year2, month2, day2, hour2, minute2, second2).ToString("yyyy-MM-dd HH:mm:ss");
             sqlCondition += " and sdate>='" + dt1 + "' and sdate<='" + dt2 + "'";
+            //跨月查询时合并各月分表
+            string histTable = "t_historyprice_" + year + "_" + month;
+            for (DateTime m = new DateTime(year, month, 1).AddMonths(1); m <= new DateTime(year2, month2, 1); m = m.AddMonths(1))
+                histTable += " union all select * from t_historyprice_" + m.Year + "_" + m.Month;
+            if (histTable.Contains(" union all "))
+                histTable = "(select * from " + histTable + ")";
             if (execcnt >= 0) sqlCondition += " and execcnt=" + execcnt;
             if (level >= 0) sqlCondition += " and rolelevel=" + level;
             if (roleMode >= 0) sqlCondition += " and  rolemode=" + roleMode + " ";
             string fld1 = " id,roleid,sdate,goalid as rolegoalid,state,reason,price,oldprc,pos,keyword,planid,unitid,keyid,rolestate,areaid,despostype,postype,leftcnt,rightcnt,m1,m2,frepos,nextpos,execcnt,rolelevel, rolemode,goal ,islast,firstprice,firstpos,firstpostype, machinetype,reasonnew";
 
-            string sql1 = string.Format("{0} from t_historyprice_{1}_{2} a where username='{3}' and keyword is not  null and searchengine={4} {5}",
-                fld1, year, month, EscapeSqlite(accountUserName), searchID, sqlCondition);
-            string sql2 = string.Format("select count(*) from t_historyprice_{0}_{1} a where username='{2}' and searchengine={3} {4}",
-                 year, month, EscapeSqlite(accountUserName), searchID, sqlCondition);
+            string sql1 = string.Format("{0} from {6} a where username='{3}' and keyword is not  null and searchengine={4} {5}",
+                fld1, year, month, EscapeSqlite(accountUserName), searchID, sqlCondition, histTable);
+            string sql2 = string.Format("select count(*) from {5} a where username='{2}' and searchengine={3} {4}",
+                 year, month, EscapeSqlite(accountUserName), searchID, sqlCondition, histTable);
             string sql = string.Format("select  {0}" +
                "  order by a.id desc limit {1} offset {2}", sql1, pageSize, (pageIndex - 1) * pageSize);
 

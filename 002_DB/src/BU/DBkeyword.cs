@@ -540,6 +540,13 @@ namespace DB.BU
             string endDateTime = new DateTime(year2, month2, day2, hour2, 59, 59).ToString("yyyy-MM-dd HH:mm:ss");
             strIsCPC = strIsCPC + " and sdate>='" + startDateTime + "' and sdate<='" + endDateTime + "'";
 
+            //跨月查询时合并各月分表
+            string histTable = "t_historyprice_" + year + "_" + month;
+            for (DateTime m = new DateTime(year, month, 1).AddMonths(1); m <= new DateTime(year2, month2, 1); m = m.AddMonths(1))
+                histTable += " union all select * from t_historyprice_" + m.Year + "_" + m.Month;
+            if (histTable.Contains(" union all "))
+                histTable = "(select * from " + histTable + ")";
+
             if (execcnt >= 0)
                 strIsCPC = strIsCPC + " and execcnt=" + execcnt;
             if (level >= 0)
@@ -550,12 +557,12 @@ namespace DB.BU
                 allRealid = "0";
             strIsCPC += string.Format(" and a.keyid in ({0})", allRealid);
 
-            string stsql = @" id,roleid,sdate,goalid as rolegoalid,state,reason,price,oldprc,pos,keyword,planid,unitid,keyid,rolestate,areaid,despostype,postype,leftcnt,rightcnt,m1,m2,frepos,nextpos,execcnt,rolelevel,rolestate as rolemode ,a.goal,islast,firstprice,firstpos,firstpostype from t_historyprice_{0}_{1} a where username='{2}' and keyword is not  null and searchengine={3} {4}";
-            stsql = string.Format(stsql, year, month, EscapeSql(accountUserName), searchID, strIsCPC);
+            string stsql = @" id,roleid,sdate,goalid as rolegoalid,state,reason,price,oldprc,pos,keyword,planid,unitid,keyid,rolestate,areaid,despostype,postype,leftcnt,rightcnt,m1,m2,frepos,nextpos,execcnt,rolelevel,rolestate as rolemode ,a.goal as goal,islast,firstprice,firstpos,firstpostype from {5} a where username='{2}' and keyword is not  null and searchengine={3} {4}";
+            stsql = string.Format(stsql, year, month, EscapeSql(accountUserName), searchID, strIsCPC, histTable);
 
 
-            string stsqlcnt = "select count(*) from t_historyprice_{0}_{1} a where username='{2}' and  searchengine={3} {4}";//取所有数量
-            stsqlcnt = string.Format(stsqlcnt, year, month, EscapeSql(accountUserName), searchID, strIsCPC);
+            string stsqlcnt = "select count(*) from {5} a where username='{2}' and  searchengine={3} {4}";//取所有数量
+            stsqlcnt = string.Format(stsqlcnt, year, month, EscapeSql(accountUserName), searchID, strIsCPC, histTable);
 
             string sql = "select  " + stsql + "  order by a.id desc limit " + pageSize + " offset " + (pageIndex - 1) * pageSize;//取第一页10条数据
 
