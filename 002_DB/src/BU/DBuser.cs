@@ -107,7 +107,7 @@ namespace DB.BU
                 gapassword = dr[9].ToString(),
                 gaProperty = dr[10].ToString()
             };
-            return new DB.Lib.SEMEffAccountObj(searchengineid, tokenid, ts) { displayRate = 1.0, needgaparam = 0 };
+            return new DB.Lib.SEMEffAccountObj(searchengineid, tokenid, ts) { displayRate = Convert.ToDouble(dr[11]), needgaparam = dr[12] == DBNull.Value ? 0 : Convert.ToInt32(dr[12]) };
         }
 
         public static List<KeyValuePair<int, string>> GetUserAccountOfCustomer()
