@@ -79,7 +79,7 @@ namespace DB.BU
         /// <returns></returns>
         public static int InsertPriceToBak(List<KWT_MO_Price_Bak> list)
         {
-            // Builds one batch of insert statements. An empty list makes Substring(0,-1) throw.
+            // Builds one batch of insert statements. An empty list inserts nothing and returns 0.
             // Price is formatted with the current culture, so a comma decimal separator would
             // break the SQL.
             StringBuilder sqlBuilder = new StringBuilder();
@@ -88,6 +88,8 @@ namespace DB.BU
             {
                 sqlBuilder.Append(string.Format("insert into t_keyword_price_bak (bakctrlid,realid,price,campaignid,groupid) values ({0},{1},{2},{3},{4});",list[i].Bakctrlid,list[i].Realid,list[i].Price,list[i].Campaignid,list[i].Groupid));
             }
+            if (sqlBuilder.Length == 0)
+                return 0;
             // Removes the final semicolon of the last statement.
             sqlInsert = sqlBuilder.ToString().Substring(0,sqlBuilder.Length-1);
             return DB.Common.GetDataMySQL.ExecNoQ(sqlInsert);
