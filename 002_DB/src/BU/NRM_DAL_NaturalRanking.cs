@@ -168,7 +168,7 @@ namespace DB.BU
                         if (ds.Tables[0].Rows[i]["m1"].ToString() == slss[q1].ToString())
                         {
                             fe = false;
-                            strsql += "update t_p1 set m2=" + q + (refactor != -1 ? ",m3=" + refactor : "0") + " where m1='" + slss[q1].ToString() + "'; ";
+                            strsql += "update t_p1 set m2=" + q + (refactor != -1 ? ",m3=" + refactor : "") + " where m1='" + slss[q1].ToString() + "'; ";
                         }
                     }
 
