@@ -252,9 +252,9 @@ namespace DB.BU.Report
             {
                 sql = "select dt,clicks,cost,imps,cpc,ctr from " + costtable + " where dt >='" + DateTimeInfo.ToMySQLDateString(sdate) + "' and dt<='" + DateTimeInfo.ToMySQLDateString(edate) + "' and accountid=" + accountid;
                 if (planid > 0) sql += " and planrealid=" + planid;
-                // At this level keyid holds the unit id in this query. It is not filtered against
+                // For ad groups keyid holds the unit id, while the other levels keep it in
                 // unitrealid.
-                if (unitid > 0) sql += " and keyid=" + unitid;
+                if (unitid > 0) sql += (objtype == TKObjType.Unit ? " and keyid=" : " and unitrealid=") + unitid;
                 sql += " order by dt";
             }
             if (timeType == SEMTimeType.daily)
@@ -286,7 +286,7 @@ namespace DB.BU.Report
                     }
                     else
                     {
-                        y = dt.Month;
+                        y = dt.Year * 100 + dt.Month;
                     }
                     if (dic_0.ContainsKey(y))
                     {
@@ -322,7 +322,7 @@ namespace DB.BU.Report
                     // written into the table.
                     item.Value.pos = tempModel.imps == 0 ? 0 : tempModel.pos / tempModel.imps;
                     DataRow dr = dt_0.NewRow();
-                    dr[0] = item.Key;
+                    dr[0] = timeType == SEMTimeType.weekly ? item.Key : item.Key % 100;
                     dr[1] = item.Value.clicks;
                     dr[2] = item.Value.cost;
                     dr[3] = item.Value.imps;
@@ -423,7 +423,7 @@ namespace DB.BU.Report
                     }
                     else
                     {
-                        y = dt.Month;
+                        y = dt.Year * 100 + dt.Month;
                     }
                     if (dic_0.ContainsKey(y))
                     {
@@ -457,7 +457,7 @@ namespace DB.BU.Report
                 item.Value.ctr = tempModel.imps == 0 ? 0 : tempModel.clicks / tempModel.imps * 100;
                 item.Value.pos = tempModel.imps == 0 ? 0 : tempModel.pos / tempModel.imps;
                 DataRow dr = dt_0.NewRow();
-                dr[0] = item.Key;
+                dr[0] = timeType == SEMTimeType.weekly ? item.Key : item.Key % 100;
                 dr[1] = item.Value.clicks;
                 dr[2] = item.Value.cost;
                 dr[3] = item.Value.imps;
