@@ -23,7 +23,7 @@ namespace DB.BU.Report
                  "from t_account_cost_daily as a inner join t_account as b on a.accountid=b.id";
             if (sdt != "" && edt != "")
             {
-                sql += " where strftime('%Y-%m-%d',a.dt,'localtime') >='" + sdt + "' and strftime('%Y-%m-%d',a.dt,'localtime') <='" + edt + "'";
+                sql += " where strftime('%Y-%m-%d',a.dt,'localtime') >='" + sdt.Replace("'", "''") + "' and strftime('%Y-%m-%d',a.dt,'localtime') <='" + edt.Replace("'", "''") + "'";
             }
             sql += " group by a.accountid";
             DataSet ds = DataDB.GetData.GetDataSet(sql, DB.Common.ConnectionStr.GetPath());
@@ -152,7 +152,7 @@ namespace DB.BU.Report
             string dsql = string.Empty;
             string plsql = string.Empty;
             string limitsql = " limit " + pageCount + " offset " + (index - 1) * pageCount;
-            machinetype = (machinetype == "-1" ? "" : " and machinetype=" + machinetype + " ");//推广计划查看，查看全部用-1传给后台进行
+            machinetype = (machinetype == "-1" ? "" : " and machinetype=" + int.Parse(machinetype) + " ");//推广计划查看，查看全部用-1传给后台进行
             if (!string.IsNullOrEmpty(strorder)) limitsql = " order by " + strorder + limitsql;
             if (planid != 0)
             {
@@ -247,7 +247,7 @@ namespace DB.BU.Report
             List<KeyValuePair<long, string>> ls = new List<KeyValuePair<long, string>>();
             foreach (DataRow row in ds.Tables[0].Rows)
             {
-                long v = Convert.ToInt32(row[0]);
+                long v = Convert.ToInt64(row[0]);
                 string txt = row[1].ToString().Trim();
                 ls.Add(new KeyValuePair<long, string>(v, txt));
             }
@@ -274,7 +274,7 @@ namespace DB.BU.Report
         /// <returns></returns>
         public static List<KeyValuePair<long, string>> GetGroup(string aid, string planid, string sdate, string edate)
         {
-            string sql = "select distinct keyid,keyname from t_cost_group where planrealid=" + planid + " and accountid=" + aid;
+            string sql = "select distinct keyid,keyname from t_cost_group where planrealid=" + long.Parse(planid) + " and accountid=" + long.Parse(aid);
             if (sdate != string.Empty && edate != string.Empty)
             {
                 sql += " and strftime('%Y-%m-%d',dt,'localtime') >='" + sdate + "' and strftime('%Y-%m-%d',dt,'localtime') <='" + edate + "'";
@@ -284,7 +284,7 @@ namespace DB.BU.Report
             List<KeyValuePair<long, string>> ls = new List<KeyValuePair<long, string>>();
             foreach (DataRow row in ds.Tables[0].Rows)
             {
-                long t = Convert.ToInt32(row[0]);
+                long t = Convert.ToInt64(row[0]);
                 string txt = row[1].ToString().Trim();
                 ls.Add(new KeyValuePair<long, string>(t, txt));
             }
@@ -366,7 +366,7 @@ namespace DB.BU.Report
             {
                 reStatus = IntDataList(dtlist, aid);
             }
-            return reStatus.Remove(reStatus.Length - 2, 2);
+            return reStatus.Length < 2 ? reStatus : reStatus.Remove(reStatus.Length - 2, 2);
         }
 
         /// <summary>
