@@ -206,7 +206,10 @@ namespace DB.BU.Report
             }
             // The starting step covers the gap to the nearer neighbour of midData. With 4 and 6
             // around 5 and flag 2, it is (6 - 5) / 2 = 0.5.
-            double across = (maksize - minsize) / 2 > midData ? (midData - minsize) / flag : (maksize - midData) / flag;
+            double lowGap = mydata[0] < midData ? midData - minsize : double.MaxValue;
+            double highGap = mydata[(int)len - 1] > midData ? maksize - midData : double.MaxValue;
+            double gap = Math.Min(lowGap, highGap);
+            double across = (gap == double.MaxValue ? 0 : gap) / flag;
             double across1 = across * 0.2;
             double size = across;
             midThis = size * flag;
