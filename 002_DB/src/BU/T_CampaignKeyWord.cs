@@ -137,7 +137,7 @@ namespace DB.BU
         }
         public static bool qingchuRole(string accountid, string keylist)
         {
-            string[] sql = new string[] { "update t_keyword set rolestatus=1,roleid=0 where accountid=" + accountid + " and realid in(" + keylist + ")", "delete from t_tf_role where " + " objrealid in(" + keylist + ")" };
+            string[] sql = new string[] { "update t_keyword set rolestatus=1,roleid=0 where accountid=" + accountid + " and realid in(" + keylist + ")", "delete from t_tf_role where accountid=" + accountid + " and objrealid in(" + keylist + ")" };
             return DB.Common.GetDataMySQL.EXECtrance(sql);
         }
         public static int exeRole(string accountid, string keylist)
