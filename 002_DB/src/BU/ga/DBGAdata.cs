@@ -87,9 +87,9 @@ namespace DB.BU.ga
         /// <returns></returns>
         public static Lib.SEMEffStatus GetStatus(int accountid, DateTime sdate, DateTime edate, out int id, params string[] pobs)
         {
-            // This overload builds its query without GetWhere2, so pobs has no effect on which
-            // rows are selected.
+            // The engine filter from pobs is added by GetWhere2, as in the other overload.
             string sql = "select id,status from t_ga_period where accountid=" + accountid + " and startdate='" + Common.DateTimeInfo.ToMySQLDateString(sdate) + "' and enddate='" + Common.DateTimeInfo.ToMySQLDateString(edate) + "'";
+            sql = GetWhere2(sql, pobs);
             DataSet ds = Common.GetDataMySQL.GetDataSet(sql);
             // id stays 0 whenever the result is hasNot.
             id = 0;
