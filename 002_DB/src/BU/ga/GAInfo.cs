@@ -164,10 +164,12 @@ namespace DB.BU.ga
                     {
                         try
                         {
-                            DB.Common.GetDataMySQL.EXECtrance(sqls);
+                            if (!DB.Common.GetDataMySQL.EXECtrance(sqls))
+                                return false;
                         }
                         catch (Exception ex)
                         {
+                            throw;
                         }
                     }
                 }
@@ -865,7 +867,7 @@ namespace DB.BU.ga
             if (!this.Init())
             {
                 DataDB.LogInfo.WLlog("流量 - 账户验证失败:" + m_iPeriod.ToString(), DB.Common.ConnectionStr.GetPath());
-                return true;
+                return false;
             }
             GetGoals();
             if (m_strSourceName.Length > 0)
