@@ -483,9 +483,8 @@ namespace DB.Common
                     string searchid =ds.Tables[0].Rows[0][1].ToString();
                     alrenoService._do obj = new alrenoService._do();
                     string parament = BU.DESencrypt.Encrypt_DES(username+searchid);
-                    // url is concatenated into the XML without escaping, so characters like & or <
-                    // produce malformed XML for the remote side.
-                    string data = "<i><un>"+username+"</un><se>"+searchid+"</se><url>"+url+"</url></i>";
+                    // url is XML-escaped before it is concatenated into the payload.
+                    string data = "<i><un>"+username+"</un><se>"+searchid+"</se><url>"+System.Security.SecurityElement.Escape(url)+"</url></i>";
                     data = BU.DESencrypt.Encrypt_DES(data); 
                     // The remote result is not inspected; only an exception counts as failure.
                     string resultData = obj.xsy4(data, parament);
