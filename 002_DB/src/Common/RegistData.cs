@@ -105,6 +105,11 @@ namespace DB.Common
             RegistryKey software = HKLM.OpenSubKey("SOFTWARE", true);
 
             RegistryKey hyk = software.OpenSubKey(mySubKey, true);
+            if (hyk == null)
+            {
+                software.Close();
+                return _exit;
+            }
             subkeys = hyk.GetSubKeyNames();
             // The subkey names are copied into the array before the keys are closed, so the search
             // below still works.
