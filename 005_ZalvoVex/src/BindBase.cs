@@ -61,7 +61,8 @@ namespace ZalvoVex
 
                     if (key != null)
                     {
-                        CacheInfo info = m_Helpers[key];
+                        CacheInfo info;
+                        lock (m_SyncRoot) info = m_Helpers[key];
                         try
                         {
                             (info.Instance as BindBase).Refresh();
@@ -85,7 +86,7 @@ namespace ZalvoVex
             /// </summary>
             public static void SetCache(string key, object instance, bool autoRefresh, int interval)
             {
-                if (!m_Helpers.ContainsKey(key))
+                if (!Contains(key))
                 {
                     lock (m_SyncRoot)
                     {
@@ -103,12 +104,12 @@ namespace ZalvoVex
             /// </summary>
             public static object GetCache(string key)
             {
-                return m_Helpers.ContainsKey(key) ? m_Helpers[key].Instance : null;
+                lock (m_SyncRoot) return m_Helpers.ContainsKey(key) ? m_Helpers[key].Instance : null;
             }
 
             public static bool Contains(string key)
             {
-                return m_Helpers.ContainsKey(key);
+                lock (m_SyncRoot) return m_Helpers.ContainsKey(key);
             }
 
             private static object m_SyncRoot;
@@ -318,12 +319,12 @@ namespace ZalvoVex
         }
 
         /// <summary>
-        /// Quotes are doubled because the DataTable path puts the text in a Select filter; a null
+        /// The DataTable path doubles quotes because it puts the text in a Select filter; a null
         /// or empty text searches for the empty string.
         /// </summary>
         public object GetValue(string displayText)
         {
-            displayText = string.IsNullOrEmpty(displayText) ? string.Empty : displayText.Replace("'", "''");
+            displayText = string.IsNullOrEmpty(displayText) ? string.Empty : displayText;
             return BindUtility.GetValue(this.GetRawDataObject(), displayText, this.DisplayMember, this.ValueMember);
         }
 
@@ -550,9 +551,9 @@ namespace ZalvoVex
                     }
                 }
 
-                // A fixed-size list, such as an array, cannot take an insert, so a new ArrayList
-                // is returned with the prompt first.
-                if (list.IsFixedSize)
+                // A fixed-size list, such as an array, cannot take an insert, and an empty list is
+                // the uncopied original, so a new ArrayList is returned with the prompt first.
+                if (list.IsFixedSize || list.Count == 0)
                 {
                     ArrayList newlist = new ArrayList();
                     newlist.AddRange(list);
@@ -578,9 +579,16 @@ namespace ZalvoVex
             /// </summary>
             private static object GetValue(DataTable dt, string displayText, string displayMember, string valueMember)
             {
-                DataRow[] drs = dt.Select(displayMember + "='" + displayText + "'");
+                DataRow[] drs = dt.Select(displayMember + "='" + displayText.Replace("'", "''") + "'");
                 if (drs.Length == 0) return null;
                 return drs[0][valueMember];
+            }
+
+            private static string ToFilterLiteral(object value)
+            {
+                if (value is DateTime) return "#" + ((DateTime)value).ToString("yyyy-MM-ddTHH:mm:ss.fffffff", CultureInfo.InvariantCulture) + "#";
+                if (value is Guid) return "'" + value.ToString() + "'";
+                return Convert.ToString(value, CultureInfo.InvariantCulture);
             }
 
             public static string GetDisplayText(object obj, object value, string valueMember, string displayMember)
@@ -611,7 +619,7 @@ namespace ZalvoVex
                     }
                     else if (value is ValueType)
                     {
-                        drs = dt.Select(valueMember + "=" + value.ToString());
+                        drs = dt.Select(valueMember + "=" + ToFilterLiteral(value));
                     }
                     else
                     {
@@ -774,16 +782,20 @@ namespace ZalvoVex
             /// </summary>
             public static string GetString(Type type, string name, CultureInfo culture)
             {
-                Attribute descAttribut = Attribute.GetCustomAttribute(type.GetField(name), typeof(DescriptionAttribute));
+                FieldInfo field = type.GetField(name);
+                Attribute descAttribut = field == null ? null : Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute));
                 if (descAttribut != null) return (descAttribut as DescriptionAttribute).Description;
 
-                Attribute dispAttribut = Attribute.GetCustomAttribute(type.GetField(name), typeof(DisplayNameAttribute));
+                Attribute dispAttribut = field == null ? null : Attribute.GetCustomAttribute(field, typeof(DisplayNameAttribute));
                 if (dispAttribut != null) return (dispAttribut as DisplayNameAttribute).DisplayName;
 
                 string s = type.Name + "_" + name;
-                if (dict.ContainsKey(type))
+                ResourceManager cached;
+                bool known;
+                lock (_syncRoot) known = dict.TryGetValue(type, out cached);
+                if (known)
                 {
-                    ResourceManager rm = dict[type];
+                    ResourceManager rm = cached;
                     if (rm != null)
                     {
                         string localString = rm.GetString(s, culture);
