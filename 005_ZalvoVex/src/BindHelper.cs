@@ -75,7 +75,7 @@ namespace ZalvoVex
                 {
                     // Members marked [Browsable(false)] stay in the raw table for lookups but are
                     // filtered out of the bindable view.
-                    string filterExpression = VisibleMemeber + "=1";
+                    string filterExpression = VisibleMemeber + "=true";
                     return new DataView(_table, filterExpression, string.Empty, DataViewRowState.CurrentRows);
                 }
             }
@@ -160,7 +160,7 @@ namespace ZalvoVex
                 {
                     lock (_syncRoot)
                     {
-                        result = GetCacheInstance<EnumBinder>();
+                        result = GetCacheInstance<EnumBinder>(cacheKey);
                         if (result == null)
                         {
                             result = new EnumBinder(type);
