@@ -88,6 +88,13 @@ namespace ZalvoVex
                                 }
                                 p.SetValue(instance, Convert.ChangeType(value, p.PropertyType), null);
                                 break;
+
+                            // Other types, including nullable ones, are converted to the underlying
+                            // type; a DBNull cell leaves the property at its current value.
+                            default:
+                                if (row[p.Name] != DBNull.Value)
+                                    p.SetValue(instance, Convert.ChangeType(row[p.Name], Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType), null);
+                                break;
                         }
                     }
                 }
