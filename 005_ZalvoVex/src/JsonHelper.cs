@@ -41,8 +41,8 @@ namespace ZalvoVex
         }
 
         /// <summary>
-        /// Property names are written without quotes. A null property value throws when ToString is
-        /// called on it.
+        /// Property names are written without quotes. A null property value is written as an empty
+        /// string.
         /// </summary>
         public static string ToJson<T>(List<T> instanceList) where T : class
         {
@@ -63,7 +63,7 @@ namespace ZalvoVex
                 {
                     JsonString.Append(propertys[j].Name);
                     JsonString.Append(":'");
-                    JsonString.Append(propertys[j].GetValue(instanceList[i], null).ToString().Replace("\"", "").Replace("'", ""));
+                    JsonString.Append(Convert.ToString(propertys[j].GetValue(instanceList[i], null)).Replace("\"", "").Replace("'", ""));
                     JsonString.Append("',");
                 }
 
@@ -86,7 +86,7 @@ namespace ZalvoVex
             {
                 JsonString.Append(propertys[i].Name);
                 JsonString.Append(":'");
-                JsonString.Append(propertys[i].GetValue(instance, null).ToString().Replace("\"", "").Replace("'", ""));
+                JsonString.Append(Convert.ToString(propertys[i].GetValue(instance, null)).Replace("\"", "").Replace("'", ""));
                 JsonString.Append("',");
             }
 
