@@ -42,7 +42,7 @@ namespace SydeRa
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
 
-                    sb.Append(" <option value='").Append(dr["realid"]).Append("'>").Append(dr["aname"]).Append("</option>");
+                    sb.Append(" <option value='").Append(dr["realid"]).Append("'>").Append(System.Net.WebUtility.HtmlEncode(dr["aname"].ToString())).Append("</option>");
                 }
             }
             return sb.ToString();
@@ -58,7 +58,7 @@ namespace SydeRa
             {
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
-                    sb.Append(" <option value='").Append(dr["realid"]).Append("'>").Append(dr["aname"]).Append("</option>");
+                    sb.Append(" <option value='").Append(dr["realid"]).Append("'>").Append(System.Net.WebUtility.HtmlEncode(dr["aname"].ToString())).Append("</option>");
                 }
             }
             return sb.ToString();
