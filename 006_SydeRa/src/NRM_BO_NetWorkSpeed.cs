@@ -253,7 +253,13 @@ where cc.taskid='{3}' group by cc.areaid";
                                         "  where r.status=1 and r.accountId={0} order by r.starttime desc limit {1} offset {2} "
                                        , accountId, pageSize, (pageIndex - 1) * pageSize);
             var ret = GetDataMySQL.GetDataSet(sql);
-            cntAll = Convert.ToInt32(ret.Tables[0].Rows.Count);
+            string countSql = String.Format("select count(*) " +
+                                        " from t_effect_result r join t_jj_downloadname d on r.areaid=d.id " +
+                                        " join t_campaign c on r.realplanid=c.realid " +
+                                        "  where r.status=1 and r.accountId={0} "
+                                       , accountId);
+            var countRet = GetDataMySQL.GetDataSet(countSql);
+            cntAll = Convert.ToInt32(countRet.Tables[0].Rows[0][0]);
             return ConvertHelper.DataTableToList<NSM_BDO_EffectResultEx>(ret.Tables[0], new NSM_BDO_EffectResultEx());
         }
         /// <summary>
