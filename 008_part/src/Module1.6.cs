@@ -688,10 +688,17 @@ partial class Module1
             // Opens the file named by the string at offset 28 for reading only, shared for
             // reading, and only if it already exists. It is opened just to read its size.
             h = CreateFileA(vnm((NativeStd.ErrorMessage*)((nint)b + 28)), 2147483648u, 1u, 0, 3u, 128u, 0);
-            // Only the low 32 bits of the size are read, because no high-part pointer is passed. A
-            // 10,000-byte file gives 16,144.
-            c = GetFileSize(h, 0) + 6144;
-            CloseHandle(h);
+            if (h != (void*)(-1))
+            {
+                // Only the low 32 bits of the size are read, because no high-part pointer is passed. A
+                // 10,000-byte file gives 16,144.
+                uint s = GetFileSize(h, 0);
+                if (s != 4294967295u)
+                {
+                    c = s + 6144;
+                }
+                CloseHandle(h);
+            }
         }
         else
         {
