@@ -58,8 +58,12 @@ internal partial class Module1
     internal static unsafe _bstr_t* AssignBstr(_bstr_t* @this, _bstr_t* s)
     {
         _bstr_t* @operator = default;
-        (*@this).m_Data = (*s).m_Data;
-        AddRefIfNotNull(@this);
+        if (@this != s)
+        {
+            ReleaseBstr(@this);
+            (*@this).m_Data = (*s).m_Data;
+            AddRefIfNotNull(@this);
+        }
         @operator = @this;
         return @operator;
     }
