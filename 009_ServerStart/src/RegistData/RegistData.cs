@@ -19,9 +19,9 @@ namespace RegistData
             try
             {
                 RegistryKey myKey = Registry.LocalMachine;
-                // Opened writable even for reads, so this needs write rights on the key.
-                RegistryKey software = myKey.OpenSubKey("SOFTWARE", true);
-                RegistryKey aimdir = software.OpenSubKey(mySubKey, true);
+                // Opened read-only, so this needs only read rights on the key.
+                RegistryKey software = myKey.OpenSubKey("SOFTWARE", false);
+                RegistryKey aimdir = software.OpenSubKey(mySubKey, false);
                 // A missing key or value throws here and the catch turns it into "".
                 registData = aimdir.GetValue(name).ToString();
                 aimdir.Close();
@@ -86,6 +86,11 @@ namespace RegistData
             RegistryKey myKey = Registry.LocalMachine;
             RegistryKey software = myKey.OpenSubKey("SOFTWARE", true);
             RegistryKey aimdir = software.OpenSubKey(mySubKey, true);
+            if (aimdir == null)
+            {
+                software.Close();
+                return _exit;
+            }
             subkeyNames = aimdir.GetSubKeyNames();
             aimdir.Close();
             software.Close();
