@@ -18,7 +18,7 @@ public partial class KeywordRecommend : System.Web.UI.Page
 
 
         DataSet ds = DB.BU.DBkeyword.GetTaskIdBytasktype(2);
-        if (ds != null || ds.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables[0].Rows.Count > 0)
         {
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -95,7 +95,7 @@ public partial class KeywordRecommend : System.Web.UI.Page
 
 
 
-        if (ds != null || ds.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables[0].Rows.Count > 0)
         {
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -199,7 +199,7 @@ public partial class KeywordRecommend : System.Web.UI.Page
         strContent.Append("<tj>").Append("<src>");
         for (int i = 0; i <= strarr.Length - 1; i++)
         {
-            strContent.Append("<item>").Append(strarr[i]).Append("</item>");
+            strContent.Append("<item>").Append(System.Security.SecurityElement.Escape(strarr[i])).Append("</item>");
         }
         strContent.Append("</src>").Append("<set>");
         strContent.Append("<size>").Append(keycount).Append("</size>")
@@ -212,7 +212,7 @@ public partial class KeywordRecommend : System.Web.UI.Page
             strContent.Append("<bhkey>");
             for (int i = 0; i <= strNationality.Length - 1; i++)
             {
-                strContent.Append("<item>").Append(strNationality[i]).Append("</item>");
+                strContent.Append("<item>").Append(System.Security.SecurityElement.Escape(strNationality[i])).Append("</item>");
             }
             strContent.Append("</bhkey>");
         }
@@ -302,7 +302,7 @@ public partial class KeywordRecommend : System.Web.UI.Page
                          + "style='cursor:pointer;width:15px;height:15px' type='add'  title='我要添加' />"
                          + "&nbsp")
                          .Append("<span id='lbl_" + dr["id"].ToString() + "'>")
-                         .Append(dr["keyword"]).Append("</span>")
+                         .Append(System.Web.HttpUtility.HtmlEncode(dr["keyword"].ToString())).Append("</span>")
                          .Append("</td>");
 
                 int state = Convert.ToInt32(dr["state"]);
@@ -553,7 +553,7 @@ public partial class KeywordRecommend : System.Web.UI.Page
         DataSet ds = DB.BU.DBkeyword.GetRecKeyword_Add(taskid, pageIndex, pageSize, out  dataCount, dataRow);
         if (label == 0)
         {
-            if (ds != null || ds.Tables[0].Rows.Count > 0 || dataCount > 0)
+            if (ds != null && (ds.Tables[0].Rows.Count > 0 || dataCount > 0))
             {
                 for (int j = 0; j < ds.Tables[0].Rows.Count; j++)
                 {
