@@ -44,7 +44,7 @@ namespace Web3._0.ComPage
             try
             {
                 UserCatch.Instance.RoleState = "0";
-                new Thread(new ParameterizedThreadStart(state => { SMB_BO_ServerRole.GoToServerRole(jsonstr); })) { IsBackground = false }.Start();
+                new Thread(new ParameterizedThreadStart(state => { try { SMB_BO_ServerRole.GoToServerRole(jsonstr); } catch (Exception tex) { UserCatch.Instance.RoleState = "异常信息，请重试"; LogInfo.WLlog(tex.ToString()); } })) { IsBackground = false }.Start();
                 return "运行中，请稍后...";
             }
             catch(Exception ex)
