@@ -30,7 +30,7 @@ namespace Web3._0.ComptAnalysis
             {
                 string moduleId = Request["hdnModuleId"];
                 string userId = "0";
-                string username = userMod.Username;
+                string username = userMod != null ? userMod.Username : null;
                 if (!moduleId.Equals("0"))
                 {
                     System.Net.ServicePointManager.Expect100Continue = false;
