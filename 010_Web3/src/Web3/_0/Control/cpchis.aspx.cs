@@ -51,7 +51,7 @@ namespace Web3._0.Control
                 sb.Append("<td>").
                     Append(Convert.ToDateTime(item["sdate"]).ToString("d日H:m:s")).
                     Append("<input type='hidden' id='hid_plan_" + item["id"] + "' value='" + addInfo + "' ruleid='" + item["roleid"].ToString() + "'/></td>");
-                sb.Append("<td>").Append(keyword).Append("</td>");
+                sb.Append("<td>").Append(System.Web.HttpUtility.HtmlEncode(keyword)).Append("</td>");
 
                 string areaid_DB = "";
 
@@ -121,7 +121,7 @@ namespace Web3._0.Control
                 }
 
                 string rolestate = item["rolestate"].ToString();
-                string statueInfo = "未调价&nbsp;<img src='../images/speek.gif' alt='查看原因' id='sear_" + item["id"] + "' style=' cursor:pointer' onmouseover='searchReason(" + item["id"] + ")' onmouseout='closeErr()'/><input type='hidden' id='hid_" + item["id"] + "' value='" + item["reason"].ToString() + "'>";
+                string statueInfo = "未调价&nbsp;<img src='../images/speek.gif' alt='查看原因' id='sear_" + item["id"] + "' style=' cursor:pointer' onmouseover='searchReason(" + item["id"] + ")' onmouseout='closeErr()'/><input type='hidden' id='hid_" + item["id"] + "' value='" + System.Web.HttpUtility.HtmlEncode(item["reason"].ToString()) + "'>";
 
                 if (item["state"].ToString() == 999.ToString())
                 {
