@@ -203,7 +203,7 @@ namespace Web3._0.Control
                     bool oddrow = (z % 2 == 0);
                     sb.Append("<tr  onmouseover='changecolor(this,1)' onmouseout='changecolor(this,2," + (oddrow ? 0 : 1) + ")' class='" + (oddrow ? "bgf8" : "") + "'>");
                     string check = "";
-                    Int64 id = Convert.ToInt64(dr["roleid"]);
+                    Int64 id = Convert.ToInt64(roleid);
                     if (selectedRoleids != null && selectedRoleids.Length > 0)
                     {
                         foreach (int roleidtmp in selectedRoleids)
@@ -343,8 +343,7 @@ namespace Web3._0.Control
                     }
                 }
 
-                UpdateRule(txtstring, accountid, strAdd, sb.ToString(), maxprice, minprice, roleGoalId, posType, state, followUrl, rolemodel, maxpricemode, execcnt);
-                return true;
+                return UpdateRule(txtstring, accountid, strAdd, sb.ToString(), maxprice, minprice, roleGoalId, posType, state, followUrl, rolemodel, maxpricemode, execcnt);
             }
             catch (Exception)
             {
