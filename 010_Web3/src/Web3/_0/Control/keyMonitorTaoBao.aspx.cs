@@ -352,7 +352,7 @@ namespace Web3._0.Control
                     else
                         strb.Append("<div id=\"new_ww_fenk\">单</div>");
                     strb.Append("</td>");
-                    strb.Append("<td title='" + rowKeyword + "' colspan=2 >").Append(SubStrBeautiful.cutStr(rowKeyword, 14, "...")).Append("</td>");
+                    strb.Append("<td title='" + HttpUtility.HtmlEncode(rowKeyword) + "' colspan=2 >").Append(HttpUtility.HtmlEncode(SubStrBeautiful.cutStr(rowKeyword, 14, "..."))).Append("</td>");
 
 
 
@@ -507,7 +507,7 @@ namespace Web3._0.Control
                         strTitle = SubStrBeautiful.cutStr(strReason, 8, "...");
                     }
 
-                    strb.Append("<td style='padding-left:15px' title='" + strReason + "'>").Append(strTitle).Append("</td>");
+                    strb.Append("<td style='padding-left:15px' title='" + HttpUtility.HtmlEncode(strReason) + "'>").Append(HttpUtility.HtmlEncode(strTitle)).Append("</td>");
 
                     if (isDelBtn)
                     {
