@@ -276,7 +276,7 @@ namespace Web3._0.Control
 
 
                     //关键词
-                    sb.Append("<td  style='text-align:center;' title='" + keyshow + "'>").Append(SubStrBeautiful.cutStr(keyshow, 14, "...")).Append("</td>");
+                    sb.Append("<td  style='text-align:center;' title='" + HttpUtility.HtmlEncode(keyshow) + "'>").Append(HttpUtility.HtmlEncode(SubStrBeautiful.cutStr(keyshow, 14, "..."))).Append("</td>");
 
                     //竞价策略
                     sb.Append("<td style='text-align:center;'>");
@@ -402,7 +402,7 @@ namespace Web3._0.Control
 
                     if (goalForCheck > 0)
                     {
-                        double showRate = Convert.ToDouble(dr["price"]) - Convert.ToDouble(dr["oldprc"]);
+                        double showRate = Convert.ToDouble(np) - Convert.ToDouble(dr["oldprc"]);
                         string showRateStr = "--";
                         string showRateStrStyle = "";
                         string state999 = 999.ToString();
@@ -438,7 +438,7 @@ namespace Web3._0.Control
 
                     theReasonStr = dr["reason"].ToString();
                     theReasonOut = SubStrBeautiful.cutStr(theReasonStr, 8, "...");
-                    sb.Append("<td style='padding-left:15px' title='" + theReasonStr + "'>").Append(theReasonOut).Append("</td>");
+                    sb.Append("<td style='padding-left:15px' title='" + HttpUtility.HtmlEncode(theReasonStr) + "'>").Append(HttpUtility.HtmlEncode(theReasonOut)).Append("</td>");
 
                     //操作
                     if (bRoleState)
