@@ -140,7 +140,7 @@ namespace Web3._0.EffectOptimize
             sb.Append("</categories>");
             //折线1
             sb.Append("<dataset seriesName='日均消费' parentYAxis='P' renderAs='Line' color='c4e3f7'>");
-            for (int days = 30; days > 0; days--)
+            for (int days = (time == 0 || time == 1) ? 7 : 30; days > 0; days--)
             {
                 NSM_MO_EffectChart item = list.Find(a => a.Dt == System.DateTime.Now.Date.AddDays(-days));
                 if (item == null)
@@ -155,7 +155,7 @@ namespace Web3._0.EffectOptimize
             sb.Append("</dataset>");
             //折线2
             sb.Append("<dataset seriesName='CPC' parentYAxis='S' renderAs='Line' color='8BBA00'>");
-            for (int days = 30; days > 0; days--)
+            for (int days = (time == 0 || time == 1) ? 7 : 30; days > 0; days--)
             {
                 NSM_MO_EffectChart item = list.Find(a => a.Dt == System.DateTime.Now.Date.AddDays(-days));
                 if (item == null)
@@ -204,7 +204,7 @@ namespace Web3._0.EffectOptimize
             }
             sb.Append("</categories>");
             sb.Append("<dataset seriesName='点击量'  color='c4e3f7'>");
-            for (int days = 30; days > 0; days--)
+            for (int days = (time == 0 || time == 1) ? 7 : 30; days > 0; days--)
             {
                 NSM_MO_EffectChart item = list.Find(a => a.Dt == System.DateTime.Now.Date.AddDays(-days));
                 if (item == null)
