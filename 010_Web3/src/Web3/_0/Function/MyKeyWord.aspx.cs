@@ -416,6 +416,14 @@ namespace Web3._0.Function
                     falg = KeywordDAL.InsertToPublis(sqllist);
                     if (falg)
                     {
+                        var contentDs = DBkeyword.GetTaskIdBytasktype(2);
+                        if (contentDs != null && contentDs.Tables[0].Rows.Count > 0)
+                        {
+                            foreach (DataRow dr in contentDs.Tables[0].Rows)
+                            {
+                                _taskcontent = dr["taskcontent"].ToString();
+                            }
+                        }
                         var countnum = DBkeyword.UpdateTask(taskid, 0, _taskcontent, "待执行"); //update  t_RealTask
                         falg = countnum > 0;
                     }
