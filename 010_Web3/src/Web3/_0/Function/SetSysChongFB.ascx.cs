@@ -129,8 +129,10 @@ namespace Web3._0.Function
         {
             HttpWebRequest request = WebRequest.Create("http://china.alibaba.com/") as HttpWebRequest;
             request.Method = "HEAD";
-            HttpWebResponse response = request.GetResponse() as HttpWebResponse;
-            return DateTime.Parse(response.Headers["Date"]).ToString();
+            using (HttpWebResponse response = request.GetResponse() as HttpWebResponse)
+            {
+                return DateTime.Parse(response.Headers["Date"]).ToString();
+            }
         }
 
         /// <summary>
@@ -142,9 +144,11 @@ namespace Web3._0.Function
         {
             HttpWebRequest request = WebRequest.Create("http://china.alibaba.com/") as HttpWebRequest;
             request.Method = "HEAD";
-            HttpWebResponse response = request.GetResponse() as HttpWebResponse;
-            DateTime DtTime = DateTime.Parse(response.Headers["Date"]);
-            return DtTime.ToString("HH:mm:ss") + "$$$" + Math.Abs(int.Parse((DtTime - System.DateTime.Now).TotalSeconds.ToString("0"))).ToString();
+            using (HttpWebResponse response = request.GetResponse() as HttpWebResponse)
+            {
+                DateTime DtTime = DateTime.Parse(response.Headers["Date"]);
+                return DtTime.ToString("HH:mm:ss") + "$$$" + Math.Abs(int.Parse((DtTime - System.DateTime.Now).TotalSeconds.ToString("0"))).ToString();
+            }
         }
     }
 }
