@@ -517,7 +517,7 @@ namespace Web3.Tests
             Assert.Contains("<option value='99101,99100'>鲜花 </option> <option value='99101'>&nbsp;-玫瑰类 </option></select>", Get("Function/TitleRetRalviLix.aspx?id=9901"));
             string list = V(T, "GetTitleInfoList", new { titleName = "", queType = "0", classType = "0", statusType = "-1", qscore = "", pageindex = "1", pSize = "10", guizeType = "-1", accountid = "9901" });
             Assert.Contains("<td>&nbsp;99011</td><td>&nbsp;红玫瑰</td><td>&nbsp;<img src='/images/4start.gif' width='56' height='11'/></td><td>&nbsp;今天 ", list);
-            Assert.Contains("<td>&nbsp;固定重发</td><td>&nbsp;鲜花->玫瑰类</td>", list);
+            Assert.Contains("<td>&nbsp;固定重发</td><td>&nbsp;鲜花-&gt;玫瑰类</td>", list);
             Assert.Contains("<td>&nbsp;百合</td>", list);
             Assert.EndsWith("$$$2", list);
             Assert.EndsWith("$$$1", V(T, "GetTitleInfoList", new { titleName = "百合", queType = "1", classType = "-1", statusType = "-1", qscore = "", pageindex = "1", pSize = "10", guizeType = "-1", accountid = "9901" }));

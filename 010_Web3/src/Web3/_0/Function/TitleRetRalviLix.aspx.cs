@@ -95,7 +95,7 @@ namespace Web3._0.Function
                                 DataSet dsclass = DBkeyword.GetCFBClass(ds.Tables[0].Rows[i]["realid"].ToString());
                                 for (int k = 0; k < dsclass.Tables[0].Rows.Count; k++)
                                 {
-                                    classNames += "&nbsp;" + dsclass.Tables[0].Rows[k][0].ToString() + "<br/>";
+                                    classNames += "&nbsp;" + HttpUtility.HtmlEncode(dsclass.Tables[0].Rows[k][0].ToString()) + "<br/>";
                                 }
                             }
 
@@ -103,11 +103,11 @@ namespace Web3._0.Function
                             sb.Append("<tr>");
                             sb.Append(" <td style='padding: inherit; text-align: center;'>").Append("<input type='checkbox' name='chkListCfb' value='" + ds.Tables[0].Rows[i]["realid"] + "'/>").Append("</td>");
                             sb.Append("<td>&nbsp;" + ds.Tables[0].Rows[i]["realid"] + "</td>");
-                            sb.Append("<td>&nbsp;" + ds.Tables[0].Rows[i]["title"] + "</td>");
+                            sb.Append("<td>&nbsp;" + HttpUtility.HtmlEncode(ds.Tables[0].Rows[i]["title"].ToString()) + "</td>");
                             sb.Append("<td>&nbsp;<img src='/images/" + ds.Tables[0].Rows[i]["qscore"] + "start.gif' width='56' height='11'/></td>");
                             sb.Append("<td>&nbsp;" + (typefu == "0" ? "--- --:--:--" : typefu == "1" ? "循环重发" : date + str) + "</td>");
                             sb.Append("<td>&nbsp;" + (typefu == "0" ? "无规则" : typefu == "1" ? "循环重发" : "固定重发") + "</td>");
-                            sb.Append("<td>" + (classNames == "" ? "&nbsp;" + ds.Tables[0].Rows[i]["class"] : classNames) + "</td>");
+                            sb.Append("<td>" + (classNames == "" ? "&nbsp;" + HttpUtility.HtmlEncode(ds.Tables[0].Rows[i]["class"].ToString()) : classNames) + "</td>");
                             sb.Append("<td>&nbsp;" + ((RepubStateCFB)int.Parse(ds.Tables[0].Rows[i]["repubstate"].ToString())) + "</td>");
                             sb.Append("<td>&nbsp;");
                             sb.Append(" <img title='微调' id=imgbtngd" + i + " style='cursor: hand' src='/images/icon-time.jpg' width='18' height='18' onclick=operatorCfb('" + ds.Tables[0].Rows[i]["realid"] + "','guding','imgbtngd" + i + "') />");
@@ -432,7 +432,7 @@ namespace Web3._0.Function
                 if (ds.Tables[0].Rows[i]["pargroupid"].ToString() == prantid)
                 {
                     sonID += ds.Tables[0].Rows[i]["groupid"].ToString() + ",";
-                    sb.Append(" <option value='" + ds.Tables[0].Rows[i]["groupid"] + "'>&nbsp;-" + ds.Tables[0].Rows[i]["groupname"] + " </option>");
+                    sb.Append(" <option value='" + ds.Tables[0].Rows[i]["groupid"] + "'>&nbsp;-" + HttpUtility.HtmlEncode(ds.Tables[0].Rows[i]["groupname"].ToString()) + " </option>");
                 }
             }
             return sb.ToString();
