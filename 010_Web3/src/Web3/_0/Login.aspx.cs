@@ -147,9 +147,9 @@ namespace Web3._0
                 //显示验证码
                 tr_code.Style.Add("display", "block");
                 div_login_height.Style.Add("height", "304px");
-                string sesstion_code = HttpContext.Current.Session["CheckCode"].ToString();
+                string sesstion_code = Convert.ToString(HttpContext.Current.Session["CheckCode"]);
                 string code = txtCode.Value.Trim();
-                if (!sesstion_code.ToLower().Equals(code.ToLower()))
+                if (string.IsNullOrEmpty(sesstion_code) || !sesstion_code.ToLower().Equals(code.ToLower()))
                 {
                     this.BtnImg_dbtnOk.ImageUrl = "images/_r17_c5.jpg";
                     this.td_info.InnerHtml = "<span style=\"color:red;font-size:13px;\">*验证码不正确！</span>";
@@ -442,6 +442,8 @@ namespace Web3._0
             cookieName.Expires = DateTime.Now.AddYears(10);
             HttpCookie cookiePwd = new HttpCookie("alreno_pwd_ool", pwd);
             cookiePwd.Expires = DateTime.Now.AddYears(10);
+            cookiePwd.HttpOnly = true;
+            cookiePwd.Secure = Request.IsSecureConnection;
             this.Page.Response.Cookies.Add(cookieName);
             this.Page.Response.Cookies.Add(cookiePwd);
 
