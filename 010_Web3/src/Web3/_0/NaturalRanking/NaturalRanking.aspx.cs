@@ -78,9 +78,9 @@ namespace Web3._0.NaturalRanking
             {
                 isurlactive = false;
                 sb.Append("<tr><td><input name='cbKeywords' value='").Append(r["realid"].ToString()).Append("' type='checkbox'></td>");
-                sb.Append("<td><span title='").Append(r["keyword"].ToString()).Append("'> ").Append(Web3._0.Code.SetupFun.Get_Substring(r["keyword"].ToString())).Append("</span></td>");
-                sb.Append("<td>").Append(r["planname"].ToString()).Append("</td>");
-                sb.Append("<td>").Append(r["groupname"].ToString()).Append("</td>");
+                sb.Append("<td><span title='").Append(HttpUtility.HtmlEncode(r["keyword"].ToString())).Append("'> ").Append(HttpUtility.HtmlEncode(Web3._0.Code.SetupFun.Get_Substring(r["keyword"].ToString()))).Append("</span></td>");
+                sb.Append("<td>").Append(HttpUtility.HtmlEncode(r["planname"].ToString())).Append("</td>");
+                sb.Append("<td>").Append(HttpUtility.HtmlEncode(r["groupname"].ToString())).Append("</td>");
                 naturepos = r["naturepos"].ToString();
                 if (naturepos == "0")
                     naturepos = "未检测";
