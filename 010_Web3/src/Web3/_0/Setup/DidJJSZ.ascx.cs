@@ -401,7 +401,7 @@ namespace Web3._0.Setup
                     {
                         updates = "rolemode2=" + rolemodel + ",rolemode3=" + rolemodel + ",m2='" + followUrl.Trim().Replace("'", "''") + "',m3='" + followUrl.Trim().Replace("'", "''") + "',postype2=" + Convert.ToInt32(posType) + ",postype3=" + Convert.ToInt32(posType) + ",rolegoalid2=" + roleGoalId + ",rolegoalid3=" + roleGoalId + ",";
                     }
-                    updates = updates + updates + " machinetype=" + machineTypeValue + ",setnature = " + setnatureValue + ",isforce=" + cc + ",";
+                    updates = updates + " machinetype=" + machineTypeValue + ",setnature = " + setnatureValue + ",isforce=" + cc + ",";
                     flag2 = DBkeyword.UpdateRule(updates, accountId, l.ToArray(), maxprice, minprice, followUrl.Trim(), roleGoalId, posType, (RoleState)state, false, rolemodel, maxpricemode, execcnt);
                 }
             }
