@@ -346,7 +346,7 @@ namespace Web3._0.Setup
                     {
                         return false;
                     }
-                    txt += txt + " machinetype=" + machineType + ",setnature = " + nature + ",";
+                    txt += " machinetype=" + machineType + ",setnature = " + nature + ",";
                     result = DB.BU.DBkeyword.UpdateRule(txt, accountId, sysRuleID.ToArray(), maxprice, minprice, followUrl.Trim(), roleGoalId, posType, (DB.Lib.RoleState)state, false, rolemodel, maxpricemode, execcnt);
                 }
             }
