@@ -118,7 +118,7 @@ namespace Web3._0.Setup
                         Boolean addflag = false;
                         if ((idrowID["planid"].ToString() == "") || (idrowID["groupid"].ToString() == ""))
                         {
-
+                            continue;
                         }
                         else
                         {
