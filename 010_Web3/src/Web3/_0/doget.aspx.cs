@@ -135,7 +135,7 @@ namespace Web3._0
                 DataTable tablesub = new DataTable();
                 foreach (DataRow dr in dataSet.Tables[0].Rows)
                 {
-                    retstr += "{'id':'" + dr["id"].ToString().Trim() + "','title':'" + dr["title"].ToString().Trim() + "','url':'" + dr["showurl"].ToString().Trim() + "','desc':'" + dr["des1"].ToString().Trim() + "$$$$" + dr["des2"].ToString().Trim() + "','engine':'" + dr["mid"].ToString().Trim() + "','postype':'" + dr["postype"].ToString().Trim() + "','pos':'" + dr["pos"].ToString().Trim() + "','areaid':'"+dr["areaid"].ToString().Trim().Replace("全国","当前地域")+"'},";
+                    retstr += "{'id':'" + dr["id"].ToString().Trim() + "','title':'" + EscapeLiteral(dr["title"].ToString().Trim()) + "','url':'" + EscapeLiteral(dr["showurl"].ToString().Trim()) + "','desc':'" + EscapeLiteral(dr["des1"].ToString().Trim()) + "$$$$" + EscapeLiteral(dr["des2"].ToString().Trim()) + "','engine':'" + dr["mid"].ToString().Trim() + "','postype':'" + dr["postype"].ToString().Trim() + "','pos':'" + dr["pos"].ToString().Trim() + "','areaid':'"+dr["areaid"].ToString().Trim().Replace("全国","当前地域")+"'},";
                 }
                 retstr = retstr.Substring(0, retstr.Length - 1);
                 retstr += "]}";
@@ -147,6 +147,11 @@ namespace Web3._0
             return retstr;            
         }
 
+
+        private static string EscapeLiteral(string value)
+        {
+            return value.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "\\r").Replace("\n", "\\n").Replace("<", "\\x3C");
+        }
 
         /// <summary>
         /// 删除单一记录，并获取基本信息
@@ -189,7 +194,7 @@ namespace Web3._0
                     retstr += "{id:\""+dr["id"].ToString().Trim()+";"+dr["realid"].ToString().Trim()+"\",text:\"" + dr["aname"].ToString().Trim().Replace("\"", "").Replace("\"", "") + "\"},";
 
                 }
-                retstr = retstr.Substring(0, retstr.Length - 1);
+                retstr = retstr.TrimEnd(',');
                 retstr += "]}";
             }
             catch (Exception e)
