@@ -24,6 +24,8 @@ namespace Web3._0
 
             Response.Write(Session["current-date"]);
 
+            if (System.Convert.ToInt32(Session["errorCount"]) >= 3) tr_code.Visible = true;
+
             if (!Page.IsPostBack)
             {
                 try
@@ -98,11 +100,11 @@ namespace Web3._0
                 return;
             }
 
-            if (tr_code.Visible)
+            if (tr_code.Visible || System.Convert.ToInt32(System.Web.HttpContext.Current.Session["errorCount"]) >= 3)
             {
-                string code = System.Web.HttpContext.Current.Session["CheckCode"].ToString();
+                string code = System.Convert.ToString(System.Web.HttpContext.Current.Session["CheckCode"]);
                 string codeRand = txtCode.Value.Trim();
-                if (!code.ToLower().Equals(codeRand.ToLower()))
+                if (string.IsNullOrEmpty(code) || !code.ToLower().Equals(codeRand.ToLower()))
                 {
                     td_info.InnerHtml = "<span style=\"color:red;font-size:13px;\">*验证码不正确！</span>";
                     return;
@@ -301,6 +303,8 @@ namespace Web3._0
             cookieusername.Expires = DateTime.Now.AddYears(10);
             System.Web.HttpCookie cookieuserpwd = new System.Web.HttpCookie("alreno_pwd_ool", pwd);
             cookieuserpwd.Expires = DateTime.Now.AddYears(10);
+            cookieuserpwd.HttpOnly = true;
+            cookieuserpwd.Secure = Request.IsSecureConnection;
 
             Page.Response.Cookies.Add(cookieusername);
             Page.Response.Cookies.Add(cookieuserpwd);
