@@ -90,9 +90,9 @@ namespace Web3._0
             if (tr_code.Visible)
             {
                 //判断验证码
-                string codeSession = HttpContext.Current.Session["CheckCode"].ToString();
+                string codeSession = Convert.ToString(HttpContext.Current.Session["CheckCode"]);
                 string codeInput = txtCode.Value.Trim();
-                if (!codeSession.ToLower().Equals(codeInput.ToLower()))
+                if (string.IsNullOrEmpty(codeSession) || !codeSession.ToLower().Equals(codeInput.ToLower()))
                 {
                     td_info.InnerHtml = "<span style=\"color:red;font-size:13px;\">*验证码不正确！</span>";
                     return;
@@ -149,7 +149,7 @@ namespace Web3._0
                 }
                 else if (ds.Tables[0].Rows[i]["tpid"].ToString() == "1")
                 {
-                    mod.MenuPriv = mod.MenuPriv + "6";
+                    mod.MenuPriv = mod.MenuPriv + "6,";
                 }
             }
             try
@@ -238,6 +238,8 @@ namespace Web3._0
 
             HttpCookie cookiePwd = new HttpCookie("alreno_pwd_ool", pwd);
             cookiePwd.Expires = DateTime.Now.AddYears(10);
+            cookiePwd.HttpOnly = true;
+            cookiePwd.Secure = Request.IsSecureConnection;
             //保存记住密码
             this.Page.Response.Cookies.Add(cookieName);
             this.Page.Response.Cookies.Add(cookiePwd);
