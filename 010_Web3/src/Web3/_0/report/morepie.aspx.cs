@@ -78,19 +78,19 @@ namespace Web3._0.report
                 {
                     sb.Append("<li><span style='float: left; padding-top: 4px; margin-right: 5px;'>");
                     sb.Append("<img src='../images/news-icon-jia.gif' /></span><span style=' margin-right: 5px;'>");
-                    sb.Append("<input name='pch' type='checkbox' value='"+item.Key+"' /></span><span style=' line-height: 22px;cursor:pointer;' onclick='switchFun(this)'>"+item.Value+"</span></li>");
+                    sb.Append("<input name='pch' type='checkbox' value='"+item.Key+"' /></span><span style=' line-height: 22px;cursor:pointer;' onclick='switchFun(this)'>"+HttpUtility.HtmlEncode(item.Value)+"</span></li>");
                     sb.Append("<li id='"+item.Key+"'  style='display:none;padding-left:15px;'><ul>");
                     foreach (KeyValuePair<long, string> plan in plans)
                     {
                         sb.Append("<li><span style='float: left; padding-left: 25px;'>");
-                        sb.Append("<input name='plchk' type='checkbox' value='" + plan.Key + "' dis='" + item.Key + "'/></span><span style=' line-height: 22px;'>" + plan.Value + "</span></li>");
+                        sb.Append("<input name='plchk' type='checkbox' value='" + plan.Key + "' dis='" + item.Key + "'/></span><span style=' line-height: 22px;'>" + HttpUtility.HtmlEncode(plan.Value) + "</span></li>");
                     }
                     sb.Append("</ul></li>");
                 }
                 else {
                     sb.Append("<li style='cursor:pointer'><span style='float: left; padding-top: 4px; margin-right: 5px;'>");
                     sb.Append("<img src='../images/news-icon-jian.gif' /></span><span style=' margin-right: 5px;'>");
-                    sb.Append("<input  type='checkbox' value='" + item.Key + "' /></span><span style=' line-height: 22px;'>" + item.Value + "</span></li>");
+                    sb.Append("<input  type='checkbox' value='" + item.Key + "' /></span><span style=' line-height: 22px;'>" + HttpUtility.HtmlEncode(item.Value) + "</span></li>");
                 }
                 if (countnumber == 5)
                     forendnumer++;
@@ -162,6 +162,7 @@ namespace Web3._0.report
                     string[] targetTemp3 = perplanid[m].Split("$".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                     foreach (string itemplanid in targetTemp3)
                     {
+                        id = string.Empty;
                         string[] msg = itemplanid.Split("##".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                         if (msg.Length > 1)
                         {
@@ -201,11 +202,12 @@ namespace Web3._0.report
                 if (planids == "")
                 {
                     dsSummary = DBReport.GetCudataSummary(IntArrayToStringArray.ConvertToIntFromStrArr(targetTemp2), stime, etime);
-                    if (dsSummary == null || dsSummary.Tables[0].Rows.Count == 0)
-                        return "暂无相关图表信息";
-                    clickssum = Convert.ToInt64(dsSummary.Tables[0].Compute("sum(clicks)", ""));
-                    impsum = Convert.ToInt64(dsSummary.Tables[0].Compute("sum(imps)", ""));
-                    costsum = Convert.ToDouble(dsSummary.Tables[0].Compute("sum(cost)", ""));
+                    if (dsSummary != null && dsSummary.Tables[0].Rows.Count > 0)
+                    {
+                        clickssum = Convert.ToInt64(dsSummary.Tables[0].Compute("sum(clicks)", ""));
+                        impsum = Convert.ToInt64(dsSummary.Tables[0].Compute("sum(imps)", ""));
+                        costsum = Convert.ToDouble(dsSummary.Tables[0].Compute("sum(cost)", ""));
+                    }
                 }
                 
                 double costValue = 0, ctrValue = 0;
