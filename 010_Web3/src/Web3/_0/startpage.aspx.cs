@@ -40,14 +40,14 @@ namespace Web3._0
                 seid = dr.searchid;
                 if (dr.Pause == 1)
                 {
-                    acc_list.InnerHtml += "<tr><th><img id=\"stus" + dr.accountid + "\" src=\"images/icon_pause.gif\" title =\"暂停\" /></th><td width=\"160\">" + dr.username + "(" + (Convert.ToInt32(seid) == 2014 ? ((SearchEngin)seid).ToString().Substring(1) : ((SearchEngin)seid).ToString()).ToString() + ")</td>";
+                    acc_list.InnerHtml += "<tr><th><img id=\"stus" + dr.accountid + "\" src=\"images/icon_pause.gif\" title =\"暂停\" /></th><td width=\"160\">" + HttpUtility.HtmlEncode(dr.username) + "(" + (Convert.ToInt32(seid) == 2014 ? ((SearchEngin)seid).ToString().Substring(1) : ((SearchEngin)seid).ToString()).ToString() + ")</td>";
                     acc_list.InnerHtml += "<td width=\"160\"><a href=\"#\" class=\"btn-sgray\" id=\"start" + dr.accountid + "\" onclick=\"setAccId(" + dr.accountid + ",0,'start')\"><span>启动</span></a>";
                     acc_list.InnerHtml += "&nbsp;&nbsp;<a href=\"#\" class=\"btn-sgray\" id=\"stop" + dr.accountid + "\" disabled=\"disabled\" onclick=\"setAccId(" + dr.accountid + ",1,'stop')\"><span>暂停</span></a></td></tr>";
 
                 }
                 else
                 {
-                    acc_list.InnerHtml += "<tr><th><img id=\"stus" + dr.accountid + "\" src=\"images/icon_start.gif\" title =\"启动\" /></th><td width=\"160\">" + dr.username + "(" + (Convert.ToInt32(seid) == 2014 ? ((SearchEngin)seid).ToString().Substring(1) : ((SearchEngin)seid).ToString()).ToString() + ")</td>";
+                    acc_list.InnerHtml += "<tr><th><img id=\"stus" + dr.accountid + "\" src=\"images/icon_start.gif\" title =\"启动\" /></th><td width=\"160\">" + HttpUtility.HtmlEncode(dr.username) + "(" + (Convert.ToInt32(seid) == 2014 ? ((SearchEngin)seid).ToString().Substring(1) : ((SearchEngin)seid).ToString()).ToString() + ")</td>";
                     acc_list.InnerHtml += "<td width=\"160\"><a href=\"#\" class=\"btn-sgray\" id=\"start" + dr.accountid + "\" disabled=\"disabled\" onclick=\"setAccId(" + dr.accountid + ",0,'start')\"><span>启动</span></a>";
                     acc_list.InnerHtml += "&nbsp;&nbsp;<a href=\"#\" class=\"btn-sgray\" id=\"stop" + dr.accountid + "\" onclick=\"setAccId(" + dr.accountid + ",1,'stop')\"><span>暂停</span></a></td></tr>";
                 }
