@@ -89,7 +89,7 @@ namespace Web3._0.track
                 {
                     m_strGoalOptions += "<option value='" + HttpUtility.HtmlAttributeEncode(goal.Id) + "' selected>目标" + HttpUtility.HtmlEncode(goal.Id) + ": " + HttpUtility.HtmlEncode(goal.Name) + "</option>";
                     m_iGoalSummary = GoalNArray[m_iGoalID - 1];
-                    m_strGoalDisplay = m_iVisits == 0 ? "0.00%" : DBGAdata.FormatPercent((float)m_iGoalSummary / (float)m_iVisits) + " :  \"" + goal.Name + "\"";
+                    m_strGoalDisplay = m_iVisits == 0 ? "0.00%" : DBGAdata.FormatPercent((float)m_iGoalSummary / (float)m_iVisits) + " :  \"" + HttpUtility.HtmlEncode(goal.Name) + "\"";
                     m_iCurIndex = m_iGoalID + 1;
 
                 }
