@@ -72,16 +72,16 @@ namespace Web3._0.track
             {
                 if (info.Id == m_strGoalId)
                 {
-                    m_strGoalOptions = m_strGoalOptions + "<option value='" + info.Id + "' selected>"
-                        + "目标" + info.Id + ": " + info.Name + "</option>";
-                    m_strGoalDisplay = "\"" + info.Name + "\":" + m_strGoals[m_iGoalID - 1] + "次";
+                    m_strGoalOptions = m_strGoalOptions + "<option value='" + HttpUtility.HtmlEncode(info.Id) + "' selected>"
+                        + "目标" + HttpUtility.HtmlEncode(info.Id) + ": " + HttpUtility.HtmlEncode(info.Name) + "</option>";
+                    m_strGoalDisplay = "\"" + HttpUtility.HtmlEncode(info.Name) + "\":" + m_strGoals[m_iGoalID - 1] + "次";
                     m_iCurIndex = m_iGoalID + 1;
                     m_iGoalSummary = ints[m_iGoalID - 1];
                 }
                 else
                 {
-                    m_strGoalOptions = m_strGoalOptions + "<option value='" + info.Id + "'>" +
-                        "目标" + info.Id + ": " + info.Name + "</option>";
+                    m_strGoalOptions = m_strGoalOptions + "<option value='" + HttpUtility.HtmlEncode(info.Id) + "'>" +
+                        "目标" + HttpUtility.HtmlEncode(info.Id) + ": " + HttpUtility.HtmlEncode(info.Name) + "</option>";
                 }
             }
             m_strXML = "<graph />";
