@@ -40,9 +40,11 @@ namespace Web3._0.track
 
                 AjaxPro.Utility.RegisterTypeForAjax(typeof(Web3._0.track.TrackTop));
 
+                int accountId = CurrentAccountId();
                 if (Request["id"] != null && Request["id"] != "")
                 {
-                    _accountId = Convert.ToInt32(Request["id"]);
+                    accountId = Convert.ToInt32(Request["id"]);
+                    _accountId = accountId;
                 }
                 if (Request["bgid"] != null && Request["bgid"] != "")
                 {
@@ -53,16 +55,16 @@ namespace Web3._0.track
                 if (Request["zcd"] != null && Request["zcd"] != "") qsOrzcd = Convert.ToString(Request["zcd"]);
                 if (Session["CheckID"] == null)
                 {
-                    Session["CheckID"] = _accountId;
-                    Response.Write("<script>location.href='Visitor_Summary.aspx?id=" + _accountId + "&bgid=id1'</script>");
+                    Session["CheckID"] = accountId;
+                    Response.Write("<script>location.href='Visitor_Summary.aspx?id=" + accountId + "&bgid=id1'</script>");
                     Response.End();
                 }
                 else
                 {
-                    if (int.Parse(Session["CheckID"].ToString()) != _accountId)
+                    if (int.Parse(Session["CheckID"].ToString()) != accountId)
                     {
-                        Session["CheckID"] = _accountId;
-                        Response.Write("<script>location.href='Visitor_Summary.aspx?id=" + _accountId + "&bgid=id1'</script>");
+                        Session["CheckID"] = accountId;
+                        Response.Write("<script>location.href='Visitor_Summary.aspx?id=" + accountId + "&bgid=id1'</script>");
                         Response.End();
                     }
                 }
@@ -74,6 +76,13 @@ namespace Web3._0.track
         }
 
 
+
+        private static int CurrentAccountId()
+        {
+            HttpContext ctx = HttpContext.Current;
+            if (ctx == null || ctx.Session == null || ctx.Session["CheckID"] == null) return 0;
+            return Convert.ToInt32(ctx.Session["CheckID"]);
+        }
 
         protected void Page_Init(object sender, System.EventArgs e)
         {
@@ -183,17 +192,18 @@ namespace Web3._0.track
         /// <summary>
         /// 设置Ga帐户对GA下载数据
         /// </summary>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public string setAccountNumber(string gaName, string gaPassword, string gaNetworkProperties, string kst, string jst)
         {
+            int accountId = CurrentAccountId();
             gaName = gaName.Trim();
             gaNetworkProperties = gaNetworkProperties.Trim();
             gaPassword = gaPassword.Trim();
             string result;
-            string emapetyTableResult = setAccountEmptyTable(gaName, gaPassword, gaNetworkProperties, _accountId, kst, jst);
+            string emapetyTableResult = setAccountEmptyTable(gaName, gaPassword, gaNetworkProperties, accountId, kst, jst);
             if (emapetyTableResult.Equals("yes"))
             {
-                if (ServerInfo.setGaAccount(gaName, gaPassword, gaNetworkProperties, _accountId))
+                if (ServerInfo.setGaAccount(gaName, gaPassword, gaNetworkProperties, accountId))
                 {
                     result = "yes";
                 }
@@ -235,12 +245,13 @@ namespace Web3._0.track
         /// <summary>
         /// 检查账户是否添加过ga账户
         /// </summary>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public Boolean checkIsSetGa()
         {
-            if (_accountId != 0)
+            int accountId = CurrentAccountId();
+            if (accountId != 0)
             {
-                DataTable dt = ServerInfo.checkIsSetGaAccount(_accountId);
+                DataTable dt = ServerInfo.checkIsSetGaAccount(accountId);
                 if (dt != null && dt.Rows.Count > 0)
                 {
                     return true;
@@ -250,13 +261,14 @@ namespace Web3._0.track
             else return false;
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public string getGAccount()
         {
             string result = "";
-            if (_accountId != 0)
+            int accountId = CurrentAccountId();
+            if (accountId != 0)
             {
-                DataTable dt = ServerInfo.checkIsSetGaAccount(_accountId);
+                DataTable dt = ServerInfo.checkIsSetGaAccount(accountId);
                 if (dt != null && dt.Rows.Count > 0)
                 {
                     result = Convert.ToString(dt.Rows[0][0]) + "$$" + Convert.ToString(dt.Rows[0]
@@ -267,13 +279,13 @@ namespace Web3._0.track
             return result;
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public string getState(string startTime, string endTime)
         {
             int r = -1;
             m_dtStart = Convert.ToDateTime(startTime);
             m_dtEnd = Convert.ToDateTime(endTime);
-            SEMEffStatus status = DBGAdata.GetStatus(_accountId, m_dtStart, m_dtEnd);
+            SEMEffStatus status = DBGAdata.GetStatus(CurrentAccountId(), m_dtStart, m_dtEnd);
             if (status == SEMEffStatus.END_ERROR) r = 3;
             else if (status == SEMEffStatus.PROCESSING) r = 2;
             else if (status == SEMEffStatus.END_NO) r = 1;
