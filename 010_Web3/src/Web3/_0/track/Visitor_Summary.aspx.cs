@@ -220,7 +220,7 @@ namespace Web3._0.track
             int iBounce, iExit;
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
-                strPageUrl = dr[0].ToString();
+                strPageUrl = HttpUtility.HtmlEncode(dr[0].ToString());
                 Visits = Convert.ToInt32(dr[1]);
                 iPV = Convert.ToInt32(dr[2]);
                 iSumTime = Convert.ToInt64(dr[3]);
