@@ -34,6 +34,8 @@ namespace Web3._0.track
             {
                 _accountId = Convert.ToInt32(Request["id"]);
             }
+            if (Session["Track_Start"] == null || Session["Track_End"] == null || Session["Track_ID"] == null)
+                return;
             DateTime dtBegin = (DateTime)Session["Track_Start"];
             DateTime dtEnd = (DateTime)Session["Track_End"];
             int uWebsiteID = (int)Session["Track_ID"];
@@ -135,8 +137,10 @@ namespace Web3._0.track
                 sb1.Append("<graph caption='' subcaption='' xAxisName=''");
                 if (fmax < 5)
                     sb1.Append(" divLineDecimalPrecision='1' limitsDecimalPrecision='1' decimalPrecision='2' ");
+                else
+                    sb1.Append(" decimalPrecision='0' ");
 
-                sb1.Append(" yAxisMinValue='15000' yAxisName='' decimalPrecision='0' formatNumberScale='0' numberPrefix='' showNames='1' showValues='0' showAlternateHGridColor='1' AlternateHGridColor='ff5904' divLineColor='ff5904' divLineAlpha='20' alternateHGridAlpha='5' canvasBorderColor='cccccc' canvasBorderThickness='1' ");
+                sb1.Append(" yAxisMinValue='15000' yAxisName='' formatNumberScale='0' numberPrefix='' showNames='1' showValues='0' showAlternateHGridColor='1' AlternateHGridColor='ff5904' divLineColor='ff5904' divLineAlpha='20' alternateHGridAlpha='5' canvasBorderColor='cccccc' canvasBorderThickness='1' ");
                 //如果查询天数小于40天，横坐标就不旋转
                 TimeSpan ts = dtEnd.Subtract(dtBegin);
                 if (ts.Days < 40)
@@ -208,7 +212,7 @@ namespace Web3._0.track
                     }
 
 
-                    sb1.AppendFormat("<set name='{0}' value='{1}' hoverText='{2}'", FormatDateTwo(xvalue), yvalue, FormatDateTwo(xvalue));
+                    sb1.AppendFormat("<set name='{0}' value='{1}' hoverText='{2}' ", FormatDateTwo(xvalue), yvalue, FormatDateTwo(xvalue));
 
                     n1 = n1 + 1;
                     if (n1 == 1)
