@@ -133,7 +133,7 @@ namespace Web3._0.track
                     i++;
                     builder.AppendFormat("<tr" + (i % 2 > 0 ? "" : " class='bgf8'") +
                                          "><td>{0}.</td><td>{1}</td><td class='alignR'>{2}</td><td class='alignC'>{3}</td><td>{4}</td></tr>",
-                                         i, c, pv, sc, tc);
+                                         i, HttpUtility.HtmlEncode(c), pv, sc, tc);
                 }
             }
             m_strTable = builder.ToString();
@@ -203,7 +203,7 @@ namespace Web3._0.track
                     i++;
                     builder.AppendFormat("<tr" + (i % 2 > 0 ? "" : " class='bgf8'") +
                                         "><td>{0}.</td><td>{1}</td><td class='alignR'>{2}</td><td class='alignC'>{3}</td><td>{4}</td></tr>",
-                                        i, c, pv, bc, tc);
+                                        i, HttpUtility.HtmlEncode(c), pv, bc, tc);
                 }
             }
             m_strTable = builder.ToString();
