@@ -251,8 +251,8 @@ namespace Web3._0
                     string strFirsturl = ds.Tables[0].Rows[i]["firsturl"].ToString();
                     string iStatus = ds.Tables[0].Rows[i]["status"].ToString();
                     string strSearchEngineId =  ds.Tables[0].Rows[i]["searchengineid"].ToString();
-                    string strPath = System.IO.Directory.GetCurrentDirectory();
-                    strPath = strPath + "\\web\\kz\\"+ strFirsturl;
+                    string strPath = System.Web.HttpRuntime.AppDomainAppPath.TrimEnd('\\');
+                    strPath = strPath + "\\kz\\"+ strFirsturl;
                     sb.Append("<tr style=\"background-color:#fff0\">");
                     string strWords = "";
                     if (strKeyWord.Length > 6)
@@ -364,8 +364,8 @@ namespace Web3._0
                         sb.Append("<td width=\"85\" style=\"font-size:12px;text-align:center\">-</td>");
                         sb.Append("<td width=\"115\" style=\"font-size:12px;text-align:center\">-</td>");
                     }
-                    strPath = System.IO.Directory.GetCurrentDirectory();
-                    strPath = strPath + "\\web\\kz\\" + strSnapUrl;
+                    strPath = System.Web.HttpRuntime.AppDomainAppPath.TrimEnd('\\');
+                    strPath = strPath + "\\kz\\" + strSnapUrl;
                     if (System.IO.File.Exists(strPath))
                     {
                          sb.Append("<td width=\"75\" style=\"font-size:12px;text-align:left\"><a href=\"./kz/" + strSnapUrl + "\" target=\"_blank\">查看实况</a></td>");
