@@ -404,7 +404,7 @@ public partial class keyMonitor : System.Web.UI.Page
                 html.Append("</td>");
 
                 //核心词出价关键词
-                html.Append("<td title='" + kw + "'>").Append(SubStrBeautiful.cutStr(kw, 14, "...")).Append("</td>");
+                html.Append("<td title='" + HttpUtility.HtmlEncode(kw) + "'>").Append(HttpUtility.HtmlEncode(SubStrBeautiful.cutStr(kw, 14, "..."))).Append("</td>");
 
                 //地域
                 //areaid应对的地域名称
@@ -566,13 +566,13 @@ public partial class keyMonitor : System.Web.UI.Page
                 reason = it["reason"].ToString();
                 showReason = SubStrBeautiful.cutStr(reason, 8, "...");
                 html.Append("<td style='padding-left:15px' title='" + price + "'>").Append(price).Append("</td>");
-                html.Append("<td style='padding-left:15px' title='" + reasonnFew + "'>").Append(reasonnFew).Append("</td>");
+                html.Append("<td style='padding-left:15px' title='" + HttpUtility.HtmlEncode(reasonnFew) + "'>").Append(HttpUtility.HtmlEncode(reasonnFew)).Append("</td>");
                 if (canEdit)
                 {
                     html.Append("<td class='alignC'>")
                         .Append("<a href='javascript:void(0)' title='修改竞价策略和出价上限' onclick=\"ShowRoleControl('0','").Append(it["keyid"]).Append("','btnEditRule_" + it["id"] + "')\" id=\"btnEditRule_" + it["id"] + "\">  <img src='../images/edit_P.gif' /></a> ")
                         .Append("<a href='javascript:void(0)' title='删除竞价策略' onclick=\"OpenLayer('del'," + it["id"] + ")\" id=\"btnDelRule_" + it["id"] + "\"><img src='../images/edit_D.gif' /></a>"
-                        + "<input type='hidden' id='hidname_" + it["id"] + "' value='" + it["keyword"] + "'/>"
+                        + "<input type='hidden' id='hidname_" + it["id"] + "' value='" + HttpUtility.HtmlEncode(it["keyword"].ToString()) + "'/>"
                         + "<input type='hidden' id='hidiscpc_" + it["id"] + "' value='" + (goalMouseDisplay.Contains("降低平均") ? "1" : "0") + "'/></td>");
                 }
                 else
