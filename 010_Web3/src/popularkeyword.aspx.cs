@@ -43,7 +43,7 @@ public class PopularKeyword : System.Web.UI.Page
         DataSet ds = DBkeyword.GetTaskIdBytasktype(tasktype);
         string[] result = new string[6];
 
-        if (ds != null || ds.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables[0].Rows.Count > 0)
         {
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -79,13 +79,13 @@ public class PopularKeyword : System.Web.UI.Page
                 {
                     sb.Append("<td>").Append("<img src='../images/icon-add1.png'type='add' style='cursor: pointer;width:15px;height:15px' id='img_" + item["ID"] + "' onclick='addadhost(" + item["ID"] + ")' title='添加' alt='添加'/>").Append("&nbsp")
                         .Append("<span id='span_" + item["ID"] + "'>")
-                        .Append(item["name"]).Append("(").Append(item["url"]).Append(")").Append("</span>").Append("</td>");
+                        .Append(System.Web.HttpUtility.HtmlEncode(item["name"].ToString())).Append("(").Append(System.Web.HttpUtility.HtmlEncode(item["url"].ToString())).Append(")").Append("</span>").Append("</td>");
                 }
                 else
                 {
                     sb.Append("<td>").Append("<img src='../images/icon-add1.png' type='add' style='cursor: pointer;width:15px;height:15px' id='img_" + item["ID"] + "' onclick='addadhost(" + item["ID"] + ")' title='添加' alt='添加'/>").Append("&nbsp")
                         .Append("<span id='span_" + item["ID"] + "'>")
-                        .Append(item["url"].ToString()).Append("</span>").Append("</td>");
+                        .Append(System.Web.HttpUtility.HtmlEncode(item["url"].ToString())).Append("</span>").Append("</td>");
                 }
                 sb.Append("</tr>");
                 i++;
@@ -148,7 +148,7 @@ public class PopularKeyword : System.Web.UI.Page
         {
             DataSet ds = DBkeyword.GetTaskIdBytasktype(7);
 
-            if (ds != null || ds.Tables[0].Rows.Count > 0)
+            if (ds != null && ds.Tables[0].Rows.Count > 0)
             {
                 taskidjjb = Convert.ToInt32(ds.Tables[0].Rows[0]["id"]);
             }
@@ -199,7 +199,7 @@ public class PopularKeyword : System.Web.UI.Page
         {
             sb.Append("<tr>").Append("<td style='text-align:center' colspan='4'>").Append("无查询数据").Append("</td>").Append("</tr>");
         }
-        if (ds != null || ds.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables[0].Rows.Count > 0)
         {
             int j = 0;
             int z = 0;
@@ -211,7 +211,7 @@ public class PopularKeyword : System.Web.UI.Page
                     sb.Append("<tr onmouseover='changecolor(this,1)' onmouseout='changecolor(this,2," + (isEven ? 0 : 1) + ")' ")
                        .Append(isEven ? " class='bgf8'" : "").Append(">");
                 }
-                sb.Append("<td >").Append(item["keyword"]).Append("</td>");
+                sb.Append("<td >").Append(System.Web.HttpUtility.HtmlEncode(item["keyword"].ToString())).Append("</td>");
                 sb.Append("<td class='alignC'>").Append(item["sum"]).Append("</td>");
                 z++;
                 if (z % 2 == 0)
@@ -234,7 +234,7 @@ public class PopularKeyword : System.Web.UI.Page
         return sb.ToString() + "$$$" + acc;
     }
 
-    [AjaxMethod]
+    [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
     public void GetAddadhost(string valueStr)
     {
         Session["adhost"] = valueStr;
