@@ -28,7 +28,7 @@ public partial class realtimesearch : System.Web.UI.Page
     {
         DataSet ds = DB.BU.DBkeyword.getALlProvince();
         StringBuilder sb = new StringBuilder();
-        if (ds != null || ds.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables[0].Rows.Count > 0)
         {
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -143,7 +143,7 @@ public partial class realtimesearch : System.Web.UI.Page
     {
         DataSet ds = DBkeyword.GetTaskIdBytasktype(8);
         string[] str_taskinfo = new string[6];
-        if (ds != null || ds.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables[0].Rows.Count > 0)
         {
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -187,14 +187,14 @@ public partial class realtimesearch : System.Web.UI.Page
         int recordCount;
         DataSet ds = KeywordDAL.GetKeywords(taskid, pageSize, pageIndex,out recordCount);
         StringBuilder sb = new StringBuilder();
-        if (ds != null || ds.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables[0].Rows.Count > 0)
         {
             int i = 0;
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 bool isrow = i % 2 == 0;
                 sb.Append("<tr onmouseover='changecolor(this,1)' onmouseout='changecolor(this,2," + (isrow ? 0 : 1) + ")' ").Append(isrow ? " class='bgf8'" : "").Append(">");
-                sb.Append("<td>").Append("<img src='../images/icon-add1.png' id='img_" + Convert.ToInt32(dr["id"]) + "' style='cursor:pointer;width:15px;height:15px;margin-right:3px' type='add'  title='我要添加' onclick='addkeyword(" + Convert.ToInt32(dr["id"]) + ")' />").Append("<span id='lbl_" + dr["id"].ToString() + "'>").Append(dr["keyword"]).Append("</span>").Append("</td>");
+                sb.Append("<td>").Append("<img src='../images/icon-add1.png' id='img_" + Convert.ToInt32(dr["id"]) + "' style='cursor:pointer;width:15px;height:15px;margin-right:3px' type='add'  title='我要添加' onclick='addkeyword(" + Convert.ToInt32(dr["id"]) + ")' />").Append("<span id='lbl_" + dr["id"].ToString() + "'>").Append(HttpUtility.HtmlEncode(dr["keyword"].ToString())).Append("</span>").Append("</td>");
                 if (dr["scnt"].ToString() != "")
                 {
 
@@ -357,7 +357,7 @@ public partial class realtimesearch : System.Web.UI.Page
     {
         DataSet ds = KeywordDAL.GetKeywordForSt(taskid);
         StringBuilder sb = new StringBuilder();
-        if (ds != null || ds.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables[0].Rows.Count > 0)
         {
             for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
             {
@@ -390,6 +390,10 @@ public partial class realtimesearch : System.Web.UI.Page
         foreach (string arr_key in arr)
         {
             sb.Append("'").Append(arr_key.Replace("'", "''")).Append("'").Append(",");
+        }
+        if (sb.Length == 0)
+        {
+            return new long[0];
         }
         DataSet ds = KeywordDAL.E_KeywordId(sb.ToString().Remove(sb.ToString().LastIndexOf(","), 1), taskId);
         long[] keywds = new long[ds.Tables[0].Rows.Count];
