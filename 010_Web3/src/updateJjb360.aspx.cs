@@ -19,7 +19,7 @@ using System.Security.Cryptography;
 public partial class updateJjb360 : System.Web.UI.Page
 {
     public static  string excl = "";
-    static string tabls;
+    string tabls;
     protected void Page_Load(object sender, EventArgs e)
     {
         AjaxPro.Utility.RegisterTypeForAjax(typeof(updateJjb360));
@@ -582,7 +582,7 @@ public partial class updateJjb360 : System.Web.UI.Page
             string zz = dr["postype"].ToString() == "" ? ((TFdesPosType)0).ToString() : ((TFdesPosType)Convert.ToInt32(dr["postype"])).ToString();
             if (dr["machinetypetf"].ToString() == "2")
             {
-                if (Convert.ToInt32(dr["postype"]) != 404)
+                if (dr["postype"].ToString() != "404")
                 {
                     zz = "移动";
                 }
@@ -767,7 +767,7 @@ public partial class updateJjb360 : System.Web.UI.Page
 
                 }
             }
-            int count = Convert.ToInt32(dr["qscore"].ToString());
+            int count = dr["qscore"].ToString() == "" ? 0 : Convert.ToInt32(dr["qscore"].ToString());
             string zhilda = Get_DataNew_String(count);
             sb.Append("<td  width='100' align='right'><span class='starts mrt10'><input type='hidden'  id='zhildu' value=\"" + dr["qscore"].ToString() + "\" />" + zhilda + "</span></td>");
             if (dr["maxpricemode"].ToString() == "0")
@@ -1351,6 +1351,10 @@ public partial class updateJjb360 : System.Web.UI.Page
             roledataSet = DBkeyword.Get_htdtableid(keyidCheck);
         }
         int zd = 0;
+        if (roledataSet == null || roledataSet.Tables.Count < 1)
+        {
+            return zd.ToString();
+        }
         foreach (DataRow dr in roledataSet.Tables[0].Rows)
         {
             string qscore = dr["qscore"].ToString();
