@@ -18,7 +18,7 @@ using DB.Lib;
 public partial class updateJjbTaoBao : System.Web.UI.Page
 {
     public string valuestype = "";//判断是否是第一次产询，以控制cookie
-    static string tabls;
+    string tabls;
     protected void Page_Load(object sender, EventArgs e)
     {
         AjaxPro.Utility.RegisterTypeForAjax(typeof(updateJjbTaoBao));
@@ -441,7 +441,7 @@ public partial class updateJjbTaoBao : System.Web.UI.Page
                 string priortylevel = "";
                 if (tagCheck && dr["level"].ToString() != "")
                 {
-                    if (Convert.ToInt32(dr["rolegoalid"]) != SEMRuleType.CPC_TYPE)
+                    if (dr["rolegoalid"].ToString() == "" || Convert.ToInt32(dr["rolegoalid"]) != SEMRuleType.CPC_TYPE)
                         priortylevel = dr["level"].ToString() == "1" ? "优先" : "普通";
                 }
                 #endregion
@@ -640,7 +640,7 @@ public partial class updateJjbTaoBao : System.Web.UI.Page
                 #endregion
 
                 #region 质量度
-                int qscore = Convert.ToInt32(dr["qscore"].ToString());
+                int qscore = dr["qscore"].ToString() == "" ? 0 : Convert.ToInt32(dr["qscore"].ToString());
                 string QSStar = Get_DataNew_String(qscore);
                 strRet.Append("<td  width='90' align='right'><span class='starts mrt10'>" + dr["qscore"].ToString())
                     .Append(QSStar)
