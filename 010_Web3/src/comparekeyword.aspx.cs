@@ -295,7 +295,7 @@ public class Comparekeyword : System.Web.UI.Page
                       .Append("</tr>");
         }
 
-        if (ds != null || ds.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables[0].Rows.Count > 0)
         {
             int num = 0;
             int cnt = 0;
@@ -346,7 +346,7 @@ public class Comparekeyword : System.Web.UI.Page
                       .Append("</tr>");
         }
 
-        if (ds != null || ds.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables[0].Rows.Count > 0)
         {
             int num = 0;
             int cnt = 0;
