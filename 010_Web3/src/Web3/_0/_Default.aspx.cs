@@ -249,7 +249,7 @@ namespace Web3._0
                         ipos = "未检测";
                     }
 
-                    int xing = Convert.ToInt32(dr["qscore"].ToString());
+                    int xing = dr["qscore"].ToString() == "" ? 0 : Convert.ToInt32(dr["qscore"].ToString());
 
                     string xString = Get_DataNew_zhild(xing);
 
@@ -456,7 +456,7 @@ namespace Web3._0
                         ipos = "未检测";
                     }
 
-                    int xing = Convert.ToInt32(dr["qscore"].ToString());
+                    int xing = dr["qscore"].ToString() == "" ? 0 : Convert.ToInt32(dr["qscore"].ToString());
 
                     string xString = Get_DataNew_ralvilix(xing);
 
@@ -471,7 +471,7 @@ namespace Web3._0
                     string modecontent = "";
                     if (dr["maxpricemode"].ToString() == "0") modecontent = "设置为调价上限"; else if (dr["maxpricemode"].ToString() == "1") modecontent = "恢复原价"; else if (dr["maxpricemode"].ToString() == "3") modecontent = "质量度高的(3星)保持调价上限，低的恢复原价"; else if (dr["maxpricemode"].ToString() == "4") modecontent = "达到调价上限，竞争当前排位最低价格"; else modecontent = "";
 
-                    int xing2 = Convert.ToInt32(dr["qscore"].ToString());
+                    int xing2 = dr["qscore"].ToString() == "" ? 0 : Convert.ToInt32(dr["qscore"].ToString());
 
                     string qshow = "";
                     if (xing2>=20)
@@ -682,7 +682,7 @@ namespace Web3._0
                         ipos = "未检测";
                     }
 
-                    int xing = Convert.ToInt32(dr["qscore"].ToString());
+                    int xing = dr["qscore"].ToString() == "" ? 0 : Convert.ToInt32(dr["qscore"].ToString());
 
                     string xString = Get_DataNew_360(xing);
 
