@@ -709,7 +709,7 @@ namespace SydeRa
                     }
                 }
 
-                int s = Convert.ToInt32(dr["qscore"].ToString());
+                int s = dr["qscore"].ToString() == "" ? 0 : Convert.ToInt32(dr["qscore"].ToString());
                 string dd = COM_App_Class.Get_DataNew_String(s, Convert.ToInt32(que.sechiid));
 
                 strHeader.Append("<td  width='90' align='right'><input type='hidden'  id='zhildu' value=\"" + dr["qscore"].ToString() + "\" />" + dd + "</td>");
