@@ -545,6 +545,7 @@ namespace Web3.Tests
             Assert.Equal("0:,0:", types());
             Assert.True((bool)J(T, "DeleteTitleCFB", new { isquanxuan = "0", titleID = "99022", qt = "", accountid = "9902" }));
             Assert.Equal("0:", types());
+            Assert.Equal("设置成功", V(T, "SetGdcf", new { starttime = "2024-01-01 08:00:00", endTime = "2024-01-01 08:00:00", isquanxuan = "0", titleID = "99021", count = "1", accountid = "9902", intervalType = "0", interval = "0", qt = "" }));
         }
 
         [Fact]

@@ -79,6 +79,12 @@ namespace Web3.Tests
             Assert.EndsWith("$$$$1", Grid("updateJjb360", Grid360, new { searchKeyword = "鲜" }));
             Assert.EndsWith("$$$$2", Grid("updateJjb360", Grid360, new { txtboxz = "组A" }));
             Assert.EndsWith("$$$$0", Grid("updateJjb360", Grid360, new { txtboxggz = "组A" }));
+            // a minimum with no maximum
+            grid = Grid("updateJjb360", Grid360, new { strfilters = "2,6,|" });
+            Assert.EndsWith("$$$$1", grid);
+            Assert.Contains("<label title='鲜花'>", grid);
+            site.Exec("update t_keyword set qscore=null where realid=85002");
+            Assert.EndsWith("$$$$2", Grid("updateJjb360", Grid360, new { }));
         }
 
         [Fact]
@@ -246,6 +252,7 @@ namespace Web3.Tests
             Assert.Contains("id='cbkey1'", grid);
             Assert.EndsWith("$$$$2", Grid("updateJjbTaoBao", GridTB, new { txtboxggz = "宝贝计划" }));
             Assert.EndsWith("$$$$0", Grid("updateJjbTaoBao", GridTB, new { txtboxz = "宝贝计划" }));
+            Assert.EndsWith("$$$$0", Grid("updateJjbTaoBao", GridTB, new { strfilters = "2,8,|" }));
             Assert.Contains("您未同步数据或者账户有效数据为空！", Grid("updateJjbTaoBao", GridTB, new { accountId = 8199 }));
         }
 
@@ -441,7 +448,9 @@ namespace Web3.Tests
             string.Format(System.Globalization.CultureInfo.InvariantCulture, "('{0}',{1},{2},{3},{4},'{5}','计划','组','1','{6}',{7},'原因',{8},{9},2,0,{10},{11},0,0,0,1,{12},{13},{14},{15},0,'原因')",
                 user, se, 83010, 83012, keyid, kw, sdate ?? Today + " 09:00:00", state, price, oldprc, roleid, goal, machinetype, maxprice, kpostype, lastpos);
 
-        void Hist(params string[] rows) => DataDB.GetDataHis.ExecNoQ("insert into " + His + "(username,searchengine,planid,unitid,keyid,keyword,planname,groupname,areaid,sdate,state,reason,price,oldprc,pos,postype,roleid,goalid,rolelevel,rolemode,execcnt,islast,machinetype,maxprice,kpostype,lastpos,despostype,reasonnew) values" + string.Join(",", rows), site.Root);
+        void Hist(params string[] rows) => HistIn(His, rows);
+
+        void HistIn(string table, params string[] rows) => DataDB.GetDataHis.ExecNoQ("insert into " + table + "(username,searchengine,planid,unitid,keyid,keyword,planname,groupname,areaid,sdate,state,reason,price,oldprc,pos,postype,roleid,goalid,rolelevel,rolemode,execcnt,islast,machinetype,maxprice,kpostype,lastpos,despostype,reasonnew) values" + string.Join(",", rows), site.Root);
 
         object Month(string user, int se, string keyword = "") => new { accountUsername = user, keyword, dateStr = MonthStr, tfstate = -1, searchId = se, pageIndex = 1, pageSize = 20, year = Now.Year, month = Now.Month, pval = -1, runM = -1, roleMode = -1, wd = 1440, hideHistory = 0, groups = "", plans = "" };
 
@@ -553,6 +562,14 @@ namespace Web3.Tests
             string rows = S("Web3._0.Control.keyMonitorTaoBao", "GetDataTable", new { accountUsername = "p10_tb", keyword = "", dateStr = "0$0$1$0$0$0$" + Now.Year + "$" + Now.Month + "$" + Days + "$23$0$0$0", tfstate = -1, searchId = 2012, pageIndex = 1, pageSize = 20, year = Now.Year, month = Now.Month, execcnt = -1, level = -1, hideHistroy = "0", groups = "", plans = "" });
             Assert.Contains("连衣裙", rows);
             Assert.EndsWith("$$$1", rows);
+            // from the first of last month to the end of this month
+            DateTime last = Now.AddMonths(-1);
+            string lastHis = "t_historyprice_" + last.Year + "_" + last.Month;
+            DataDB.GetDataHis.ExecNoQ("delete from " + lastHis + " where username='p10_tb'", site.Root);
+            HistIn(lastHis, H("p10_tb", 2012, 86002, "半身裙", 999, 1.0, 0.9, 8001, last.ToString("yyyy-MM-") + "15 09:00:00"));
+            rows = S("Web3._0.Control.keyMonitorTaoBao", "GetDataTable", new { accountUsername = "p10_tb", keyword = "", dateStr = "0$0$1$0$0$0$" + Now.Year + "$" + Now.Month + "$" + Days + "$23$0$0$0", tfstate = -1, searchId = 2012, pageIndex = 1, pageSize = 20, year = last.Year, month = last.Month, execcnt = -1, level = -1, hideHistroy = "0", groups = "", plans = "" });
+            Assert.Contains("半身裙", rows);
+            Assert.EndsWith("$$$2", rows);
             Assert.Contains("<td>连衣裙</td>", Export("Control/keyMonitorTaoBao.aspx", "p10_tb", 2012, "1$0$" + Days + "$23$0"));
         }
 
@@ -657,6 +674,7 @@ namespace Web3.Tests
             Assert.Equal("操作失败！", S("Web3._0.Control.imppromptedu", "ChangePrice", new { roleids = new[] { ids[0].ToString() }, newMaxPrice = 1000.0 }));
             Assert.Equal("操作成功！", S("Web3._0.Control.imppromptedu", "ChangePriceAll", new { accountid = ABD, userNameAccount = "p10_bd", searchID = 132, pageIndex = 1, pageSize = 20, selectedRoleids = new int[0], sort = "", sortType = 0, roleids = new string[0], newMaxPrice = 8.0 }));
             Assert.Equal("8|8", Cell("select min(maxprice),max(maxprice) from t_tf_role where accountid=8103"));
+            Assert.False((bool)Call("Web3._0.Control.imppromptedu", "UpdateRuleAll", new { txtstring = "", accountid = ABD, userNameAccount = "p10_bd", searchID = 132, pageIndex = 1, pageSize = 20, selectedRoleids = new int[0], sort = "", sortType = 0, strAdd = "", strUpdate = "", maxprice = 1000.0, minprice = 1.0, roleGoalId = 8001, posType = 0, state = 2, followUrl = "", rolemodel = 0, maxpricemode = 0, execcnt = 0 }));
             Assert.True((bool)Call("Web3._0.Control.imppromptedu", "UpdateRuleAll", new { txtstring = "", accountid = ABD, userNameAccount = "p10_bd", searchID = 132, pageIndex = 1, pageSize = 20, selectedRoleids = new int[0], sort = "", sortType = 0, strAdd = "", strUpdate = "", maxprice = 6.0, minprice = 1.0, roleGoalId = 8001, posType = 0, state = 2, followUrl = "", rolemodel = 0, maxpricemode = 0, execcnt = 0 }));
             Assert.Equal("0", Cell("select count(*) from t_tf_role where accountid=8103"));
             Assert.Contains("selected='selected'>竞价排名47位", S("Web3._0.Control.imppromptedu", "AddGoal", new { info = "47" }));
