@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Web3.Tests
 {
-    /// <summary>issue 11: competitor analysis, keyword tools and account windows (tasks for the desktop client end as t_task rows)</summary>
+    /// <summary>Competitor analysis, keyword tools and account windows (tasks for the desktop client end as t_task rows)</summary>
     [Collection("Site")]
     public class AnalysisToolsTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Web3.Tests
 {
-    /// <summary>Issue 10: bid setup (Setup/updatejjb360, updateJjbTaoBao, ExportTaoBao, the rule dialogs), keyword monitoring (Control/keyMonitor*, cpc, cpchis, imppromptedu).</summary>
+    /// <summary>Bid setup (Setup/updatejjb360, updateJjbTaoBao, ExportTaoBao, the rule dialogs), keyword monitoring (Control/keyMonitor*, cpc, cpchis, imppromptedu).</summary>
     [Collection("Site")]
     public class BidSetupTests
     {

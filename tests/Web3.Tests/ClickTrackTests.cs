@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Web3.Tests
 {
-    /// <summary>issue 13: click protection (PreventMaliciousclicks) and site tracking (track, GA)</summary>
+    /// <summary>Click protection (PreventMaliciousclicks) and site tracking (track, GA)</summary>
     [Collection("Site")]
     public class ClickTrackTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Web3.Tests
 {
-    /// <summary>issue 12: reports, weekly report, effect optimisation, natural ranking, network speed</summary>
+    /// <summary>Reports, weekly report, effect optimisation, natural ranking, network speed</summary>
     [Collection("Site")]
     public class ReportsTests
     {
