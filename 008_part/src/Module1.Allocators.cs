@@ -894,7 +894,7 @@ internal partial class Module1
     /// Counts 16-byte AreaCost slots between the pointers at +12 and +20, and gives 0 when the +12
     /// pointer is null. For example, a 0x40-byte gap gives 0x40 &gt;&gt; 4 = 4.
     /// </summary>
-    internal static unsafe uint GetVectorSize(NativeStd.AreaCostVector* b)
+    internal static unsafe uint GetVectorCapacity(NativeStd.AreaCostVector* b)
     {
         int result;
         if (*(uint*)((byte*)b + 12) == 0u)
@@ -927,7 +927,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe uint GetVectorCapacity(NativeStd.AreaCostVector* b)
+    internal static unsafe uint GetVectorSize(NativeStd.AreaCostVector* b)
     {
         // Counts 16-byte slots between +12 and +16, with no null check. A null +12 pointer
         // together with a null +16 pointer gives 0.
