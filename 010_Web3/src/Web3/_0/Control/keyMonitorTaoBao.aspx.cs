@@ -69,16 +69,16 @@ namespace Web3._0.Control
         {
 
             string[] arrDate = dateStr.Split("$".ToCharArray());
-            int wYear = Convert.ToInt32(arrDate[0]);
-            int wMonth = Convert.ToInt32(arrDate[1]);
-            int wday = Convert.ToInt32(arrDate[2]);
-            int wHour = Convert.ToInt32(arrDate[3]);
-            int wMinter = Convert.ToInt32(arrDate[4]);
+            int day1 = Convert.ToInt32(arrDate[0]);
+            int hour1 = Convert.ToInt32(arrDate[1]);
+            int day2 = Convert.ToInt32(arrDate[2]);
+            int hour2 = Convert.ToInt32(arrDate[3]);
+            int queryType = Convert.ToInt32(arrDate[4]);
 
             DataSet ds = DB.BU.DBkeyword.GetPriceChangeHistory
              (accountUsername, keyword, tfstate, searchId, 0,
              1, 1000000, year, month, false,
-             wYear, wMonth, wday, wHour, wMinter,
+             day1, hour1, day2, hour2, queryType,
              execcnt, level, "0", groups,plans);
 
             if (ds == null || ds.Tables.Count < 1 || ds.Tables[0].Rows.Count < 1)
@@ -234,24 +234,24 @@ namespace Web3._0.Control
             string[] arrDate = dateStr.Split("$".ToCharArray());
             int wYear = Convert.ToInt32(arrDate[0]);
             int wMonth = Convert.ToInt32(arrDate[1]);
-            int wday = Convert.ToInt32(arrDate[2]);
-            int wHour = Convert.ToInt32(arrDate[3]);
+            int day1 = Convert.ToInt32(arrDate[2]);
+            int hour1 = Convert.ToInt32(arrDate[3]);
             int wMinter = Convert.ToInt32(arrDate[4]);
             int minPrice = Convert.ToInt32(arrDate[5]);
-            int maxPrice = Convert.ToInt32(arrDate[6]);
-            int minRank = Convert.ToInt32(arrDate[7]);
-            int maxRank = Convert.ToInt32(arrDate[8]);
-            int minRank2 = Convert.ToInt32(arrDate[9]);
+            int year2 = Convert.ToInt32(arrDate[6]);
+            int month2 = Convert.ToInt32(arrDate[7]);
+            int day2 = Convert.ToInt32(arrDate[8]);
+            int hour2 = Convert.ToInt32(arrDate[9]);
             int maxRank2 = Convert.ToInt32(arrDate[10]);
             int minNew = Convert.ToInt32(arrDate[11]);
-            int maxNew = Convert.ToInt32(arrDate[12]);
+            int queryType = Convert.ToInt32(arrDate[12]);
 
 
             DataSet ds = DB.BU.DBkeyword.GetPriceChangeHistory
               (accountUsername, keyword, tfstate, searchId, 0,
               pageIndex, pageSize, year, month, false,
-              wday, wHour, maxRank, minRank2, maxNew,
-              execcnt, level, hideHistroy, groups, plans, maxPrice, minRank);
+              day1, hour1, day2, hour2, queryType,
+              execcnt, level, hideHistroy, groups, plans, year2, month2);
 
             if (ds == null || ds.Tables.Count < 1
                 || ds.Tables[0].Rows.Count < 1)
