@@ -64,8 +64,6 @@ namespace DB.Common
                     ds = new DataSet(); adapter.Fill(ds, "table1");
                     sqlConnection.Close();
                 }
-                catch(Exception e)
-                { throw; }
                 finally
                 {
                     // Close after a close is harmless; this check covers the path where an
@@ -106,8 +104,6 @@ namespace DB.Common
 
                     sqlConnection.Close();
                 }
-                catch(Exception e)
-                { throw; }
                 finally
                 {
                     if (sqlConnection.State == ConnectionState.Open)// 连接已打开，则把它关闭  
@@ -143,8 +139,6 @@ namespace DB.Common
                     ada.Fill(ds, "table2");
                     sqlConnection.Close();
                 }
-                catch(Exception e)
-                { throw; }
                 finally
                 {
                     if (sqlConnection.State == ConnectionState.Open)// 连接已打开，则把它关闭  
@@ -188,8 +182,6 @@ namespace DB.Common
                     ada.Fill(ds, "table3");
                     sqlConnection.Close();
                 }
-                catch(Exception e)
-                { throw; }
                 finally
                 {
                     if (sqlConnection.State == ConnectionState.Open)// 连接已打开，则把它关闭  

@@ -162,15 +162,8 @@ namespace DB.BU.ga
                     }
                     if (iAll > 0)
                     {
-                        try
-                        {
-                            if (!DB.Common.GetDataMySQL.EXECtrance(sqls))
-                                return false;
-                        }
-                        catch (Exception ex)
-                        {
-                            throw;
-                        }
+                        if (!DB.Common.GetDataMySQL.EXECtrance(sqls))
+                            return false;
                     }
                 }
                 return true;
