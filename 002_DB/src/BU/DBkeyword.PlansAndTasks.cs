@@ -109,12 +109,7 @@ namespace DB.BU
             string dt1 = new DateTime(year, month, day1, hour1, minute1, second1).ToString("yyyy-MM-dd HH:mm:ss");
             string dt2 = new DateTime(year2, month2, day2, hour2, minute2, second2).ToString("yyyy-MM-dd HH:mm:ss");
             sqlCondition += " and sdate>='" + dt1 + "' and sdate<='" + dt2 + "'";
-            //跨月查询时合并各月分表
-            string histTable = "t_historyprice_" + year + "_" + month;
-            for (DateTime m = new DateTime(year, month, 1).AddMonths(1); m <= new DateTime(year2, month2, 1); m = m.AddMonths(1))
-                histTable += " union all select * from t_historyprice_" + m.Year + "_" + m.Month;
-            if (histTable.Contains(" union all "))
-                histTable = "(select * from " + histTable + ")";
+            string histTable = HistoryTables(year, month, year2, month2);
             if (execcnt >= 0) sqlCondition += " and execcnt=" + execcnt;
             if (level >= 0) sqlCondition += " and rolelevel=" + level;
             if (roleMode >= 0) sqlCondition += " and  rolemode=" + roleMode + " ";

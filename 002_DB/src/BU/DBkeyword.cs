@@ -443,6 +443,20 @@ namespace DB.BU
         }
 
         /// <summary>
+        /// 跨月查询时合并各月分表: the month table of year/month alone, or a union of every month table
+        /// from year/month to year2/month2 as a subquery.
+        /// </summary>
+        private static string HistoryTables(int year, int month, int year2, int month2)
+        {
+            string histTable = "t_historyprice_" + year + "_" + month;
+            for (DateTime m = new DateTime(year, month, 1).AddMonths(1); m <= new DateTime(year2, month2, 1); m = m.AddMonths(1))
+                histTable += " union all select * from t_historyprice_" + m.Year + "_" + m.Month;
+            if (histTable.Contains(" union all "))
+                histTable = "(select * from " + histTable + ")";
+            return histTable;
+        }
+
+        /// <summary>
         /// 获得历史价格列表
         /// </summary>
         /// <param name="username"></param>
@@ -540,12 +554,7 @@ namespace DB.BU
             string endDateTime = new DateTime(year2, month2, day2, hour2, 59, 59).ToString("yyyy-MM-dd HH:mm:ss");
             strIsCPC = strIsCPC + " and sdate>='" + startDateTime + "' and sdate<='" + endDateTime + "'";
 
-            //跨月查询时合并各月分表
-            string histTable = "t_historyprice_" + year + "_" + month;
-            for (DateTime m = new DateTime(year, month, 1).AddMonths(1); m <= new DateTime(year2, month2, 1); m = m.AddMonths(1))
-                histTable += " union all select * from t_historyprice_" + m.Year + "_" + m.Month;
-            if (histTable.Contains(" union all "))
-                histTable = "(select * from " + histTable + ")";
+            string histTable = HistoryTables(year, month, year2, month2);
 
             if (execcnt >= 0)
                 strIsCPC = strIsCPC + " and execcnt=" + execcnt;
