@@ -44,7 +44,6 @@ namespace Web3._0.track
                 if (Request["id"] != null && Request["id"] != "")
                 {
                     accountId = Convert.ToInt32(Request["id"]);
-                    _accountId = accountId;
                 }
                 if (Request["bgid"] != null && Request["bgid"] != "")
                 {
