@@ -50,9 +50,11 @@ namespace Web3._0.Function
 
         private string _taskcontent = "";
 
-        protected void Page_Load(object sender, EventArgs e)
+        /// <summary>
+        /// 发布任务的内容取自 tasktype 2 的任务
+        /// </summary>
+        private void LoadTaskContent()
         {
-            AjaxPro.Utility.RegisterTypeForAjax(typeof (MyKeyWord));
             _ds = DBkeyword.GetTaskIdBytasktype(2);
             if (_ds != null && _ds.Tables[0].Rows.Count > 0)
             {
@@ -61,6 +63,12 @@ namespace Web3._0.Function
                     _taskcontent = dr["taskcontent"].ToString();
                 }
             }
+        }
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            AjaxPro.Utility.RegisterTypeForAjax(typeof (MyKeyWord));
+            LoadTaskContent();
             if (!IsPostBack)
             {
                 if (!string.IsNullOrEmpty(Request.QueryString["method"]))
@@ -416,14 +424,7 @@ namespace Web3._0.Function
                     falg = KeywordDAL.InsertToPublis(sqllist);
                     if (falg)
                     {
-                        var contentDs = DBkeyword.GetTaskIdBytasktype(2);
-                        if (contentDs != null && contentDs.Tables[0].Rows.Count > 0)
-                        {
-                            foreach (DataRow dr in contentDs.Tables[0].Rows)
-                            {
-                                _taskcontent = dr["taskcontent"].ToString();
-                            }
-                        }
+                        LoadTaskContent(); // an Ajax call does not run Page_Load
                         var countnum = DBkeyword.UpdateTask(taskid, 0, _taskcontent, "待执行"); //update  t_RealTask
                         falg = countnum > 0;
                     }
