@@ -44,7 +44,7 @@ namespace SydeRa
            foreach (DataRow dr in ds.Tables[0].Rows)
            {
                str.Append(" <option value='" + dr["id"] + "'>");
-               str.Append(dr["tagName"] + "</option>");
+               str.Append(System.Web.HttpUtility.HtmlEncode(dr["tagName"].ToString()) + "</option>");
            }
            return str.ToString();
        }

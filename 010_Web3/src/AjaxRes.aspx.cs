@@ -72,7 +72,7 @@ public class AjaxRes : System.Web.UI.Page
             }
             else
             {
-                strJJB = strJJB + "<tr><td colspan='4' style='text-align:center'>暂无数据<br /><a href='../Setup/updateJjb.aspx?id=" + accountid + "' style='color:blue'>【立即去设置竞价规则】</a></td></tr>";
+                strJJB = strJJB + "<tr><td colspan='4' style='text-align:center'>暂无数据<br /><a href='../Setup/updateJjb.aspx?id=" + HttpUtility.UrlEncode(accountid) + "' style='color:blue'>【立即去设置竞价规则】</a></td></tr>";
             }
             strJJB += "</table>";
 
@@ -179,7 +179,7 @@ public class AjaxRes : System.Web.UI.Page
             else
             {
                 string accountid = Request["accountid"];
-                strAdList = strAdList + "<tr><td colspan='3' style='text-align:center'>暂无数据！<a href='../Setup/updateJjb.aspx?id=" + accountid + "' style='color:blue'>【立即去设置竞价规则】</a></td> </tr>";
+                strAdList = strAdList + "<tr><td colspan='3' style='text-align:center'>暂无数据！<a href='../Setup/updateJjb.aspx?id=" + HttpUtility.UrlEncode(accountid) + "' style='color:blue'>【立即去设置竞价规则】</a></td> </tr>";
             }
             strAdList += "</table>";
 

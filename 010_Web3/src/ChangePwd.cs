@@ -24,7 +24,8 @@ public class ChangePwd : System.Web.UI.Page
             if (!string.IsNullOrEmpty(Request.Form["out_userID"]) && !string.IsNullOrEmpty(Request["out"]))
             {
                 Response.Clear();
-                AcountDataDetail da = ServerInfo.Getxsy5(Request.Form["out_userID"].ToString(), "0");
+                // only the signed-in user's own records are asked for
+                AcountDataDetail da = Request.Form["out_userID"] == Web3._0.Code.share.GetUserID().ToString() ? ServerInfo.Getxsy5(Request.Form["out_userID"].ToString(), "0") : new AcountDataDetail();
                 if (da.result.resultValue == "1")
                 {
                     if(da.ConsumptionList.Count >0)
@@ -82,7 +83,7 @@ public class ChangePwd : System.Web.UI.Page
     {
         try
         {
-            AcountDataDetail aad = ServerInfo.Getxsy5(userid, dt);
+            AcountDataDetail aad = userid == Web3._0.Code.share.GetUserID().ToString() ? ServerInfo.Getxsy5(userid, dt) : new AcountDataDetail();
             if (aad.result.resultValue == "1")
             {
                 if(aad.ConsumptionList.Count>0)

@@ -63,6 +63,10 @@ namespace SydeRa.Tests
             Assert.Equal("www.a.example", words[0].Pos1);
             Assert.Equal("0", words[1].Bcnt);
             Assert.Equal("百合", Assert.Single(MKW_LGC_MyKeyWord.GetKeyWordByTagName("绿植")).Keyword);
+
+            // copying to a new tag keeps its name as typed; the natural-ranking page lists it as text
+            Assert.Equal(2, MKW_LGC_MyKeyWord.BulkCopykeywords("鲜花", "花<盆>&土"));
+            Assert.Contains(">花&lt;盆&gt;&amp;土</option>", NRM_BO_KeyWordNaturalRanking.Getkeyword());
         }
 
         [Fact]

@@ -58,6 +58,7 @@ namespace Web3.Tests
             Assert.DoesNotContain("玫瑰", parts[0]);
             Assert.Contains("<div id='pagerSum' style='display:none;' >1</div>", parts[0]);
             Assert.Contains("2star.gif", parts[1]);
+            Assert.Contains("<a href='../Setup/updateJjb.aspx?id=9%2701' style='color:blue'>", Get("ComptAnalysis/AjaxRes.aspx?keywords=1&accountid=9'01&page=1&Key=&Plan=0&Group=0"));
             Assert.Contains("2star.gif", V("AjaxRes", "GetAttentionKeyWordTostring", new { accountid = "9101" }));
 
             string id = S("select id from t_key_compete where accountid=9101");
@@ -375,6 +376,7 @@ namespace Web3.Tests
             Assert.Equal("FileName.xls", x.Content.Headers.ContentDisposition.FileName);
             Assert.Contains("<tr><td>2024-03-01</td><td>120.5</td><td>demo_baidu</td><td>百度</td></tr><tr><td>2024-04-01</td>", SiteFixture.Text(x));
             Assert.Equal("没有查询到数据", V("ChangePwd", "getAcountDate", new { userid = "1001", dt = "2001-01-01" }));
+            Assert.Equal("", V("ChangePwd", "getAcountDate", new { userid = "2001", dt = "0" }));    // another user's: not asked for
         }
 
         [Fact]

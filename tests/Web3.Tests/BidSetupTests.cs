@@ -660,6 +660,7 @@ namespace Web3.Tests
             Assert.Contains("<option value='lastpos=-1'>网络不稳，稍后再试</option>", list);
             Assert.Contains("<option value='kpostype=0 and lastpos=3 and machinetype=2'>3</option>", list);
             Assert.Contains("$$$$1$$$$", Impprompt("kw", 0, "kpostype=0 and lastpos=3 and machinetype=2"));
+            Assert.Equal("", Impprompt("kw", 0, "keyword='搬家'"));    // not one of the position options
             Assert.Matches("<td>搬家公司</td>.*<td>搬家</td>", Impprompt("lpos", 1, ""));
         }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using System.Data.SqlClient;
+using System.Text.RegularExpressions;
 
 namespace DB.BU.Report
 {
@@ -75,7 +76,7 @@ namespace DB.BU.Report
         {
             if (!string.IsNullOrEmpty(ordersql))
             {
-                ordersql = " order by " + ordersql;
+                ordersql = Regex.IsMatch(ordersql, @"^\w+(\s+(asc|desc))?$", RegexOptions.IgnoreCase) ? " order by " + ordersql : "";
             }
             string sql = "select areaname,sum(imps) AS imps ,sum(ctr) AS ctr ,  sum(cost) AS cost ,sum(clicks) * 1.0 / sum(imps) AS pos , sum(cost) * 1.0 / sum(clicks) AS cpc ,sum(clicks) AS clicks "
                + "from t_cost_area where accountid=" + aid + " and strftime('%Y-%m-%d',dt,'localtime')>='" + sdt + "' and  strftime('%Y-%m-%d',dt,'localtime')<='" + edt + "' group by areaname " + ordersql

@@ -7,6 +7,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Text;
+using System.Text.RegularExpressions;
 using DB.Common;
 using DB.Lib;
 using DB.BU;
@@ -145,6 +146,9 @@ namespace Web3._0.Control
                     }
                 }
                 string count1;
+                // only the position filters that this method's own options carry reach the query
+                if (!string.IsNullOrEmpty(filter) && !Regex.IsMatch(filter, @"^(kpostype|lastpos|machinetype)=-?\d+( and (kpostype|lastpos|machinetype)=-?\d+)*$"))
+                    return "";
                 DataSet ds = DBkeyword.GetFailForPriceTOPLineNew( out count1, 0,accountid, userNameAccount, searchID, pageIndex, pageSize, order, filter);
                 string selectedIds = "";
                 StringBuilder sb = new StringBuilder();
