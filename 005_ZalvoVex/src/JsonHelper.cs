@@ -26,11 +26,11 @@ namespace ZalvoVex
                 JsonString.Append("{");
                 for (int j = 0; j < dt.Columns.Count; j++)
                 {
-                    JsonString.Append("'");
+                    JsonString.Append("\"");
                     JsonString.Append(dt.Columns[j].ColumnName);
-                    JsonString.Append("':'");
-                    JsonString.Append(dt.Rows[i][j].ToString().Replace("\"", "").Replace("'", ""));
-                    JsonString.Append("',");
+                    JsonString.Append("\":\"");
+                    JsonString.Append(dt.Rows[i][j].ToString().Replace("\\", "\\\\").Replace("\"", "").Replace("'", ""));
+                    JsonString.Append("\",");
                 }
                 // Drops the trailing comma; with no columns it drops the opening brace instead.
                 JsonString.Remove(JsonString.Length - 1, 1);

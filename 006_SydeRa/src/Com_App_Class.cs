@@ -29,22 +29,21 @@ namespace SydeRa
                     for (int i = 0; i < row.Table.Columns.Count; i++)
                     {
                         // The \r and \n replacement runs on the whole builder after each column is
-                        // appended, so every line break is rewritten as the two characters \r\n.
+                        // appended, so each line break is written as its JSON escape.
                         // Column names are lowercased, so two columns differing only in case
                         // become duplicate keys.
-                        JsonString.AppendFormat("\"{0}\":\"{1}\",", row.Table.Columns[i].ColumnName.ToLower().Replace("\"", "\\\"").Replace("'", "\\'"), ObjToStr(row[i]).Replace("\"", "\\\"").Replace("'", "\\'")).Replace("\r", "\\r\\n").Replace("\n", "\\r\\n");
+                        JsonString.AppendFormat("\"{0}\":\"{1}\",", row.Table.Columns[i].ColumnName.ToLower().Replace("\\", "\\\\").Replace("\"", "\\\""), ObjToStr(row[i]).Replace("\\", "\\\\").Replace("\"", "\\\"")).Replace("\r", "\\r").Replace("\n", "\\n");
                     }
                     // Drops the comma after the last column. If the table has no columns, this
                     // removes an earlier comma instead.
                     JsonString.Remove(JsonString.ToString().LastIndexOf(','), 1);
                     JsonString.Append("},");
                 }
-                // Drops the comma after the last row object. Each table gets its own closing
-                // bracket, so several tables give several "]," pieces inside one datalist.
-                JsonString.Remove(JsonString.ToString().LastIndexOf(','), 1);
-                JsonString.Append("],");
             }
-            // Drops the trailing comma after the last table before the outer object is closed.
+            // Drops the comma after the last row object; the rows of every table share the one datalist.
+            JsonString.Remove(JsonString.ToString().LastIndexOf(','), 1);
+            JsonString.Append("],");
+            // Drops the trailing comma after the datalist before the outer object is closed.
             JsonString.Remove(JsonString.ToString().LastIndexOf(','), 1);
             JsonString.Append("}");
 

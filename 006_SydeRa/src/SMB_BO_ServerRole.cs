@@ -368,6 +368,16 @@ namespace SydeRa
             if (strjson != "")
             {
                 string jsonstr = DownLoadRole(strjson);
+                if (jsonstr == "-1")
+                {
+                    UserCatch.Instance.RoleState = "网络连接失败，请重试";
+                    return "{\"result\":\"-1\",\"msg\":\"网络连接失败，请重试\"}";
+                }
+                else if (jsonstr == "-2")
+                {
+                    UserCatch.Instance.RoleState = "异常信息，请重试";
+                    return "{\"result\":\"-2\",\"msg\":\"异常信息，请重试\"}";
+                }
 
                 JsonReader reader = new JsonTextReader(new StringReader(jsonstr));
                 IxnoFen.RoleServerResult jsonreadmod = (IxnoFen.RoleServerResult)new JsonSerializer().Deserialize(reader, typeof(IxnoFen.RoleServerResult));
@@ -606,9 +616,9 @@ namespace SydeRa
                         //给出相应的目标
                         DataSet dstmp = T_CampaignKeyWord.GetRoleGoal();
                         DataRow[] dr2 = dstmp.Tables[0].Select("goal='" + goal + "'");
+                        newdsgoal = dstmp;
                         if (dr2.Length > 0)
                         {
-                            newdsgoal = dstmp;
                             return dr2[0]["id"].ToString();
                         }
                         else

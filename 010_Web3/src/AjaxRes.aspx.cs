@@ -67,7 +67,7 @@ public class AjaxRes : System.Web.UI.Page
                     string trClass = "";
                     if (!IsOu) { trClass = "bgf8"; }
                     i++;
-                    strJJB += "<tr class='trGridRow " + trClass + "' key='" + dtJJB.Rows[j]["关键词"].ToString() + "' takeyid=" + dtJJB.Rows[j]["takeyid"].ToString() + "><td title='" + dtJJB.Rows[j]["关键词"].ToString() + "'>" + keyRow + "</td>  <td title='" + dtJJB.Rows[j]["广告计划"].ToString() + "'>" + groupRow + "</td>  <td title='" + dtJJB.Rows[j]["广告组"].ToString() + "'>" + planRow + "</td>  <td>" + areaRow + "</td></tr>";
+                    strJJB += "<tr class='trGridRow " + trClass + "' key='" + HttpUtility.HtmlAttributeEncode(dtJJB.Rows[j]["关键词"].ToString()) + "' takeyid=" + dtJJB.Rows[j]["takeyid"].ToString() + "><td title='" + HttpUtility.HtmlAttributeEncode(dtJJB.Rows[j]["关键词"].ToString()) + "'>" + HttpUtility.HtmlEncode(keyRow) + "</td>  <td title='" + HttpUtility.HtmlAttributeEncode(dtJJB.Rows[j]["广告计划"].ToString()) + "'>" + HttpUtility.HtmlEncode(groupRow) + "</td>  <td title='" + HttpUtility.HtmlAttributeEncode(dtJJB.Rows[j]["广告组"].ToString()) + "'>" + HttpUtility.HtmlEncode(planRow) + "</td>  <td>" + areaRow + "</td></tr>";
                 }
             }
             else
@@ -92,7 +92,7 @@ public class AjaxRes : System.Web.UI.Page
                       strJJB+="<tr>";
                         strJJB+="<td width='70'>添加关注： </td>";
                         strJJB+="<td width='170'><input type='text' name='txtWordKeyAJAX' class='input-txt-def mltrt5' /></td>" ;
-                        strJJB+="<td width='60'><span style='cursor:hand' class='btn-defalut'onclick='addAttentionKeyWordJS("+accountid+")' ><span>添加</span></span></td>" ;
+                        strJJB+="<td width='60'><span style='cursor:hand' class='btn-defalut'onclick='addAttentionKeyWordJS("+SqlNum(accountid)+")' ><span>添加</span></span></td>" ;
                        strJJB+=" <td>最多可同时监测20个关键词</td>" ;
                      strJJB+="</tr>" ;
                     strJJB+="</table>" ;
@@ -117,7 +117,7 @@ public class AjaxRes : System.Web.UI.Page
 
 
                                 if (i % 2 == 0) { strJJB += "<tr>"; }
-                                      strJJB+="<td class='"+(int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) >= 3 ? "trGridRow" : "")+"'  key='" + ds.Tables[0].Rows[i]["keyword"] + "'  takeyid='" + ds.Tables[0].Rows[i]["keyid"].ToString() + "'   style='text-align:left; padding-left:20px' onmouseout='showdelete1(0," + ds.Tables[0].Rows[i]["id"] + ")' onmousemove='showdelete1(1," + ds.Tables[0].Rows[i]["id"] + ")'><div class='fl' style='word-break:break-all;' title='" + ds.Tables[0].Rows[i]["keyword"].ToString() + "'>" + DB.Common.SubStrBeautiful.cutStr(ds.Tables[0].Rows[i]["keyword"].ToString(), 16, "...") + "</div><div class='fr'><img id='img" + ds.Tables[0].Rows[i]["id"] + "' align='absmiddle'   src='../images/delete1.gif' width='18' height='18' style='display:none;cursor:hand;padding-right:10px;' onclick='deleteKwd(" + ds.Tables[0].Rows[i]["id"] + "," + accountid + ")' /></div></td>";
+                                      strJJB+="<td class='"+(int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) >= 3 ? "trGridRow" : "")+"'  key='" + HttpUtility.HtmlAttributeEncode(ds.Tables[0].Rows[i]["keyword"].ToString()) + "'  takeyid='" + ds.Tables[0].Rows[i]["keyid"].ToString() + "'   style='text-align:left; padding-left:20px' onmouseout='showdelete1(0," + ds.Tables[0].Rows[i]["id"] + ")' onmousemove='showdelete1(1," + ds.Tables[0].Rows[i]["id"] + ")'><div class='fl' style='word-break:break-all;' title='" + HttpUtility.HtmlAttributeEncode(ds.Tables[0].Rows[i]["keyword"].ToString()) + "'>" + HttpUtility.HtmlEncode(DB.Common.SubStrBeautiful.cutStr(ds.Tables[0].Rows[i]["keyword"].ToString(), 16, "...")) + "</div><div class='fr'><img id='img" + ds.Tables[0].Rows[i]["id"] + "' align='absmiddle'   src='../images/delete1.gif' width='18' height='18' style='display:none;cursor:hand;padding-right:10px;' onclick='deleteKwd(" + ds.Tables[0].Rows[i]["id"] + "," + SqlNum(accountid) + ")' /></div></td>";
                                       strJJB+="<td>"+(int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) >= 9 ? "<span style='width:20px;'>&nbsp;&nbsp;&nbsp;</span>" : "<img align='absmiddle' src='../images/xuanz.gif' width='20' height='20' />")+"<img align='absmiddle' src='../images/" + (int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) < 3 ? "0" : ((int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) >= 3 && int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) < 6) ? "1" : ((int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) >= 6 && int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) < 9) ? "2" : "3")))+ "star.gif' width='68' height='16' /><img align='absmiddle' src='../images/" + (int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) < 3 ? "0" : ((int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) >= 3 && int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) < 6) ? "1" : ((int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) >= 6 && int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) < 9) ? "2" : "3")))+ "dui.gif' width='20' height='20' style='cursor:hand;'onmouseout= 'tishi(this," + ds.Tables[0].Rows[i]["cnt"].ToString() + ",0)' onmousemove= 'tishi(this," + ds.Tables[0].Rows[i]["cnt"].ToString() + ",1)' /></td>";
                                if ((i + 1) % 2 == 0) { strJJB += "</tr>"; }  
                                 }
@@ -172,7 +172,7 @@ public class AjaxRes : System.Web.UI.Page
                     bool IsOu = i % 2 == 0;
                     string trClass = "";
                     if (!IsOu) { trClass = "bgf8"; }
-                    strAdList = strAdList + "<tr class='trGridRow " + trClass + "' key='" + dtAdList.Rows[j]["name"].ToString() + "' url='" + dtAdList.Rows[j]["url"].ToString() + "' takeyid=" + dtAdList.Rows[j]["id"].ToString() + "><td title='" + nameTip + "'>" + keyRow + "</td>  <td title='" + urlTip + "'>" + urlRow + "</td>  <td>添加</td> </tr>";
+                    strAdList = strAdList + "<tr class='trGridRow " + trClass + "' key='" + HttpUtility.HtmlAttributeEncode(dtAdList.Rows[j]["name"].ToString()) + "' url='" + HttpUtility.HtmlAttributeEncode(dtAdList.Rows[j]["url"].ToString()) + "' takeyid=" + dtAdList.Rows[j]["id"].ToString() + "><td title='" + HttpUtility.HtmlAttributeEncode(nameTip) + "'>" + HttpUtility.HtmlEncode(keyRow) + "</td>  <td title='" + HttpUtility.HtmlAttributeEncode(urlTip) + "'>" + HttpUtility.HtmlEncode(urlRow) + "</td>  <td>添加</td> </tr>";
                     i++;
                 }
             }
@@ -262,7 +262,7 @@ public class AjaxRes : System.Web.UI.Page
             }
             ls.Sort();
             string res = "";
-            string[] arr = null;
+            string[] arr = new string[0];
             string oldRes = "";
             int q = 0;
             if (Request["accountId"] != null)
@@ -307,7 +307,7 @@ public class AjaxRes : System.Web.UI.Page
 
                 if (bol)
                 {
-                    strEnt += "<tr isSortRow='true' avgpos='" + Math.Round(Convert.ToDouble(dt.Rows[j]["avgpos"]), 1) + "' rowId='" + dt.Rows[j]["comid"].ToString() + "' rowName='" + dt.Rows[j]["name"].ToString() + "' rowUrl='" + dt.Rows[j]["url"].ToString() + "' bgl='" + bgl + "' onmouseover='changecolor(this,1)' onmouseout='changecolor(this,2," + (IsOu ? 0 : 1).ToString() + ")' class='" + trClass + "'> <td>" + dt.Rows[j]["name"].ToString() + "</td>  <td>" + dt.Rows[j]["url"].ToString() + "</td> <td>" + bgl.ToString("p") + "</td> <td>" + Math.Round(Convert.ToDouble(dt.Rows[j]["avgpos"]), 1) + "</td> <td>" + strJiaRu + "</td> </tr>";
+                    strEnt += "<tr isSortRow='true' avgpos='" + Math.Round(Convert.ToDouble(dt.Rows[j]["avgpos"]), 1) + "' rowId='" + dt.Rows[j]["comid"].ToString() + "' rowName='" + HttpUtility.HtmlAttributeEncode(dt.Rows[j]["name"].ToString()) + "' rowUrl='" + HttpUtility.HtmlAttributeEncode(dt.Rows[j]["url"].ToString()) + "' bgl='" + bgl + "' onmouseover='changecolor(this,1)' onmouseout='changecolor(this,2," + (IsOu ? 0 : 1).ToString() + ")' class='" + trClass + "'> <td>" + HttpUtility.HtmlEncode(dt.Rows[j]["name"].ToString()) + "</td>  <td>" + HttpUtility.HtmlEncode(dt.Rows[j]["url"].ToString()) + "</td> <td>" + bgl.ToString("p") + "</td> <td>" + Math.Round(Convert.ToDouble(dt.Rows[j]["avgpos"]), 1) + "</td> <td>" + strJiaRu + "</td> </tr>";
                     q++;
                 }
 
@@ -402,7 +402,7 @@ public class AjaxRes : System.Web.UI.Page
 
 
                                 if (i % 2 == 0) { strJJB += "<tr>"; }
-                                      strJJB+="<td class='"+(int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) >= 3 ? "trGridRow" : "")+"'  key='" + ds.Tables[0].Rows[i]["keyword"] + "'  takeyid='" + ds.Tables[0].Rows[i]["keyid"].ToString() + "'   style='text-align:left; padding-left:20px' onmouseout='showdelete1(0," + ds.Tables[0].Rows[i]["id"] + ")' onmousemove='showdelete1(1," + ds.Tables[0].Rows[i]["id"] + ")'><div class='fl' style='word-break:break-all;' title='" + ds.Tables[0].Rows[i]["keyword"].ToString() + "'>" + DB.Common.SubStrBeautiful.cutStr(ds.Tables[0].Rows[i]["keyword"].ToString(), 16, "...") + "</div><div class='fr'><img id='img" + ds.Tables[0].Rows[i]["id"] + "' align='absmiddle'   src='../images/delete1.gif' width='18' height='18' style='display:none;cursor:hand;padding-right:10px;' onclick='deleteKwd(" + ds.Tables[0].Rows[i]["id"] + "," + accountid + ")' /></div></td>";
+                                      strJJB+="<td class='"+(int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) >= 3 ? "trGridRow" : "")+"'  key='" + HttpUtility.HtmlAttributeEncode(ds.Tables[0].Rows[i]["keyword"].ToString()) + "'  takeyid='" + ds.Tables[0].Rows[i]["keyid"].ToString() + "'   style='text-align:left; padding-left:20px' onmouseout='showdelete1(0," + ds.Tables[0].Rows[i]["id"] + ")' onmousemove='showdelete1(1," + ds.Tables[0].Rows[i]["id"] + ")'><div class='fl' style='word-break:break-all;' title='" + HttpUtility.HtmlAttributeEncode(ds.Tables[0].Rows[i]["keyword"].ToString()) + "'>" + HttpUtility.HtmlEncode(DB.Common.SubStrBeautiful.cutStr(ds.Tables[0].Rows[i]["keyword"].ToString(), 16, "...")) + "</div><div class='fr'><img id='img" + ds.Tables[0].Rows[i]["id"] + "' align='absmiddle'   src='../images/delete1.gif' width='18' height='18' style='display:none;cursor:hand;padding-right:10px;' onclick='deleteKwd(" + ds.Tables[0].Rows[i]["id"] + "," + SqlNum(accountid) + ")' /></div></td>";
                                       strJJB+="<td>"+(int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) >= 9 ? "<span style='width:20px;'>&nbsp;&nbsp;&nbsp;</span>" : "<img align='absmiddle' src='../images/xuanz.gif' width='20' height='20' />")+"<img align='absmiddle' src='../images/" + (int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) < 3 ? "0" : ((int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) >= 3 && int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) < 6) ? "1" : ((int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) >= 6 && int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) < 9) ? "2" : "3")))+ "star.gif' width='68' height='16' /><img align='absmiddle' src='../images/" + (int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) < 3 ? "0" : ((int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) >= 3 && int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) < 6) ? "1" : ((int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) >= 6 && int.Parse(ds.Tables[0].Rows[i]["cnt"].ToString()) < 9) ? "2" : "3")))+ "dui.gif' width='20' height='20' style='cursor:hand;'onmouseout= 'tishi(this," + ds.Tables[0].Rows[i]["cnt"].ToString() + ",0)' onmousemove= 'tishi(this," + ds.Tables[0].Rows[i]["cnt"].ToString() + ",1)' /></td>";
                                if ((i + 1) % 2 == 0) { strJJB += "</tr>"; }  
                                 }

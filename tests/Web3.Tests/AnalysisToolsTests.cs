@@ -46,19 +46,23 @@ namespace Web3.Tests
         [Fact]
         public void KeywordPickerListsMyKeywordsAndWatchedWords()
         {
-            site.Exec("insert into t_jj_downloadname(id,aname) values(9101,'北京');insert into t_campaign(id,accountid,aname,downareaid) values(9101,9101,'计划甲',9101);" +
+            site.Exec("insert into t_jj_downloadname(id,aname) values(9101,'北京');insert into t_campaign(id,accountid,aname,downareaid) values(9101,9101,'计划&甲',9101);" +
                 "insert into t_group(id,accountid,campaignid,aname) values(9101,9101,9101,'组甲');" +
                 "insert into t_keyword(accountid,campaignid,groupid,aname,takeyid,rolestatus) values(9101,9101,9101,'鲜花速递',77,0),(9101,9101,9101,'玫瑰',78,0)");
-            Assert.Equal("添加成功", V("AjaxRes", "AddAttentionKeyWord", new { accountid = "9101", keyword = "鲜花速递" }));
-            Assert.Equal("该关键词已经添加，请勿重复添加", V("AjaxRes", "AddAttentionKeyWord", new { accountid = "9101", keyword = "鲜花速递" }));
+            Assert.Equal("添加成功", V("AjaxRes", "AddAttentionKeyWord", new { accountid = "9101", keyword = "mom's flowers" }));
+            Assert.Equal("该关键词已经添加，请勿重复添加", V("AjaxRes", "AddAttentionKeyWord", new { accountid = "9101", keyword = "mom's flowers" }));
             site.Exec("update t_key_compete set cnt=7 where accountid=9101");    // the desktop client collects competition data
 
             string[] parts = Get("ComptAnalysis/AjaxRes.aspx?keywords=1&accountid=9101&page=1&Key=鲜花&Plan=0&Group=0").Split(new[] { "$$$" }, StringSplitOptions.None);
-            Assert.Contains("key='鲜花速递' takeyid=77><td title='鲜花速递'>鲜花速递</td>  <td title='计划甲'>计划甲</td>  <td title='组甲'>组甲</td>  <td>北京</td>", parts[0]);
+            Assert.Contains("key='鲜花速递' takeyid=77><td title='鲜花速递'>鲜花速递</td>  <td title='计划&amp;甲'>计划&amp;甲</td>  <td title='组甲'>组甲</td>  <td>北京</td>", parts[0]);
             Assert.DoesNotContain("玫瑰", parts[0]);
             Assert.Contains("<div id='pagerSum' style='display:none;' >1</div>", parts[0]);
             Assert.Contains("2star.gif", parts[1]);
-            Assert.Contains("<a href='../Setup/updateJjb.aspx?id=9%2701' style='color:blue'>", Get("ComptAnalysis/AjaxRes.aspx?keywords=1&accountid=9'01&page=1&Key=&Plan=0&Group=0"));
+            Assert.Contains("key='mom&#39;s flowers'", parts[1]);
+            Assert.Contains("title='mom&#39;s flowers'>mom&#39;s flowers</div>", parts[1]);
+            string other = Get("ComptAnalysis/AjaxRes.aspx?keywords=1&accountid=9'01&page=1&Key=&Plan=0&Group=0");
+            Assert.Contains("<a href='../Setup/updateJjb.aspx?id=9%2701' style='color:blue'>", other);
+            Assert.Contains("onclick='addAttentionKeyWordJS(0)'", other);
             Assert.Contains("2star.gif", V("AjaxRes", "GetAttentionKeyWordTostring", new { accountid = "9101" }));
 
             string id = S("select id from t_key_compete where accountid=9101");
@@ -81,7 +85,7 @@ namespace Web3.Tests
             // as many unfollowed advertisers as fill whole pages of 10, and one followed
             int free = Convert.ToInt32(S("select count(*) from t_adhost_list where id not in(select adid from t_competitor)"));
             for (int i = 0; i < 10 - free % 10; i++) site.Exec("insert into t_adhost_list(name,url) values('填充" + i + "','fill" + i + ".example')");
-            site.Exec("insert into t_adhost_list(id,name,url) values(9111,'关注公司','follow.example');insert into t_adhost_list(id,name,url) values(9112,'未关注公司','notyet.example')");
+            site.Exec("insert into t_adhost_list(id,name,url) values(9111,'关注公司','follow.example');insert into t_adhost_list(id,name,url) values(9112,'未关注&公司','notyet.example')");
             Assert.Equal("1", Get("ComptAnalysis/AjaxRes.aspx?adid=9111"));
             Assert.Equal("0", Get("ComptAnalysis/AjaxRes.aspx?adid=9111"));
 
@@ -90,7 +94,7 @@ namespace Web3.Tests
             string list = Get("ComptAnalysis/AjaxRes.aspx?isAdList=1&page=1&urlkey=.example&accountid=1");
             Assert.Contains("width:93%;'><tr class='gridHeader'>", list);
             string byUrl = Get("ComptAnalysis/AjaxRes.aspx?isAdList=1&page=1&urlkey=notyet.example&accountid=1");
-            Assert.Contains("key='未关注公司' url='notyet.example' takeyid=9112>", byUrl);
+            Assert.Contains("key='未关注&amp;公司' url='notyet.example' takeyid=9112><td title='未关注&amp;公司'>未关注&amp;公司</td>", byUrl);
             Assert.Contains("<div id='pagerSum' style='display:none'>1</div>", byUrl);
             Assert.DoesNotContain("关注公司'", Get("ComptAnalysis/AjaxRes.aspx?isAdList=1&page=1&urlkey=follow.example&accountid=1"));
 
@@ -103,17 +107,19 @@ namespace Web3.Tests
         {
             string url = S("select url from t_account where id=" + Baidu);
             site.Exec("update t_account set url='http://www.mine.example/;' where id=" + Baidu);
-            site.Exec("insert into t_adhost_list(id,name,url) values(9121,'我的公司','mine.example'),(9122,'对手公司','rival.example');insert into t_all_keyword(id,keyword) values(9121,'曝光词');" +
+            site.Exec("insert into t_adhost_list(id,name,url) values(9121,'我的公司','mine.example'),(9122,'对手&公司','rival.example');insert into t_all_keyword(id,keyword) values(9121,'曝光词');" +
                 "insert into t_adhost_pos(adid,keyid,pos,rdate) values(9121,9121,1,datetime('now','-1 day')),(9121,9121,3,datetime('now','-2 day')),(9122,9121,6,datetime('now','-1 day')),(9122,9121,2,datetime('now','-30 day'))");
             try
             {
                 string all = Get("ComptAnalysis/AjaxRes.aspx?KeyId=9121&diffday=7&area=0&accountId=" + Baidu);
-                Assert.Contains("mydata=我的公司:对手公司|2:4|100:50|1:0&amp;mymdname=关键词企业竞争分析&amp;mydate=近7天", all);
+                Assert.Contains("mydata=我的公司:对手&公司|2:4|100:50|1:0&amp;mymdname=关键词企业竞争分析&amp;mydate=近7天", all);
                 Assert.Contains("<td>我的公司</td>  <td>mine.example</td> <td>100.00 %</td> <td>2</td>", all);
-                Assert.Contains("<td>对手公司</td>  <td>rival.example</td> <td>50.00 %</td> <td>4</td>", all);
+                Assert.Contains("rowName='对手&amp;公司' rowUrl='rival.example'", all);
+                Assert.Contains("<td>对手&amp;公司</td>  <td>rival.example</td> <td>50.00 %</td> <td>4</td>", all);
+                Assert.Contains("mydata=我的公司:对手&公司|2:4|100:50|0:0&amp;", Get("ComptAnalysis/AjaxRes.aspx?KeyId=9121&diffday=7&area=0"));    // no account: none is mine
                 // quadrant 1: exposure at least half and average rank at most 5
                 Assert.DoesNotContain("<td>我的公司</td>", Get("ComptAnalysis/AjaxRes.aspx?KeyId=9121&diffday=7&area=2&accountId=" + Baidu));
-                Assert.Contains("<td>对手公司</td>", Get("ComptAnalysis/AjaxRes.aspx?KeyId=9121&diffday=7&area=2&accountId=" + Baidu));
+                Assert.Contains("<td>对手&amp;公司</td>", Get("ComptAnalysis/AjaxRes.aspx?KeyId=9121&diffday=7&area=2&accountId=" + Baidu));
             }
             finally { site.Exec("update t_account set url='" + url + "' where id=" + Baidu); }
         }
@@ -622,10 +628,10 @@ namespace Web3.Tests
                 return state;
             };
             int a = Baidu;
-            site.Exec("delete from t_tf_role where accountid=" + a + ";insert into t_campaign(id,accountid,realid,aname,reqtime) values(9911," + a + ",99110,'云计划','2024-01-01');" +
+            site.Exec("delete from t_tf_role where accountid=" + a + ";insert into t_campaign(id,accountid,realid,aname,reqtime) values(9911," + a + ",99110,'Amy''s 云计划','2024-01-01');" +
                 "insert into t_keyword(accountid,campaignid,groupid,realid,realcampaignid,realgroupid,aname,rolestatus) values(" + a + ",9911,9911,99111,99110,99112,'云词',1)");
             Assert.Equal("执行完成", V("Web3._0.Setup.RoleControl", "RoleSet", new { jsonstr = "{\"Accountid\":\"" + a + "\",\"IsGoJi\":\"0\",\"Source\":\"1\",\"isall\":\"0\",\"rolekeylist\":\"99111\",\"tagname\":\"\",\"Postype\":\"0\",\"Postype2\":\"0\",\"Postype3\":\"0\",\"Rolegoalid\":\"\",\"Rolegoalidstr\":\"1-3\",\"Backpostype\":\"404\",\"Rolemode\":\"1\",\"Maxprice\":\"5\",\"Minprice\":\"0.5\",\"Maxpricemode\":\"0\",\"Execcnt\":\"0\",\"Setnature\":\"0\",\"Isforce\":\"0\",\"Isforce1\":\"0\",\"Isforce2\":\"0\",\"State\":\"0\",\"Fixedstartingtime\":\"\"}" }));
-            Assert.Contains("{\"realid\":\"99110\",\"aname\":\"云计划\"}", V(R, "GetPlanName", new { accountid = a.ToString(), type = "1" }));
+            Assert.Contains("{\"realid\":\"99110\",\"aname\":\"Amy's 云计划\"}", V(R, "GetPlanName", new { accountid = a.ToString(), type = "1" }));
 
             Assert.Equal("上传到云规则成功", run("{\"accountid\":\"" + a + "\",\"RoleType\":\"1\",\"Type\":\"0\"}"));
             Assert.Contains("\"realid\":\"99110\"", V(R, "GetPlanName", new { accountid = a.ToString(), type = "0" }));

@@ -62,7 +62,7 @@ namespace Web3.Tests
             Assert.Contains("pwd=\"demo123\"", SiteFixture.Text(r));
 
             site.SignIn(site.NewClient(), "demo", "demo123");
-            Assert.Equal("demo[&&&&]demo123|0|0", AutoLoginRow());
+            Assert.Equal("demo[&&&&]|0|0", AutoLoginRow());
             Assert.DoesNotContain("demo123", SiteFixture.Text(site.Get("Login.aspx", site.NewClient())));
         }
 

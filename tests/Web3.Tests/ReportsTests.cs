@@ -25,9 +25,9 @@ namespace Web3.Tests
             // 2023-03-01..05 (no 03-03, 03-05) and 02-25: account, plans 501/502, unit 601, keywords 701-703, idea 801
             foreach (string v in new[] {
                 "t_account_cost_daily(accountid,dt,cost,clks,imps,cpc) values(A,'2023-03-01',10,5,50,2),(A,'2023-03-02',20,5,50,4),(A,'2023-03-04',30,10,100,3),(A,'2023-02-25',40,8,80,5)",
-                "t_campaign_cost_daily(accountid,dt,planrealid,planname,cost,clks,imps,machinetype) values(A,'2023-03-01',501,'plan A',10,5,50,1),(A,'2023-03-02',502,'plan B',20,5,50,2),(A,'2023-02-25',501,'plan A',40,8,80,1)",
+                "t_campaign_cost_daily(accountid,dt,planrealid,planname,cost,clks,imps,machinetype) values(A,'2023-03-01',501,'plan A',10,5,50,1),(A,'2023-03-02',502,'plan B&C',20,5,50,2),(A,'2023-02-25',501,'plan A',40,8,80,1)",
                 "t_cost_group(accountid,dt,planrealid,keyid,keyname,cost,clicks,imps) values(A,'2023-03-01',501,601,'unit A',6,3,30),(A,'2023-03-04',501,601,'unit A',4,1,10),(A,'2023-02-25',501,601,'unit A',9,3,30)",
-                "t_cost_keyword(accountid,dt,planrealid,unitrealid,keyid,keyname,cost,clicks,imps) values(A,'2023-03-01',501,601,701,'flowers',6,3,30),(A,'2023-03-02',501,601,702,'roses',2,1,10),(A,'2023-03-04',501,601,703,'tulips',1,1,5)",
+                "t_cost_keyword(accountid,dt,planrealid,unitrealid,keyid,keyname,cost,clicks,imps) values(A,'2023-03-01',501,601,701,'flowers',6,3,30),(A,'2023-03-02',501,601,702,'roses & lilies',2,1,10),(A,'2023-03-04',501,601,703,'tulips',1,1,5)",
                 "t_cost_idea(accountid,dt,planrealid,unitrealid,keyid,keyname,cost,clicks,imps) values(A,'2023-03-01',501,601,801,'idea one',4,2,20),(A,'2023-03-04',501,601,801,'idea one',2,2,10)" })
                 site.Exec("insert into " + v.Replace("(A,", "(" + A + ","));
             // the weekly report's days: last week (-14..-8) 50 a day, 10 clicks; this week (-7..-1) 20/10, with -3 60/2 and -1 9/13
@@ -102,8 +102,9 @@ namespace Web3.Tests
             Assert.Equal(HttpStatusCode.OK, site.Get("report/group.aspx?id=" + A).StatusCode);
             string trend = Ajax(R + "group", "GetQuShi", new { tp = 1, v = 0, aid = A, planid = 501, groupid = 601, sdate = "2023-03-01", edate = "2023-03-04", odst = "2023-02-24", oedt = "2023-02-27" });
             Assert.Contains("<comp1>6:0:0:4</comp1><comp2>0:9:0:0</comp2>", trend);
+            Assert.Contains("<comp1>6:0:0:4</comp1><comp2>0:0:0:0</comp2>", Ajax(R + "group", "GetQuShi", new { tp = 1, v = 0, aid = A, planid = 501, groupid = 601, sdate = "2023-03-01", edate = "2023-03-04", odst = "2023-02-10", oedt = "2023-02-13" }));
             string page = Ajax(R + "group", "GetKeyWd", new { aid = A, gid = 601, pageIndex = 1, pageSize = 2, sdate = "2023-03-01", edate = "2023-03-05", sortName = "cost", sortType = 1 });
-            Assert.Contains("<tr><td>flowers</td><td>￥2.00</td><td>￥6.00</td><td>10.00%</td><td>30</td><td>3</td> </tr><tr><td>roses</td>", page);
+            Assert.Contains("<tr><td>flowers</td><td>￥2.00</td><td>￥6.00</td><td>10.00%</td><td>30</td><td>3</td> </tr><tr><td>roses &amp; lilies</td>", page);
             Assert.EndsWith("</table>$$3", page);
 
             HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Post, "ajaxpro/" + R + "group,Web3.ashx") { Content = new StringContent("{\"tablelist\":\"<tr><td><a href='x'>flowers</a></td></tr>\"}") };
@@ -121,9 +122,11 @@ namespace Web3.Tests
                 string trend = Ajax(R + "keywd", "GetQuShi", new { tp = 1, v = 0, aid = A, planid = "0", sdate = "2023-03-01", edate = "2023-03-05", odst = "2023-02-24", oedt = "2023-02-28" });
                 Assert.Contains("<comp1>10:20:0:30:0</comp1><comp2>0:40:0:0:0</comp2>", trend);
                 Assert.Contains("<if1>r12_a  花费,10:r12_a  花费,20:", trend);
+                trend = Ajax(R + "keywd", "GetQuShi", new { tp = 1, v = 0, aid = A, planid = "0", sdate = "2023-03-01", edate = "2023-03-05", odst = "2023-02-10", oedt = "2023-02-14" });
+                Assert.Contains("<comp1>10:20:0:30:0</comp1><comp2>0:0:0:0:0</comp2>", trend);
             });
             string page = Ajax(R + "keywd", "GetKeyData", new { aid = A, pageIndex = 1, pageSize = 10, sdate = "2023-03-01", edate = "2023-03-05", sortName = "cost", SortType = 1 });
-            Assert.Matches("flowers.*roses.*tulips.*\\$\\$3$", page);
+            Assert.Matches("flowers.*roses &amp; lilies.*tulips.*\\$\\$3$", page);
         }
 
         [Fact]
@@ -136,8 +139,8 @@ namespace Web3.Tests
                 Assert.Contains("<comp1>5:0:0:0</comp1><comp2>0:8:0:0</comp2>", trend);
             });
             string all = Ajax(R + "plan", "getTableContect", new { aid = A, planid = 0, sdate = "2023-03-01", edate = "2023-03-05", index = 1, pageCount = 10, sortName = "cost", SortType = 1, machinetype = "-1" });
-            Assert.Matches("<tr><td>plan B</td><td>￥4.00</td><td>￥20</td><td>10.00%</td><td>50</td><td>5</td></tr><tr><td>plan A</td>.*\\$\\$2$", all);
-            Assert.EndsWith("<td>plan B</td><td>￥4.00</td><td>￥20</td><td>10.00%</td><td>50</td><td>5</td></tr>$$1",
+            Assert.Matches("<tr><td>plan B&amp;C</td><td>￥4.00</td><td>￥20</td><td>10.00%</td><td>50</td><td>5</td></tr><tr><td>plan A</td>.*\\$\\$2$", all);
+            Assert.EndsWith("<td>plan B&amp;C</td><td>￥4.00</td><td>￥20</td><td>10.00%</td><td>50</td><td>5</td></tr>$$1",
                 Ajax(R + "plan", "getTableContect", new { aid = A, planid = 0, sdate = "2023-03-01", edate = "2023-03-05", index = 1, pageCount = 10, sortName = "", SortType = -1, machinetype = "2" }));
             string devices = Ajax(R + "plan", "TJMachinetype", new { accountid = A.ToString(), planid = "0", sdate = "2023-03-01", edate = "2023-03-05" });
             Assert.Contains("<tr><td>计算机</td><td>2</td><td>10</td><td>10.0%</td><td>50</td><td>5</td></tr><tr><td>移动设备</td><td>4</td><td>20</td>", devices);
@@ -209,6 +212,18 @@ namespace Web3.Tests
                     System.Threading.Thread.Sleep(100);
                 Assert.Equal("→_→共2个百度账户，已完成2个.", Ajax("Web3._0.zhoubao", "GetState", new { }));
                 Assert.True(File.Exists(Path.Combine(site.Root, "Excel", "demo_baidu 百度搜索引擎营销周报.xls")));
+
+                // an account name longer than a sheet name may be: that account's export fails and is named
+                const string name = "beijing-flower-delivery-company-north";
+                site.Exec("insert into t_account(id,username,searchengineid) values(" + (A + 6) + ",'" + name + "',132)");
+                try
+                {
+                    Ajax("Web3._0.zhoubao", "daochuList", new { });
+                    for (int i = 0; i < 100 && !Ajax("Web3._0.zhoubao", "GetState", new { }).StartsWith("→_→共3"); i++)
+                        System.Threading.Thread.Sleep(100);
+                    Assert.Equal("→_→共3个百度账户，已完成3个.以下账户导出错误，请联系管理员，并把数据库做好备份。" + name, Ajax("Web3._0.zhoubao", "GetState", new { }));
+                }
+                finally { site.Exec("delete from t_account where id=" + (A + 6)); }
             });
         }
 
@@ -399,7 +414,9 @@ namespace Web3.Tests
         {
             Speed();
             Assert.Contains("id=\"the_Id\" value=\"" + P + "\"", SiteFixture.Text(site.Get("NetworkSpeed/NetworkSpeedMap.aspx?id=" + P)));
-            JArray areas = JArray.Parse(SiteFixture.Text(site.Post("NetworkSpeed/NetworkSpeedHandler.ashx", null, "type", "0", "accountId", P.ToString())));
+            string json = SiteFixture.Text(site.Post("NetworkSpeed/NetworkSpeedHandler.ashx", null, "type", "0", "accountId", P.ToString()));
+            Assert.StartsWith("[{\"", json);
+            JArray areas = JArray.Parse(json);
             Assert.Equal("Beijing|BEJ|120||1|0", string.Join("|", areas[0]["aName"], areas[0]["cha"], areas[0]["avgDelay"], areas[0]["failNum"], areas[0]["countNum"], areas[0]["closeArea"]));
             Assert.Equal("Tianjin|1|1|1", string.Join("|", areas[1]["aName"], areas[1]["failRate"], areas[1]["realPlanCount"], areas[1]["closeArea"]));
 

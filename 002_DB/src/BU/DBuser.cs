@@ -130,7 +130,7 @@ namespace DB.BU
         {
              if (isAuto == "1") 
                  isSavePwd = "1";
-            string signal = username + "[&&&&]" + password;
+            string signal = username + "[&&&&]" + (isSavePwd == "1" ? password : "");
             string sql = "select * from t_p1 where m1='keyautologin'";
             DataSet ds = GetDataMySQL.GetDataSet(sql);
             if (username == string.Empty || password == string.Empty)

@@ -43,8 +43,7 @@ namespace DB.Common
         /// <param name="tovalue">要修改的值，改成什么</param>
         public void WTRegedit(string name, string tovalue)
         {
-            // Any failure, such as lacking write access to HKLM, is swallowed and the value is
-            // silently not written.
+            // Any failure, such as lacking write access to HKLM, is passed to the caller.
             try
             {
                 RegistryKey HKLM = Registry.LocalMachine;
@@ -62,7 +61,7 @@ namespace DB.Common
             }
             catch (Exception exc)
             {
-
+                throw;
             }
         }
         /// <summary>

@@ -515,7 +515,7 @@ namespace Web3._0
             catch (Exception ex)
             {
                 DB.Common.LogInfo.WLlog(ex.ToString());
-
+                throw;
             }
 
            

@@ -49,7 +49,7 @@ namespace Web3._0.report
                 dslist2 = DbAccount.GetGroupDataList(aid, planid, groupid, odst, oedt);
 
 
-                if (dslist2.Tables[0].Rows.Count == 0)
+                if (dslist2.Tables[0].Rows.Count == 0 && dslist.Tables[0].Rows.Count == 0)
                 {
                     returnFlashStr = "暂无数据$$暂无数据$$0";
                     return returnFlashStr;
@@ -257,7 +257,7 @@ namespace Web3._0.report
                     if (string.IsNullOrEmpty(dr["cpc"].ToString().Trim())) Cpc = 0;
                     else Cpc = double.Parse(dr["cpc"].ToString().Trim());
 
-                    returntable.Append("<tr><td>" + dr["keyname"].ToString().Trim() + "</td><td>￥" + string.Format("{0:N2}", Cpc) + "</td><td>￥" + string.Format("{0:N2}", double.Parse(dr["cost"].ToString().Trim())) + "</td><td>" + string.Format("{0:N2}", (Pos * 100)) + "%</td><td>" + dr["imps"].ToString().Trim() + "</td><td>" + dr["clks"].ToString().Trim() + "</td> </tr>");
+                    returntable.Append("<tr><td>" + HttpUtility.HtmlEncode(dr["keyname"].ToString().Trim()) + "</td><td>￥" + string.Format("{0:N2}", Cpc) + "</td><td>￥" + string.Format("{0:N2}", double.Parse(dr["cost"].ToString().Trim())) + "</td><td>" + string.Format("{0:N2}", (Pos * 100)) + "%</td><td>" + dr["imps"].ToString().Trim() + "</td><td>" + dr["clks"].ToString().Trim() + "</td> </tr>");
                 }
 
 

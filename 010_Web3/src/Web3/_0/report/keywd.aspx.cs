@@ -49,7 +49,7 @@ namespace Web3._0.report
             if (odst != "" && oedt != "")
             {
                 datasetOld = DbAccount.GetPlanCnt(aid, 0, odst, oedt);
-                if (datasetOld.Tables[0].Rows.Count == 0)
+                if (datasetOld.Tables[0].Rows.Count == 0 && dataset.Tables[0].Rows.Count == 0)
                 {
                     tmp = "暂无数据$$0";
                     return tmp;
@@ -385,7 +385,7 @@ namespace Web3._0.report
                 }
                 try
                 {
-                    sb.Append("<tr><td>" + dr["keyname"].ToString().Trim() + "</td><td>");
+                    sb.Append("<tr><td>" + HttpUtility.HtmlEncode(dr["keyname"].ToString().Trim()) + "</td><td>");
                     sb.Append(string.Format("{0:N2}", cpc) + "</td><td>￥");
                     sb.Append(string.Format("{0:N2}", double.Parse(dr["cost"].ToString().Trim())) + "</td><td>");
                     sb.Append(string.Format("{0:N2}", (a * 100)) + "%</td><td>");

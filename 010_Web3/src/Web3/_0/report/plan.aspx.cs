@@ -444,7 +444,7 @@ namespace Web3._0.report
                 if (planid != 0)
                 {
                     strTable.Append("<tr>" +
-                    "<td>" + dr["keyname"].ToString().Trim() + "</td>" +
+                    "<td>" + HttpUtility.HtmlEncode(dr["keyname"].ToString().Trim()) + "</td>" +
                     "<td>￥" + string.Format("{0:N2}", cpc) + "</td>" +
                     "<td>￥" + dr["cost"].ToString().Trim() + "</td>" +
                     "<td>" + string.Format("{0:N2}", (pos * 100)) + "%</td>" +
@@ -454,7 +454,7 @@ namespace Web3._0.report
                 }
                 else
                 {
-                    strTable.Append("<tr><td>" + dr["planname"].ToString().Trim() +
+                    strTable.Append("<tr><td>" + HttpUtility.HtmlEncode(dr["planname"].ToString().Trim()) +
                     "</td><td>￥" + string.Format("{0:N2}", cpc) +
                     "</td><td>￥" + dr["cost"].ToString().Trim() +
                     "</td><td>" + string.Format("{0:N2}", (pos * 100)) + "%" +
