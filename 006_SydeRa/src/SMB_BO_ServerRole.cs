@@ -463,7 +463,7 @@ namespace SydeRa
                             else
                             {
                                 UserCatch.Instance.RoleState = "恢复出现错误，请重试";
-                                return "{\"result\":\"1\",\"msg\":\"恢复出现错误，请重试\"}";
+                                return "{\"result\":\"-1\",\"msg\":\"恢复出现错误，请重试\"}";
                             }
                         }
                     }
@@ -1115,7 +1115,7 @@ namespace SydeRa
                 if (dstmp.Tables[0].Rows[0]["rolegoalid"].ToString() != "0" && dstmp.Tables[0].Rows[0]["rolegoalid"].ToString() != "11" && dstmp.Tables[0].Rows[0]["rolegoalid"].ToString() != "12")
                 {
                     DataRow[] dr = ds.Tables[0].Select("id='" + dstmp.Tables[0].Rows[0]["rolegoalid"].ToString() + "'");
-                    string aa = dr[0]["goal"].ToString();
+                    string aa = dr.Length > 0 ? dr[0]["goal"].ToString() : "";
                     string[] a = aa.Split('-');
                     if (a.Length == 1)
                     {
@@ -1133,7 +1133,7 @@ namespace SydeRa
                 if (dstmp.Tables[0].Rows[0]["rolegoalid2"].ToString() != "0" && dstmp.Tables[0].Rows[0]["rolegoalid2"].ToString() != "11" && dstmp.Tables[0].Rows[0]["rolegoalid2"].ToString() != "12")
                 {
                     DataRow[] dr2 = ds.Tables[0].Select("id='" + dstmp.Tables[0].Rows[0]["rolegoalid2"].ToString() + "'");
-                    string aa2 = dr2[0]["goal"].ToString();
+                    string aa2 = dr2.Length > 0 ? dr2[0]["goal"].ToString() : "";
                     string[] a2 = aa2.Split('-');
                     if (a2.Length == 1)
                     {
@@ -1151,7 +1151,7 @@ namespace SydeRa
                 if (dstmp.Tables[0].Rows[0]["rolegoalid3"].ToString() != "0" && dstmp.Tables[0].Rows[0]["rolegoalid3"].ToString() != "11" && dstmp.Tables[0].Rows[0]["rolegoalid3"].ToString() != "12")
                 {
                     DataRow[] dr3 = ds.Tables[0].Select("id='" + dstmp.Tables[0].Rows[0]["rolegoalid3"].ToString() + "'");
-                    string aa3 = dr3[0]["goal"].ToString();
+                    string aa3 = dr3.Length > 0 ? dr3[0]["goal"].ToString() : "";
                     string[] a3 = aa3.Split('-');
                     if (a3.Length == 1)
                     {
@@ -1170,7 +1170,7 @@ namespace SydeRa
                 if (dstmp.Tables[0].Rows[0]["backrolegoalid"].ToString() != "0")
                 {
                     DataRow[] dr = ds.Tables[0].Select("id='" + dstmp.Tables[0].Rows[0]["backrolegoalid"].ToString() + "'");
-                    string aa = dr[0]["goal"].ToString();
+                    string aa = dr.Length > 0 ? dr[0]["goal"].ToString() : "";
                     string[] a = aa.Split('-');
                     if (a.Length == 1)
                     {
@@ -1188,7 +1188,7 @@ namespace SydeRa
                 if (dstmp.Tables[0].Rows[0]["backrolegoalid2"].ToString() != "0")
                 {
                     DataRow[] dr2 = ds.Tables[0].Select("id='" + dstmp.Tables[0].Rows[0]["backrolegoalid2"].ToString() + "'");
-                    string aa2 = dr2[0]["goal"].ToString();
+                    string aa2 = dr2.Length > 0 ? dr2[0]["goal"].ToString() : "";
                     string[] a2 = aa2.Split('-');
                     if (a2.Length == 1)
                     {
@@ -1206,7 +1206,7 @@ namespace SydeRa
                 if (dstmp.Tables[0].Rows[0]["backrolegoalid3"].ToString() != "0")
                 {
                     DataRow[] dr3 = ds.Tables[0].Select("id='" + dstmp.Tables[0].Rows[0]["backrolegoalid3"].ToString() + "'");
-                    string aa3 = dr3[0]["goal"].ToString();
+                    string aa3 = dr3.Length > 0 ? dr3[0]["goal"].ToString() : "";
                     string[] a3 = aa3.Split('-');
                     if (a3.Length == 1)
                     {

@@ -169,6 +169,11 @@ namespace SydeRa.Tests
             Assert.Equal("5", (string)read["maxprice"]);
             Assert.Equal("", (string)read["backmaxpaiwei"]);
 
+            role.Rolegoalid = "100";
+            role.Fixedstartingtime = "";
+            Assert.Equal("执行完成", SMB_BO_ServerRole.SetRole(role));
+            Assert.Contains("\"minpaiwei\":\"\",\"maxpaiwei\":\"\"", SMB_BO_ServerRole.GetRole(new t_tf_Role { Accountid = "14", Objrealid = "1401" }));
+
             var chosen = new t_tf_Role { Accountid = "14", isall = "0", rolekeylist = "1401" };
             Assert.Equal("已暂停所选规则", SMB_BO_ServerRole.zanting(chosen));
             Assert.Equal(7L, Scalar("select state from t_tf_role where objrealid=1401"));

@@ -26,7 +26,7 @@ namespace Web3._0.track
         protected string[] m_strGoals;
         protected List<AnalyticsGoalInfo> m_Goals;
         protected int m_iCurIndex, m_iGoalsNumber;
-        public static int _accountId = 0;
+        public int _accountId = 0;
 
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -25,7 +25,7 @@ namespace Web3._0.track
         protected int m_iVisits;
         protected TrackTop TrackTop1;
         protected TrackLeft TrackLeft1;
-        public static int _accountId = 0;
+        public int _accountId = 0;
 
         protected void Page_Load(object sender, EventArgs e)
         {

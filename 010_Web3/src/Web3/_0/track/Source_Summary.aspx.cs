@@ -14,7 +14,7 @@ namespace Web3._0.track
 {
     public partial class Source_Summary : System.Web.UI.Page
     {
-        public static int _accountId = 0;
+        public int _accountId = 0;
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Request["id"] != null)

@@ -43,7 +43,7 @@ namespace Web3._0.track
 
         protected int m_iVisits;
 
-        public static int _accountId = 0;
+        public int _accountId = 0;
 
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -31,7 +31,7 @@ namespace Web3._0.track
         protected int m_iVisits;
         protected Dictionary<string, string> m_Hash3166;
 
-        public static int _accountId = 0;
+        public int _accountId = 0;
 
         protected TrackTop TrackTop1;
         protected TrackLeft TrackLeft1;

@@ -17,7 +17,7 @@ namespace Web3._0.track
     {
         protected TrackTop TrackTop1;
         protected TrackLeft TrackLeft1;
-        public static int _accountId = 0;
+        public int _accountId = 0;
         protected string m_strVisitors;
         protected string m_strVisits;
         protected string m_strPageviews;

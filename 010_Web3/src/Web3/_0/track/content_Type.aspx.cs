@@ -16,7 +16,7 @@ namespace Web3._0.track
     {
         protected TrackTop TrackTop1;
         protected TrackLeft TrackLeft1;
-        public static int _accountId = 0;
+        public int _accountId = 0;
         protected string m_strTitle;
         protected string m_strTid;
 
